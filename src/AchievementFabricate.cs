@@ -1,0 +1,47 @@
+using UnityEngine;
+
+public class AchievementFabricate : Achievement
+{
+	public AchievementFabricate(string name, string descriptionFormat, int typeParam, int[] amountParamArray, MoneyType[] moneyTypeArray, int[] bonusAmountArray)
+		: base(name, descriptionFormat, typeParam, amountParamArray, moneyTypeArray, bonusAmountArray)
+	{
+
+	}
+
+    /// <summary>
+    /// Only three target levels exist (0 to 2). Past them the achievement reports not complete, 0
+    /// progress and empty text.
+    /// </summary>
+    public override bool CheckComplete()
+    {
+        if (Level > 2 || GlobalData.achievementManager == null)
+            return false;
+
+        return GlobalData.achievementManager.GetCraftItemCount(typeParam) >= amountParamArray[Level];
+    }
+
+    public override float GetProgress()
+    {
+        if (Level > 2 || GlobalData.achievementManager == null)
+            return 0;
+
+        // Clamped so crafting more than the target still reads as full. For example 15 crafted out
+        // of 10 gives 1.
+        return Mathf.Min(1, (float)GlobalData.achievementManager.GetCraftItemCount(typeParam) / (float)amountParamArray[Level]);
+    }
+
+    public override string GetProgressStr()
+    {
+        if (Level > 2 || GlobalData.achievementManager == null)
+            return string.Empty;
+
+        // Clears the shared builder so the text is not appended to the previous result, e.g.
+        // "7/10".
+        progressString.Length = 0;
+        progressString.Append(GlobalData.achievementManager.GetCraftItemCount(typeParam).ToString());
+        progressString.Append("/");
+        progressString.Append(amountParamArray[Level]);
+
+        return progressString.ToString();
+    }
+}

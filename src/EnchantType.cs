@@ -1,0 +1,9 @@
+/// <summary>
+/// None (0) means no enchantment.
+/// </summary>
+public enum EnchantType {
+	None,
+	Fire,
+	Ice,
+	Arcana
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Separates passive animals from hostile monsters.
+/// </summary>
+public enum EntityLivingType{
+	Animal,
+	Monster
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Flight mode for flying creatures.
+/// </summary>
+public enum FlyType{
+	Fly,
+	Glide
+}

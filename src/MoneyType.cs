@@ -1,0 +1,7 @@
+/// <summary>
+/// The currency a price is paid in.
+/// </summary>
+public enum MoneyType{
+	Coin,
+	Gem
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Which kind of destination a portal leads to.
+/// </summary>
+public enum PortalType{
+	Main,
+	Dungeon
+}
