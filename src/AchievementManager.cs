@@ -11,7 +11,7 @@ public class AchievementManager
 	public int[] killAmountArray;
 
 	/// <summary>
-	/// Counter sizes are fixed. Ids must stay below 1024 for crafting, 256 for blocks and 19 for
+	/// Counter sizes are fixed. Ids must stay below 1024 for crafting, 256 for blocks and NULL_END for
 	/// kills, or indexing throws.
 	/// </summary>
 	public AchievementManager(int count)
@@ -19,7 +19,7 @@ public class AchievementManager
 		achievementArray = new Achievement[count];
 		craftItemAmountArray = new int[1024];
 		breakedBlockAmountArray = new int[256];
-		killAmountArray = new int[19];
+		killAmountArray = new int[(int)AnimalType.NULL_END];
 	}
 	
 	public void AddKillCount(int id, int count = 1)

@@ -1,6 +1,4 @@
 using UnityEngine;
-using IceMilkTea.Core;
-using msgpack;
 using BehaviorTree;
 //해는 켜진상태 + 플레이어 감지범위 인식 x -> 플레이어 피해 도망
 public class AnimalBehavior_EscapeForSunLight : BevNodeTerminal

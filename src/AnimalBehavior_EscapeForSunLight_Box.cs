@@ -1,6 +1,4 @@
 using UnityEngine;
-using IceMilkTea.Core;
-using msgpack;
 using BehaviorTree;
 
 public class AnimalBehavior_EscapeForSunLight_Box : AnimalBehavior_EscapeForSunLight

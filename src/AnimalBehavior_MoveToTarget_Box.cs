@@ -1,7 +1,5 @@
 using UnityEngine;
-using IceMilkTea.Core;
 using System;
-using msgpack;
 using BehaviorTree;
 
 public class AnimalBehavior_MoveToTarget_Box : AnimalBehavior_MoveToTarget

@@ -1,5 +1,3 @@
-using IceMilkTea.Core;
-using msgpack;
 using BehaviorTree;
 
 public class AnimalBehavior_PreconditionHealthLowerThan : BevNodePrecondition

@@ -1,6 +1,4 @@
 using UnityEngine;
-using IceMilkTea.Core;
-using msgpack;
 using BehaviorTree;
 
 //수면 상태

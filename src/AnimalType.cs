@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// NULL_START (-1) and NULL_END (19) are bounds. Valid animals lie strictly between them, so new
+/// NULL_START (-1) and NULL_END (20) are bounds. Valid animals lie strictly between them, so new
 /// entries go before NULL_END and it moves up.
 /// </summary>
 public enum AnimalType {
@@ -25,5 +25,6 @@ public enum AnimalType {
 	skeleton = 16,
 	pumpkin = 17,
 	unicorn = 18,
-	NULL_END = 19,
+	sheep = 19,
+	NULL_END = 20,
 }

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using MyClass;
-using Pathfinding;
 
 /// <summary>
 /// One world section of 16 x 128 x 16 blocks, with per-block ids, lights and metadata, per-column

@@ -3,9 +3,9 @@ using UnityEngine;
 public class KillCounter {
 
 	/// <summary>
-	/// Ids must lie in 0..18; anything outside that range throws.
+	/// Ids must lie between NULL_START and NULL_END; anything outside that range throws.
 	/// </summary>
-	public int[] killCount = new int[19];
+	public int[] killCount = new int[(int)AnimalType.NULL_END];
 
 	public KillCounter()
 	{

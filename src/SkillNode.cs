@@ -1,5 +1,4 @@
 using UnityEngine;
-using LitJson;
 
 /// <summary>
 /// Each level-indexed array needs maxLevel+1 entries: index 0 for the starting level and one for

@@ -1,4 +1,3 @@
-using LZ4Sharp;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -27,8 +27,7 @@ namespace AStar3D{
 						node.x = x;
 						node.y = y;
 						node.z = z;
-						// Flags are read with the y index first, as [y,x,z].
-						node.visitFlag = mapFlags[y,x,z];
+						node.visitFlag = mapFlags[x,y,z];
 						map.map[x,y,z] = node;
 					}
 				}

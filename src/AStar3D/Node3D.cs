@@ -23,10 +23,10 @@ namespace AStar3D{
 		public  int visitFlag;
 		
 		/// <summary>
-		/// Any non-zero flag counts here, so open, closed and walkable nodes all return true.
+		/// Only blocked (0) cells are obstacles; open, closed and walkable ones are not.
 		/// </summary>
 		public bool isObstacle(){
-			return visitFlag!=0;
+			return visitFlag==0;
 		}
 		
 		public bool canVisited(){

@@ -1,6 +1,14 @@
 namespace BehaviorTree
 {
 	/// <summary>
+	/// The external gate that BevNode.Evaluate checks before the node's own evaluation.
+	/// </summary>
+	public interface BevNodePrecondition
+	{
+		bool ExternalCondition(object input);
+	}
+
+	/// <summary>
 	/// Always true, whatever the input.
 	/// </summary>
 	public class BevNodePreconditionTRUE : BevNodePrecondition
