@@ -460,9 +460,12 @@ public class Chunk
     public void UpdateTick(World world)
     {
         this.lastUpdateTicks = world.timeTicks;
-        for (int i = 0; i < this.updateBlockList.size; i++)
+        // Ticks the blocks listed when the tick starts: blocks added or removed by this tick
+        // wait for the next one.
+        int[] updateBlocks = this.updateBlockList.ToArray();
+        for (int i = 0; i < updateBlocks.Length; i++)
         {
-            int index = this.updateBlockList[i];
+            int index = updateBlocks[i];
             Block.blocks[this.blockIds[index]].UpdateTick(world, this, (index >> Chunk.SIZE_YZ_BITS) & Chunk.SIZE_X_MASK, (index >> Chunk.SIZE_Z_BITS) & Chunk.SIZE_Y_MASK, index & Chunk.SIZE_Z_MASK);
         }
     }
@@ -480,9 +483,13 @@ public class Chunk
             int num = World.instance.worldRandom.Next(65536);
             int localX = num & Chunk.SIZE_X_MASK;
             int localZ = (num >> 6) & Chunk.SIZE_Z_MASK;
-            // A height of 127 plus 1 goes past SIZE_Y, so the index would run into the next x
-            // slice.
+            // A height of 127 plus 1 goes past SIZE_Y, and an empty column has height -1, so
+            // those cells are skipped.
             int locaY = this.heightMap[localX * SIZE_X + localZ] + i;
+            if (locaY < 0 || locaY >= SIZE_Y)
+            {
+                continue;
+            }
             int index = localX << SIZE_YZ_BITS | locaY << SIZE_Z_BITS | localZ;
             Block block = Block.blocks[this.blockIds[index]];
             if (block.NeedRandomUpdate())

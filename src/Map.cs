@@ -177,14 +177,14 @@ public class Map
 	}
 
 	/// <summary>
-	/// Out-of-range coordinates are only logged, not rejected, so the lookup that follows can index
-	/// outside the array.
+	/// Out-of-range coordinates are logged and read as air.
 	/// </summary>
 	public BlockType GetBlockType(int x, int y, int z)
 	{
 		if (!IsBlockExist(x, y, z))
 		{
 			Debug.LogWarning(x + "," + y + "," + z);
+			return BlockType.Air;
 		}
 		int chunkX = x >> 4;
 		int chunkZ = z >> 4;

@@ -12,15 +12,16 @@ public class RiverFootholdGenerator : IBaseCampGenerator
 
     public Chunk GenerateBuilding(int blockX, int blockY, int blockZ, int metaData)
     {
-        // Splits the world position into a 16-block chunk and a local offset, e.g. blockX 37 gives
-        // chunk 2, local x 5.
-        int chunkX = blockX >> 4, chunkZ = blockZ >> 4, x = blockX & 0x0f, z = blockZ & 0x0f;
-        Chunk chunk = map.GetChunk(chunkX, chunkZ);
         // Searches down from blockY, stopping above y 3; returns null if solid ground comes first
-        // or no water is found.
+        // or no water is found. The 5x5 square goes through the map in world coordinates, since it
+        // can reach into the neighbouring chunks; the chunk of the centre is returned.
         for (int y = blockY; y > 3; y--)
         {
-            Block block = chunk.GetBlock(x, y, z);
+            if (!map.IsBlockExist(blockX, y, blockZ))
+            {
+                continue;
+            }
+            Block block = map.GetBlock(blockX, y, blockZ);
             if (block.blockProperty.isCollideWithEntity)
             {
                 // 如果从y往下搜索碰到了方块（非水）则返回
@@ -33,12 +34,12 @@ public class RiverFootholdGenerator : IBaseCampGenerator
                 for (int i = -2; i < 3; i++)
                     for (int j = -2; j < 3; j++)
                     {
-                        if (chunk.GetBlockType(x + i, y, z + j) == BlockType.Water)
+                        if (map.IsBlockExist(blockX + i, y + 1, blockZ + j) && map.GetBlockType(blockX + i, y, blockZ + j) == BlockType.Water)
                         {
-                            chunk.SetBlockType(x + i, y + 1, z + j, BlockType.WaterLilyPad);
+                            map.SetBlockType(blockX + i, y + 1, blockZ + j, BlockType.WaterLilyPad);
                         }
                     }
-                return chunk;
+                return map.GetChunk(blockX >> 4, blockZ >> 4);
             }
         }
 

@@ -385,8 +385,8 @@ public class World : MonoInstance<World>
 			bool flag = true;
 			if (this.isDynamicBuild)
 			{
-				// In dynamic build mode a mesh is only built when genTimeFlag has not passed 0.2.
-				// Both timers are cleared every second.
+				// In dynamic build mode meshes are built until genTimeFlag, the time spent building
+				// them this second, passes 0.2. Both timers are cleared every second.
 				this.isLastFrameToMesh = false;
 				this.timeFlag += Time.deltaTime;
 				if (this.genTimeFlag > 0.2f)
@@ -405,8 +405,7 @@ public class World : MonoInstance<World>
 				this.isLastFrameToMesh = true;
 				Chunk chunk = null;
 				// Skips null chunks, chunks already converted, and chunks still flagged
-				// needGenMesh. If the queue runs out, the last chunk dequeued is still built when
-				// it has not been converted.
+				// needGenMesh.
 				while (this.map.chunksNeedToMesh.Count > 0)
 				{
 					chunk = this.map.chunksNeedToMesh.Dequeue();
@@ -415,13 +414,17 @@ public class World : MonoInstance<World>
 						break;
 					}
 				}
-				if (chunk != null && !chunk.chunkGameObject.hasConvertToUnityMesh)
+				if (chunk != null && !chunk.chunkGameObject.hasConvertToUnityMesh && !chunk.needGenMesh)
 				{
 					// Chunk world block origin minus centerAxis gives the scene position. Example:
 					// chunkX 33 with centerAxis.x 512 gives 528 - 512 = 16.
 					chunk.chunkGameObject.newPos = new Vector3((float)((chunk.chunkX << 4) - this.centerAxis.x), 0f, (float)((chunk.chunkZ << 4) - this.centerAxis.z));
 					chunk.chunkGameObject.CreateFromChunk(chunk);
 					chunk.chunkGameObject.transform.position = chunk.chunkGameObject.newPos;
+					if (this.isDynamicBuild)
+					{
+						this.genTimeFlag += Time.deltaTime;
+					}
 				}
 			}
 			else

@@ -1,0 +1,69 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Reads the tables the game scene needs when a world starts, and splits the text files in
+/// Resources into records for every table reader.
+/// </summary>
+public static class DataReader
+{
+	/// <summary>
+	/// Experience needed to pass each level, indexed by level 0 to SkillManager.MAX_LEVEL.
+	/// </summary>
+	public static int[] levelUpExperience;
+
+	/// <summary>
+	/// False when a table is missing. The experience table also goes to the player's skill manager.
+	/// </summary>
+	public static bool ReadInitialData()
+	{
+		List<string> lines = ReadLines("LevelExperience");
+		if (lines == null || lines.Count <= SkillManager.MAX_LEVEL)
+		{
+			return false;
+		}
+		levelUpExperience = new int[lines.Count];
+		foreach (string line in lines)
+		{
+			string[] f = Split(line);
+			levelUpExperience[int.Parse(f[0])] = int.Parse(f[1]);
+		}
+		World world = MonoInstance<World>.instance;
+		if (world != null && world.player != null && world.player.skillManager != null)
+		{
+			world.player.skillManager.SetLevelUpExperience(levelUpExperience);
+		}
+		return true;
+	}
+
+	/// <summary>
+	/// The records of the text file Resources/name: trimmed lines, without blank lines and lines
+	/// starting with #. Null when the file is missing.
+	/// </summary>
+	public static List<string> ReadLines(string name)
+	{
+		TextAsset asset = Resources.Load(name) as TextAsset;
+		if (asset == null)
+		{
+			return null;
+		}
+		List<string> lines = new List<string>();
+		foreach (string raw in asset.text.Split('\n'))
+		{
+			string line = raw.Trim();
+			if (line.Length > 0 && line[0] != '#')
+			{
+				lines.Add(line);
+			}
+		}
+		return lines;
+	}
+
+	/// <summary>
+	/// Fields of a record separated by spaces or tabs.
+	/// </summary>
+	public static string[] Split(string line)
+	{
+		return line.Split((char[])null, System.StringSplitOptions.RemoveEmptyEntries);
+	}
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Food: the hunger points that eating one restores.
+/// </summary>
+public class ItemFoodProperty : ItemCommonProperty
+{
+	public int hunger;
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Builds the meshes of held and dropped items.
+/// </summary>
+public class ItemMeshGenerator
+{
+}
