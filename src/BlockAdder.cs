@@ -22,7 +22,7 @@ public class BlockAdder
 	/// Index order is the direction code used by fromDirection and BlockFromDirection: 0 up, 1
 	/// down, 2 -X, 3 +Z, 4 +X, 5 -Z.
 	/// </summary>
-	private static Vector3i[] blockAdjacentOffset = new Vector3i[6]
+	public static Vector3i[] blockAdjacentOffset = new Vector3i[6]
 	{
 		new Vector3i(0, 1, 0),
 		new Vector3i(0, -1, 0),

@@ -9,20 +9,7 @@ public class BlockRemover
 	private Map map;
 
 	/// <summary>
-	/// Neighbour offsets in BlockFromDirection order (up, down, -X, +Z, +X, -Z), as in BlockAdder.
-	/// </summary>
-	private static Vector3i[] neighbourOffset = new Vector3i[6]
-	{
-		new Vector3i(0, 1, 0),
-		new Vector3i(0, -1, 0),
-		new Vector3i(-1, 0, 0),
-		new Vector3i(0, 0, 1),
-		new Vector3i(1, 0, 0),
-		new Vector3i(0, 0, -1)
-	};
-
-	/// <summary>
-	/// Seen from the neighbour at offset i, the removed cell lies in direction opposite[i].
+	/// Seen from the neighbour at BlockAdder.blockAdjacentOffset[i], the removed cell lies in direction opposite[i].
 	/// </summary>
 	private static BlockFromDirection[] opposite = new BlockFromDirection[6]
 	{
@@ -103,7 +90,7 @@ public class BlockRemover
 		}
 		for (int i = 0; i < 6; i++)
 		{
-			this.map.SetBlockAfterDigging(x + neighbourOffset[i].x, y + neighbourOffset[i].y, z + neighbourOffset[i].z, opposite[i]);
+			this.map.SetBlockAfterDigging(x + BlockAdder.blockAdjacentOffset[i].x, y + BlockAdder.blockAdjacentOffset[i].y, z + BlockAdder.blockAdjacentOffset[i].z, opposite[i]);
 		}
 	}
 
