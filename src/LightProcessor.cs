@@ -126,43 +126,50 @@ public class LightProcessor
 
 	/// <summary>
 	/// Pulls the light of the four neighbouring chunks (where loaded) over each chunk's border
-	/// and spreads it inside the chunk.
+	/// and spreads it inside the chunk. Light can cross several borders (round a chunk corner), so
+	/// the passes repeat until no border cell rises.
 	/// </summary>
 	public void SpreadExtBoundarySkyLight(List<Chunk> chunks)
 	{
 		LoadSolidTable();
 		Queue<int> queue = new Queue<int>();
-		for (int c = 0; c < chunks.Count; c++)
+		bool changed = true;
+		while (changed)
 		{
-			Chunk chunk = chunks[c];
-			for (int side = 0; side < 4; side++)
+			changed = false;
+			for (int c = 0; c < chunks.Count; c++)
 			{
-				int dx = side == 0 ? -1 : (side == 1 ? 1 : 0);
-				int dz = side == 2 ? -1 : (side == 3 ? 1 : 0);
-				if (!map.IsChunkExist(chunk.chunkX + dx, chunk.chunkZ + dz))
+				Chunk chunk = chunks[c];
+				for (int side = 0; side < 4; side++)
 				{
-					continue;
-				}
-				Chunk other = map.GetChunk(chunk.chunkX + dx, chunk.chunkZ + dz);
-				for (int i = 0; i < 16; i++)
-				{
-					// Own border cell and the touching cell of the neighbour.
-					int x = dx < 0 ? 0 : (dx > 0 ? 15 : i);
-					int z = dz < 0 ? 0 : (dz > 0 ? 15 : i);
-					int otherX = dx == 0 ? x : 15 - x;
-					int otherZ = dz == 0 ? z : 15 - z;
-					for (int y = 0; y < Chunk.SIZE_Y; y++)
+					int dx = side == 0 ? -1 : (side == 1 ? 1 : 0);
+					int dz = side == 2 ? -1 : (side == 3 ? 1 : 0);
+					if (!map.IsChunkExist(chunk.chunkX + dx, chunk.chunkZ + dz))
 					{
-						int index = x << Chunk.SIZE_YZ_BITS | y << Chunk.SIZE_Z_BITS | z;
-						if (IsSolid(chunk.blockIds[index]) || !Pull(chunk, index, other.lights[otherX << Chunk.SIZE_YZ_BITS | y << Chunk.SIZE_Z_BITS | otherZ]))
+						continue;
+					}
+					Chunk other = map.GetChunk(chunk.chunkX + dx, chunk.chunkZ + dz);
+					for (int i = 0; i < 16; i++)
+					{
+						// Own border cell and the touching cell of the neighbour.
+						int x = dx < 0 ? 0 : (dx > 0 ? 15 : i);
+						int z = dz < 0 ? 0 : (dz > 0 ? 15 : i);
+						int otherX = dx == 0 ? x : 15 - x;
+						int otherZ = dz == 0 ? z : 15 - z;
+						for (int y = 0; y < Chunk.SIZE_Y; y++)
 						{
-							continue;
+							int index = x << Chunk.SIZE_YZ_BITS | y << Chunk.SIZE_Z_BITS | z;
+							if (IsSolid(chunk.blockIds[index]) || !Pull(chunk, index, other.lights[otherX << Chunk.SIZE_YZ_BITS | y << Chunk.SIZE_Z_BITS | otherZ]))
+							{
+								continue;
+							}
+							queue.Enqueue(index);
+							changed = true;
 						}
-						queue.Enqueue(index);
 					}
 				}
+				Spread(chunk, queue);
 			}
-			Spread(chunk, queue);
 		}
 	}
 

@@ -69,6 +69,24 @@ public class WorldGenerationTests
     }
 
     [Fact]
+    public void SkyLightReachesRoundAChunkCorner()
+    {
+        Host.Reset();
+        Map map = NewMap(2, 2, 1, 1);
+        int minX = map.chunkRectMinBlockX, minZ = map.chunkRectMinBlockZ;
+        foreach (var (x, z) in Columns(map))
+        {
+            for (int y = 0; y <= 10; y++) map.SetBlockType(x, y, z, BlockType.Stone);
+            if (x < minX + 16 || z < minZ + 16) map.SetBlockType(x, 12, z, BlockType.Stone); // open only over the last chunk
+        }
+        var light = new LightProcessor(new BatchProcessor<Chunk>(), map);
+        light.LightChunks(map.GetAllChunks());
+        light.SpreadExtBoundarySkyLight(map.GetAllChunks());
+
+        Assert.Equal(13, map.GetSkyLight(minX + 15, 11, minZ + 15));
+    }
+
+    [Fact]
     public void MeshHasFacesOnlyWhereABlockMeetsAirOrWater()
     {
         Host.Reset();
