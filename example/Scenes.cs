@@ -148,7 +148,7 @@ public static class Scenes
         player.handHolder = Add<HandHolder>("HandHolder", player);
         world.player = player;
         world.handHolder = player.handHolder;
-        world.worldPlayerSpawnPosition = new Vector3(8.5f, 120f, 8.5f);
+        world.worldPlayerSpawnPosition = new Vector3(8.5f, 126f, 8.5f);
     }
 
     static UIErrorMessage ErrorEntry(string name, Component parent)

@@ -46,7 +46,7 @@ public class GameSceneTests
         Assert.True(world.player.isGrounded);
         Vector3i ground = (Vector3i)(world.player.pos - new Vector3(0f, 0.05f, 0f)) + world.centerAxis;
         BlockType below = world.map.GetBlockType(ground.x, ground.y, ground.z);
-        Assert.True(Block.blocks[(int)below].blockProperty.isCollideWithEntity, below + " under the player at " + world.player.pos);
+        Assert.True(Block.blocks[(int)below].blockProperty.isCollideWithEntity, below + " under the player at " + world.player.pos + " seed " + GlobalData.seed);
         Assert.True(world.player.pos.y > 60f);
     }
 
