@@ -242,9 +242,9 @@ public class ChunkTerrainGenerator
 		float fx = Smooth(x - x0);
 		float fy = Smooth(y - y0);
 		float fz = Smooth(z - z0);
-		float a = Lerp(Lerp(Lattice(x0, y0, z0, seed), Lattice(x0 + 1, y0, z0, seed), fx), Lerp(Lattice(x0, y0 + 1, z0, seed), Lattice(x0 + 1, y0 + 1, z0, seed), fx), fy);
-		float b = Lerp(Lerp(Lattice(x0, y0, z0 + 1, seed), Lattice(x0 + 1, y0, z0 + 1, seed), fx), Lerp(Lattice(x0, y0 + 1, z0 + 1, seed), Lattice(x0 + 1, y0 + 1, z0 + 1, seed), fx), fy);
-		return Lerp(a, b, fz);
+		float a = Mathf.Lerp(Mathf.Lerp(Lattice(x0, y0, z0, seed), Lattice(x0 + 1, y0, z0, seed), fx), Mathf.Lerp(Lattice(x0, y0 + 1, z0, seed), Lattice(x0 + 1, y0 + 1, z0, seed), fx), fy);
+		float b = Mathf.Lerp(Mathf.Lerp(Lattice(x0, y0, z0 + 1, seed), Lattice(x0 + 1, y0, z0 + 1, seed), fx), Mathf.Lerp(Lattice(x0, y0 + 1, z0 + 1, seed), Lattice(x0 + 1, y0 + 1, z0 + 1, seed), fx), fy);
+		return Mathf.Lerp(a, b, fz);
 	}
 
 	/// <summary>
@@ -269,10 +269,5 @@ public class ChunkTerrainGenerator
 	private static float Smooth(float t)
 	{
 		return t * t * (3f - 2f * t);
-	}
-
-	private static float Lerp(float a, float b, float t)
-	{
-		return a + (b - a) * t;
 	}
 }
