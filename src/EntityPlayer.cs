@@ -80,13 +80,8 @@ public class EntityPlayer : Entity
         {
             handHolder.player = this;
         }
-        int[] levelUpExperience = new int[SkillManager.MAX_LEVEL + 1];
-        for (int i = 0; i < levelUpExperience.Length; i++)
-        {
-            levelUpExperience[i] = 100 + 50 * i;
-        }
+        // The level-up table comes from DataReader.ReadInitialData in World.Init.
         skillManager = new SkillManager(uiPlayerStatus);
-        skillManager.SetLevelUpExperience(levelUpExperience);
         skillManager.Init();
         hungerController = new HungerController();
         buffController = new EntityPlayerBuffController(this);
