@@ -49,6 +49,7 @@ public static class Scenes
     static void BuildLoading()
     {
         Add<LoadingSceneController>("LoadingSceneController").uiRoot = Add<UIRoot>("UI Root");
+        Add<Platform>("Platform");
     }
 
     static void BuildMain()
@@ -58,6 +59,89 @@ public static class Scenes
         main.txtGems = Label("txtGems", main);
         main.uiQuit = Add<UIQuit>("UIQuit", main);
         main.uiQuit.gameObject.SetActive(false);
+        BuildMenuPanels(main);
+    }
+
+    /// <summary>
+    /// The main menu's panels that MainUIController points at: the front page, the tutorial intro
+    /// and select, the quit dialog, the credits and the daily bonus. Each button's click calls its
+    /// handler, as the scene's button events would.
+    /// </summary>
+    static void BuildMenuPanels(MainUIController main)
+    {
+        UILabel Button(string name, Component parent, string text, UIEventListener.VoidDelegate onClick)
+        {
+            UILabel label = Label(name, parent, text);
+            UIEventListener.Get(label.gameObject).onClick = onClick;
+            return label;
+        }
+        UISprite Sprite(string name, Component parent, string spriteName, bool active)
+        {
+            UISprite sprite = Add<UISprite>(name, parent);
+            sprite.spriteName = spriteName;
+            sprite.gameObject.SetActive(active);
+            return sprite;
+        }
+        main.uiMain = Add<UIMain>("UIMain", main);
+        main.uiMain.gameObject.AddComponent<UIPanel>();
+        Button("btPlay", main.uiMain, "Play", go => main.PlayGame());
+        main.uiMain.imgTutotial = Sprite("imgTutotial", main.uiMain, "btTutorial", true);
+        main.uiMain.imgTutotial.transform.localPosition = new Vector3(-200f, -120f, 0f);
+        Label("txtTutorial", main.uiMain.imgTutotial, "Tutorial");
+        UIEventListener.Get(main.uiMain.imgTutotial.gameObject).onClick = go => main.uiTutorialSelect.Show();
+        Button("btCredits", main.uiMain, "Credits", go => main.uiCredit.Show());
+        Button("btQuit", main.uiMain, "Quit", go => main.uiQuit.Show());
+
+        main.uiIntro = Add<UIIntro>("UIIntro", main);
+        main.uiIntro.messageEntry = Add<UITutorialMessageEntry>("IntroMessage", main.uiIntro);
+        main.uiIntro.messageEntry.description = Label("txtIntroMessage", main.uiIntro.messageEntry);
+        main.uiIntro.messageEntry.gameObject.SetActive(false);
+        main.uiIntro.messagePosition = new Vector3[] { Vector3.zero, new Vector3(0f, 160f, 0f), new Vector3(200f, 0f, 0f), new Vector3(-200f, 0f, 0f), new Vector3(0f, -160f, 0f) };
+        main.uiIntro.rightArrow = Sprite("imgRightArrow", main.uiIntro, "arrow_right", false);
+        main.uiIntro.rightArrow.gameObject.AddComponent<TweenPosition>().style = UITweener.Style.PingPong;
+        main.uiIntro.finger = Sprite("imgFinger", main.uiIntro, "finger", false);
+
+        main.uiTutorialSelect = Add<UITutorialSelect>("UITutorialSelect", main);
+        main.uiTutorialSelect.tutorialListView = Add<UIScrollView>("TutorialList", main.uiTutorialSelect);
+        main.uiTutorialSelect.tutorialListView.gameObject.AddComponent<UIPanel>();
+        UILabel basic = Button("btBasicTutorial", main.uiTutorialSelect.tutorialListView, "Basic tutorial", go => main.StartBasicTutorial());
+        basic.transform.localPosition = new Vector3(0f, 100f, 0f);
+        main.uiTutorialSelect.uiTutorialEntrys.Add(basic.gameObject.AddComponent<UIButton>());
+        main.uiTutorialSelect.gameObject.SetActive(false);
+
+        UIQuit quit = main.uiQuit;
+        quit.titleContainer = Label("txtQuitTitle", quit, "Quit the game?");
+        quit.btContainer = Add<UIWidget>("QuitButtons", quit);
+        Button("btQuitYes", quit.btContainer, "Yes", go => quit.HandleQuitEvent());
+        Button("btQuitNo", quit.btContainer, "No", go => quit.Hide());
+
+        main.uiCredit = Add<UICredit>("UICredit", main);
+        main.uiCredit.scaleTweener = main.uiCredit.gameObject.AddComponent<TweenScale>();
+        main.uiCredit.scaleTweener.from = new Vector3(0.1f, 0.1f, 1f);
+        main.uiCredit.scaleTweener.duration = 0.3f;
+        Label("txtCredit", main.uiCredit, "Thanks for playing!");
+        Button("btCloseCredit", main.uiCredit, "Close", go => main.uiCredit.Hide());
+        main.uiCredit.gameObject.SetActive(false);
+
+        UIWidget bonus = Add<UIWidget>("UIDailyBonus", main);
+        main.uiDailyBonus = bonus.gameObject;
+        main.dailyBonusEntrys = new UIDailyBonusEntry[DailyBonusController.MAX_CONTINOUS_LOGIN_DAYS];
+        for (int i = 0; i < main.dailyBonusEntrys.Length; i++)
+        {
+            UIDailyBonusEntry entry = main.dailyBonusEntrys[i] = Add<UIDailyBonusEntry>("DailyBonus" + (i + 1), bonus);
+            entry.bonusType = i == 6 ? UIDailyBonusEntry.BonusType.Gem : UIDailyBonusEntry.BonusType.Coin;
+            entry.bonusAmount = i == 6 ? 10 : 100 * (i + 1);
+            entry.claimedSpriteName = "bonus_dim";
+            entry.unclaimSpriteName = "bonus_lit";
+            entry.imgBackground = Sprite("imgBonusDay" + (i + 1), entry, "bonus_dim", true);
+            entry.imgCheck = Sprite("imgBonusCheck" + (i + 1), entry, "check", true);
+            entry.scaleTweener = entry.imgCheck.gameObject.AddComponent<TweenScale>();
+            entry.scaleTweener.enabled = false;
+            Label("txtBonusDay" + (i + 1), entry, "Day " + (i + 1) + ": " + entry.bonusAmount + " " + entry.bonusType);
+        }
+        main.btClaimBonus = Button("btClaimBonus", bonus, "Claim", go => main.ClaimDailyBonus()).gameObject.AddComponent<UIButton>();
+        Button("btCloseBonus", bonus, "Close", go => NGUITools.SetActive(main.uiDailyBonus, false));
+        bonus.gameObject.SetActive(false);
     }
 
     static void BuildInterlude()
@@ -149,6 +233,7 @@ public static class Scenes
         world.player = player;
         world.handHolder = player.handHolder;
         world.worldPlayerSpawnPosition = new Vector3(8.5f, 126f, 8.5f);
+        world.worldTutorialPlayerSpawnPosition = new Vector3(62.5f, 72f, 62.5f);
     }
 
     static UIErrorMessage ErrorEntry(string name, Component parent)

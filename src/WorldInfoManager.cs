@@ -10,10 +10,15 @@ public static class WorldInfoManager
 {
 	public static List<WorldInfo> worldInfoList = new List<WorldInfo>();
 
+	private static string FilePath
+	{
+		get { return Path.Combine(Application.persistentDataPath, "Worlds.txt"); }
+	}
+
 	public static void Init()
 	{
 		worldInfoList = new List<WorldInfo>();
-		string path = Path.Combine(Application.persistentDataPath, "Worlds.txt");
+		string path = FilePath;
 		if (!File.Exists(path))
 		{
 			return;
@@ -29,5 +34,23 @@ public static class WorldInfoManager
 				worldInfoList.Add(info);
 			}
 		}
+	}
+
+	/// <summary>
+	/// Adds a world with the next id after the last one and writes the list.
+	/// </summary>
+	public static WorldInfo AddWorld(string name)
+	{
+		WorldInfo info = new WorldInfo();
+		info.id = worldInfoList.Count == 0 ? 0 : worldInfoList[worldInfoList.Count - 1].id + 1;
+		info.name = new StringBuilder(name);
+		worldInfoList.Add(info);
+		StringBuilder text = new StringBuilder();
+		foreach (WorldInfo world in worldInfoList)
+		{
+			text.Append(world.id).Append(' ').Append(world.name).Append('\n');
+		}
+		File.WriteAllText(FilePath, text.ToString());
+		return info;
 	}
 }
