@@ -149,6 +149,171 @@ public static class Scenes
         world.player = player;
         world.handHolder = player.handHolder;
         world.worldPlayerSpawnPosition = new Vector3(8.5f, 126f, 8.5f);
+        BuildProgressionScreens(scene, player);
+    }
+
+    static GameObject Button(string name, Component parent, Action onClick = null)
+    {
+        GameObject button = Add<UIButton>(name, parent).gameObject;
+        if (onClick != null)
+        {
+            UIEventListener.Get(button).onClick = go => onClick();
+        }
+        return button;
+    }
+
+    /// <summary>
+    /// Level, skills, missions, achievements and the shop: the player's level, experience and mana,
+    /// the money in the HUD and its pause button, the mission controller and the pause screen's
+    /// quest list, the achievement screen, the package's skill tab, the shop with its sell grid and
+    /// purchase confirmation, the store's packs and video buttons, and the ad overlay.
+    /// </summary>
+    static void BuildProgressionScreens(GameSceneController scene, EntityPlayer player)
+    {
+        NewUIPlayerStatus status = player.uiPlayerStatus;
+        status.txtLevel = Label("txtLevel", status);
+        status.expBar = Add<UISlider>("ExpBar", status);
+        status.txtMagic = Label("txtMagic", status);
+        scene.uiPlaying.txtCoins = Label("txtCoins", scene.uiPlaying);
+        scene.uiPlaying.txtGems = Label("txtGems", scene.uiPlaying);
+        Button("btPause", scene.uiPlaying, scene.OnPause);
+        Add<MissionController>("MissionController");
+        scene.adDisplayManager = Add<AdDisplayManager>("AdDisplayManager");
+        scene.adDisplayManager.fullScreenAdMask = Add<UISprite>("FullScreenAdMask", scene.adDisplayManager).gameObject;
+        scene.adDisplayManager.fullScreenAdMask.SetActive(false);
+
+        UIPause pause = scene.uiPause;
+        pause.questEntrys = new UIQuestEntry[10];
+        for (int i = 0; i < pause.questEntrys.Length; i++)
+        {
+            UIQuestEntry quest = pause.questEntrys[i] = Add<UIQuestEntry>("quest" + i, pause);
+            quest.uiPause = pause;
+            quest.txtDescription = Label("txtQuest" + i, quest);
+            quest.txtProgress = Label("txtQuestProgress" + i, quest);
+            quest.btCheck = Add<UIButton>("btCheck" + i, quest);
+            quest.btCheck.gameObject.AddComponent<UIEventListener>();
+            quest.btCheck.gameObject.AddComponent<UIQuestCheckButtonEvent>().uiQuestEntry = quest;
+        }
+        Button("btResume", pause, pause.Hide);
+        UIAchievement achievements = Add<UIAchievement>("UIAchievement");
+        Button("btAchievements", pause, achievements.Show);
+        Button("btAchievementsClose", achievements, achievements.Hide);
+        int count = DataReader.ReadLines("Achievements").Count;
+        achievements.txtNames = new UILabel[count];
+        achievements.txtProgress = new UILabel[count];
+        achievements.btClaims = new UIButton[count];
+        for (int i = 0; i < count; i++)
+        {
+            achievements.txtNames[i] = Label("txtAchievement" + i, achievements);
+            achievements.txtProgress[i] = Label("txtAchievementProgress" + i, achievements);
+            achievements.btClaims[i] = Add<UIButton>("btClaim" + i, achievements);
+        }
+        achievements.gameObject.SetActive(false);
+
+        NewUITabSkill skills = Add<NewUITabSkill>("TabSkill", scene.uiPackage);
+        skills.combatEntrys = new UISkillEntry[9];
+        for (int i = 0; i < skills.combatEntrys.Length; i++)
+        {
+            skills.combatEntrys[i] = SkillEntry("skillCombat" + i / 3 + "_" + i % 3, skills, UISkillButtonEvent.MagicType.Combat, i / 3, i % 3);
+        }
+        skills.passiveEntrys = new UISkillEntry[6];
+        for (int i = 0; i < skills.passiveEntrys.Length; i++)
+        {
+            skills.passiveEntrys[i] = SkillEntry("skillPassive" + i, skills, UISkillButtonEvent.MagicType.Passive, 0, i);
+        }
+        skills.txtSkillPoints = Label("txtSkillPoints", skills);
+        skills.txtName = Label("txtSkillName", skills);
+        skills.txtDescription = Label("txtSkillDescription", skills);
+        skills.btReset = Button("btSkillReset", skills);
+
+        UIItemIconFactory icons = Add<UIItemIconFactory>("UIItemIconFactory");
+        icons.textureIDEntrys = DataReader.ReadLines("Items").Select(line => DataReader.Split(line))
+            .Select(f => new TextureIDEntry { id = int.Parse(f[0]), spriteName = f[1] })
+            .Concat(Enum.GetValues(typeof(BlockType)).Cast<BlockType>().Select(t => new TextureIDEntry { id = (int)t, spriteName = t.ToString() }))
+            .GroupBy(e => e.id).Select(g => g.First()).ToArray();
+
+        UIShop shop = scene.uiShop = Add<UIShop>("UIShop");
+        shop.txtCoins = Label("txtShopCoins", shop);
+        shop.txtGems = Label("txtShopGems", shop);
+        shop.txtLeftTime = Label("txtShopLeftTime", shop);
+        shop.txtSellPrice = Label("txtSellPrice", shop);
+        shop.btSell = Add<UIButton>("btSell", shop);
+        shop.btClose = Button("btShopClose", shop);
+        shop.saleItemEntrys = new UIShopSaleItemEntry[Shop.GROUP_CAPACITY];
+        for (int i = 0; i < shop.saleItemEntrys.Length; i++)
+        {
+            UIShopSaleItemEntry sale = shop.saleItemEntrys[i] = Add<UIShopSaleItemEntry>("sale" + i, shop);
+            sale.btIcon = Add<UIButton>("btSale" + i, sale);
+            sale.imgBt = sale.btIcon.gameObject.AddComponent<UISprite>();
+            sale.txtNum = Label("txtSaleNum" + i, sale);
+            sale.txtPrice = Label("txtSalePrice" + i, sale);
+            sale.imgPriceBack = Add<UISprite>("imgPriceBack" + i, sale);
+            sale.imgSoldOut = Add<UISprite>("imgSoldOut" + i, sale);
+            sale.imgSoldOut.spriteName = "soldOut";
+            sale.normalPriceBackSpriteName = "priceBack";
+            sale.soldOutPriceBackSpriteName = "priceBackSoldOut";
+        }
+        NewUIItemPackageEntry slot = Host.MakePrefab("PackageSlot").AddComponent<NewUIItemPackageEntry>();
+        slot.imgBt = Add<UISprite>("imgBt", slot);
+        slot.imgBt.gameObject.AddComponent<UIEventListener>();
+        slot.imgBt.gameObject.AddComponent<UIShopPackageItemSelectEvent>();
+        slot.txtNum = Label("txtNum", slot);
+        slot.imgSelect = Add<UISprite>("imgSelect", slot);
+        slot.imgSelect.spriteName = "selected";
+        slot.imgSelect.enabled = false;
+        UIShopPackage grid = shop.uiShopPackage = Add<UIShopPackage>("UIShopPackage", shop);
+        grid.uiShop = shop;
+        grid.prefabItem = slot.gameObject;
+        grid.itemScrollView = Add<UIScrollView>("ShopPackageView", grid);
+        grid.firstItemPos = grid.itemScrollView.transform;
+        grid.itemPosOffset = new Vector2(60f, -60f);
+        shop.gameObject.SetActive(false);
+
+        UIPurchaseComfirmation confirm = shop.uiPurchaseComfirmation = Add<UIPurchaseComfirmation>("UIPurchaseConfirmation");
+        confirm.txtPrice = Label("txtConfirmPrice", confirm);
+        confirm.txtCoins = Label("txtConfirmCoins", confirm);
+        confirm.txtGems = Label("txtConfirmGems", confirm);
+        confirm.btConfirm = Button("btConfirm", confirm);
+        confirm.btCancel = Button("btCancel", confirm);
+        confirm.gameObject.SetActive(false);
+
+        UIInAppPurchase store = scene.uiInAppPurchase;
+        store.txtCoins = Label("txtStoreCoins", store);
+        store.txtGems = Label("txtStoreGems", store);
+        store.btPacks = Enumerable.Range(0, 6).Select(i => Button("btPack" + i, store)).ToArray();
+        store.btClose = Button("btStoreClose", store);
+        TabVideo tabVideo = Add<TabVideo>("TabVideo", store);
+        tabVideo.gameObject.AddComponent<UISprite>().spriteName = "tabVideo";
+        tabVideo.color = tabVideo.gameObject.AddComponent<UIButton>();
+        tabVideo.text = Add<UISprite>("imgTabVideoText", tabVideo);
+        tabVideo.text.spriteName = "video";
+        ShowAdBtn video = Add<ShowAdBtn>("btVideo", store);
+        video.gameObject.AddComponent<UISprite>().spriteName = "btVideo";
+        video.gameObject.AddComponent<UIButton>();
+        video.gem = Add<UISprite>("imgVideoGem", video);
+        video.gem.spriteName = "gem";
+        video.x3 = Add<UISprite>("imgVideoX3", video);
+        video.x3.spriteName = "x3";
+        video.coin = Add<UISprite>("imgVideoCoin", video);
+        video.coin.spriteName = "coin";
+        Add<CheckVideo>("VideoReady", store).flag = true;
+    }
+
+    static UISkillEntry SkillEntry(string name, NewUITabSkill tab, UISkillButtonEvent.MagicType type, int route, int index)
+    {
+        UISkillEntry entry = Add<UISkillEntry>(name, tab);
+        entry.gameObject.AddComponent<UIButton>();
+        entry.gameObject.AddComponent<UIEventListener>();
+        entry.imgBack = entry.gameObject.AddComponent<UISprite>();
+        entry.normalSpriteName = entry.imgBack.spriteName = "skillNormal";
+        entry.selectSpriteName = "skillSelected";
+        entry.skillLevel = Label("txt" + name, entry);
+        UISkillButtonEvent button = entry.buttonEvent = entry.gameObject.AddComponent<UISkillButtonEvent>();
+        button.uiSkill = tab;
+        button.magicType = type;
+        button.routeIndex = route;
+        button.index = index;
+        return entry;
     }
 
     static UIErrorMessage ErrorEntry(string name, Component parent)

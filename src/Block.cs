@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// The rules of one block type. Block.blocks holds one shared instance per type id, built from the
-/// Blocks table; the subclasses in src (water, lily, lily pad, wood) are the entries of their types.
+/// Blocks table; the subclasses in src (water, lily, lily pad, wood, shop) are the entries of their types.
 /// </summary>
 public class Block
 {
@@ -79,6 +79,7 @@ public class Block
 			case BlockType.WaterLily: block = new BlockWaterLily(type, material); break;
 			case BlockType.WaterLilyPad: block = new BlockWaterLilyPad(type, material); break;
 			case BlockType.Wood: block = new BlockWood(type, material); break;
+			case BlockType.Shop: block = new BlockShop(type, material); break;
 			default: block = new Block(type, material); break;
 			}
 			block.flags = f[2];

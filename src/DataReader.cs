@@ -37,6 +37,24 @@ public static class DataReader
 	}
 
 	/// <summary>
+	/// The shop catalog ("id itemID amount MoneyType price level", ids counting from 0 in order); an
+	/// offer with a level above 0 waits for that player level.
+	/// </summary>
+	public static ShopEntry[] ReadShopEntrys()
+	{
+		List<string> lines = ReadLines("Shop");
+		ShopEntry[] entrys = new ShopEntry[lines.Count];
+		for (int i = 0; i < entrys.Length; i++)
+		{
+			string[] f = Split(lines[i]);
+			int level = int.Parse(f[5]);
+			IShopPrecondition precondition = level > 0 ? (IShopPrecondition)new ShopLevelPrecondition(level) : new ShopPrecondition();
+			entrys[i] = new ShopEntry(int.Parse(f[0]), int.Parse(f[1]), int.Parse(f[2]), (MoneyType)System.Enum.Parse(typeof(MoneyType), f[3]), int.Parse(f[4]), precondition);
+		}
+		return entrys;
+	}
+
+	/// <summary>
 	/// The records of the text file Resources/name: trimmed lines, without blank lines and lines
 	/// starting with #. Null when the file is missing.
 	/// </summary>

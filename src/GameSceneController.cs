@@ -94,12 +94,12 @@ public class GameSceneController : MonoInstance<GameSceneController>
 
 	public void ShowMissionCompleted(Mission mission)
 	{
-		this.uiMessage.ShowMessage(mission.GetDescription(), true);
+		this.uiMessage.ShowMessage(string.Format(GlobalStringManager.dict["mission_completed"], mission.GetDescription()), true);
 	}
 
 	public void ShowMissionDescription(Mission mission)
 	{
-		this.uiMessage.ShowMessage(mission.GetDescription(), false);
+		this.uiMessage.ShowMessage(string.Format(GlobalStringManager.dict["mission_new"], mission.GetDescription()), false);
 	}
 
 	public void OnPause()

@@ -94,7 +94,7 @@ public class MissionController : MonoInstance<MissionController>
         {
             for (int i = 0; i < newActiveMission.Count; i++)
             {
-                // Missions past the cap are still dropped by the Clear below.
+                // Missions past the cap stay inactive, so the topology offers them again later.
                 if (activeMission.Count >= maxActiveMissionCount)
                 {
                     break;

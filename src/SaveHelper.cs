@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using LibNbt;
 using LibNbt.Tags;
@@ -5,8 +6,9 @@ using UnityEngine;
 
 /// <summary>
 /// The save folders and the per-world files, all NBT: world.dat (clock, seed, base camp, map
-/// markers), player.dat (position, health, inventory) and tiles.dat (converters, portals). The
-/// chunks are written by ChunkProvider into the world folder's "chunks" folder.
+/// markers, missions, the shop's offers), player.dat (position, health, inventory, level and
+/// skills) and tiles.dat (converters, portals). The chunks are written by ChunkProvider into the
+/// world folder's "chunks" folder.
 /// </summary>
 public static class SaveHelper
 {
@@ -47,6 +49,23 @@ public static class SaveHelper
 		{
 			MonoInstance<IndicatorManager>.instance.SetNbtCompound(indicators);
 		}
+		int[] missions = root.Get<NbtIntArray>("missions").Value;
+		List<MissionProgressUnion> progress = new List<MissionProgressUnion>();
+		for (int i = 0; i < missions.Length; i += 2)
+		{
+			progress.Add(new MissionProgressUnion(missions[i], missions[i + 1]));
+		}
+		MonoInstance<MissionController>.instance.SetMissionProgress(progress);
+		world.shop.LastRefreshTime = new System.DateTime(root.Get<NbtLong>("shopTime").Value);
+		int[] sales = root.Get<NbtIntArray>("shopSales").Value;
+		byte[] soldOut = root.Get<NbtByteArray>("shopSoldOut").Value;
+		for (int i = 0; i < sales.Length; i++)
+		{
+			if (sales[i] >= 0)
+			{
+				world.shop.ResetSalesByID(i, sales[i], soldOut[i] != 0);
+			}
+		}
 	}
 
 	public static void SaveWorldData(World world)
@@ -59,6 +78,17 @@ public static class SaveHelper
 		{
 			root.Tags.Add(MonoInstance<IndicatorManager>.instance.GetNbtCompound());
 		}
+		List<int> missions = new List<int>();
+		foreach (MissionProgressUnion union in MonoInstance<MissionController>.instance.GetMissionProgress())
+		{
+			missions.Add(union.id);
+			missions.Add(union.progress);
+		}
+		root.Tags.Add(new NbtIntArray("missions", missions.ToArray()));
+		root.Tags.Add(new NbtLong("shopTime", world.shop.LastRefreshTime.Ticks));
+		ShopEntry[] sales = world.shop.foregroundSaleEntrys;
+		root.Tags.Add(new NbtIntArray("shopSales", System.Array.ConvertAll(sales, e => e == null ? -1 : e.id)));
+		root.Tags.Add(new NbtByteArray("shopSoldOut", System.Array.ConvertAll(sales, e => (byte)(e != null && e.isSoldOut ? 1 : 0))));
 		SaveHelper.Save("world.dat", root);
 	}
 
@@ -75,6 +105,27 @@ public static class SaveHelper
 		MonoInstance<World>.instance.playerSpawnPosition = new Vector3(root.Get<NbtFloat>("x").Value, root.Get<NbtFloat>("y").Value, root.Get<NbtFloat>("z").Value);
 		player.health = root.Get<NbtFloat>("health").Value;
 		itemPackage.SetNbtData(root.Get<NbtCompound>("package"));
+		SkillManager skillManager = player.skillManager;
+		skillManager.ResetExperience(root.Get<NbtInt>("level").Value, root.Get<NbtInt>("experience").Value);
+		skillManager.SkillPoints = root.Get<NbtInt>("skillPoints").Value;
+		int[] skills = root.Get<NbtIntArray>("skills").Value;
+		SkillRoutes combat = skillManager.skillTree.combatSkills;
+		combat.selected = skills[0];
+		skillManager.enchantType = (EnchantType)skills[1];
+		skillManager.magicType = (ProjectileType)skills[2];
+		skillManager.gainType = (GainType)skills[3];
+		int next = 4;
+		foreach (List<NodeCombat> route in combat.routes)
+		{
+			foreach (NodeCombat node in route)
+			{
+				node.level = skills[next++];
+			}
+		}
+		foreach (SkillNode node in skillManager.skillTree.passiveSkills)
+		{
+			node.level = skills[next++];
+		}
 	}
 
 	public static void SavePlayerData(EntityPlayer player, ItemPackage itemPackage)
@@ -86,6 +137,17 @@ public static class SaveHelper
 		root.Tags.Add(new NbtFloat("z", position.z));
 		root.Tags.Add(new NbtFloat("health", player.health));
 		root.Tags.Add(itemPackage.GetNbtData("package"));
+		SkillManager skillManager = player.skillManager;
+		root.Tags.Add(new NbtInt("level", skillManager.Level));
+		root.Tags.Add(new NbtInt("experience", skillManager.ExpValue));
+		root.Tags.Add(new NbtInt("skillPoints", skillManager.SkillPoints));
+		List<int> skills = new List<int> { skillManager.skillTree.combatSkills.selected, (int)skillManager.enchantType, (int)skillManager.magicType, (int)skillManager.gainType };
+		foreach (List<NodeCombat> route in skillManager.skillTree.combatSkills.routes)
+		{
+			skills.AddRange(route.ConvertAll(node => node.level));
+		}
+		skills.AddRange(skillManager.skillTree.passiveSkills.ConvertAll(node => node.level));
+		root.Tags.Add(new NbtIntArray("skills", skills.ToArray()));
 		SaveHelper.Save("player.dat", root);
 	}
 

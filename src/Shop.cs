@@ -54,6 +54,7 @@ public class Shop
 	{
 		foregroundSaleEntrys[index] = shopEntrys[id];
 		foregroundSaleEntrys[index].isSoldOut = isSoldOut;
+		lastSaleEntrys[index] = foregroundSaleEntrys[index];
 	}
 
 	/// <summary>
@@ -91,7 +92,7 @@ public class Shop
 	/// <summary>
 	/// Reservoir sampling: each eligible entry ends up with a 10-in-n chance of a slot. Entries
 	/// shown last time are skipped, so the catalog needs at least ten other eligible entries or
-	/// stale slots stay filled.
+	/// stale slots stay filled, and slots never filled stay null.
 	/// </summary>
 	public void RefreshSales()
 	{
@@ -116,7 +117,10 @@ public class Shop
 		// Copies the new ten into lastSaleEntrys so they are excluded from the next refresh.
 		for (int j = 0; j < 10; j++)
 		{
-			foregroundSaleEntrys[j].isSoldOut = false;
+			if (foregroundSaleEntrys[j] != null)
+			{
+				foregroundSaleEntrys[j].isSoldOut = false;
+			}
 			lastSaleEntrys[j] = foregroundSaleEntrys[j];
 		}
 	}

@@ -177,18 +177,15 @@ public class SkillManager
 		}
 	}
 
-	/// <summary>
-	/// Keyed on magicType, unlike GainCost and GainCoolTime, which use gainType.
-	/// </summary>
 	public float GainAddition
 	{
 		get
 		{
-			if (magicType == ProjectileType.None)
+			if (gainType == GainType.None)
 			{
 				return 0f;
 			}
-			return skillTree.combatSkills.routes[(int)(magicType - 1)][2].GetGainAddition();
+			return skillTree.combatSkills.routes[(int)(gainType - 1)][2].GetGainAddition();
 		}
 	}
 
@@ -196,11 +193,11 @@ public class SkillManager
 	{
 		get
 		{
-			if (magicType == ProjectileType.None)
+			if (gainType == GainType.None)
 			{
 				return 0f;
 			}
-			return skillTree.combatSkills.routes[(int)(magicType - 1)][2].GetDuration();
+			return skillTree.combatSkills.routes[(int)(gainType - 1)][2].GetDuration();
 		}
 	}
 
@@ -236,7 +233,7 @@ public class SkillManager
 			{
 				return 0;
 			}
-			return skillTree.combatSkills.routes[(int)(magicType - 1)][2].level;
+			return skillTree.combatSkills.routes[(int)(gainType - 1)][2].level;
 		}
 	}
 
@@ -512,13 +509,12 @@ public class SkillManager
 	}
 
 	/// <summary>
-	/// A stored level above MAX_LEVEL is clamped, but experience is zeroed only when the stored
-	/// level is exactly MAX_LEVEL.
+	/// A stored level above MAX_LEVEL is clamped, and experience is zeroed at MAX_LEVEL.
 	/// </summary>
 	public void ResetExperience(int level, int experience)
 	{
 		this.level = Mathf.Min(MAX_LEVEL, level);
-		if (level == MAX_LEVEL)
+		if (this.level == MAX_LEVEL)
 		{
 			experience = 0;
 		}

@@ -1,3 +1,5 @@
+using UnityEngine;
+
 /// <summary>
 /// The coin and gem store. Buying goes through Platform.Purchase (the phone's billing); without a
 /// device nothing is bought. Closing the page calls back whoever opened it.
@@ -12,11 +14,37 @@ public class UIInAppPurchase : NewUIBase
 
 	public MoneyType moneyType;
 
+	/// <summary>
+	/// The six packs of the shown currency, cheapest first.
+	/// </summary>
+	public GameObject[] btPacks;
+
+	public GameObject btClose;
+
 	private PurchaseCallBack purchaseCallBack;
 
 	private void Awake()
 	{
 		UIInAppPurchase._Instance = this;
+	}
+
+	private void Start()
+	{
+		foreach (GameObject button in this.btPacks)
+		{
+			UIEventListener.Get(button).onClick = this.OnPackClick;
+		}
+		UIEventListener.Get(this.btClose).onClick = go => this.Hide();
+	}
+
+	/// <summary>
+	/// Asks billing for the pack: coin packs are purchases 0 to 5, gem packs 6 to 11. A completed
+	/// purchase comes back through Platform's callbacks.
+	/// </summary>
+	private void OnPackClick(GameObject go)
+	{
+		int index = System.Array.IndexOf(this.btPacks, go);
+		Platform.Purchase(this.moneyType == MoneyType.Coin ? index : this.btPacks.Length + index);
 	}
 
 	public void Show(MoneyType moneyType, PurchaseCallBack callBack)

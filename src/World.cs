@@ -289,6 +289,7 @@ public class World : MonoInstance<World>
 			Application.Quit();
 		}
 		MonoInstance<GameSceneController>.instance.SetRenderLevel(GlobalData.mapSizeLevel);
+		this.shop.Init(DataReader.ReadShopEntrys());
 		// Default for a new world. LoadWorldData may replace it.
 		this.timeTicks = 300;
 		SaveHelper.LoadWorldData(this);
