@@ -113,7 +113,10 @@ public class ProgressionTests
         Host.Step();
         Click("btPause");
         Assert.Equal("Completed", Text("txtQuestProgress0"));
+        missions.maxActiveMissionCount = 3;
         Assert.True(Click("btCheck0"));
+        Assert.Equal(3, missions.ActivedMission.Count);
+        missions.maxActiveMissionCount = 10;
         Host.Step();
         Mission wood = missions.GetMissionData().nodes[0].mission;
         wood.OnFinish();
