@@ -96,16 +96,7 @@ public static class Scenes
         }
         Add<IndicatorManager>("IndicatorManager").indicatorList = new Indicator[0];
         Add<AnimalCreator>("AnimalCreator");
-        EntityFactory factory = Add<EntityFactory>("EntityFactory");
-        factory.entityList = new Entity[(int)AnimalType.NULL_END];
-        for (AnimalType type = AnimalType.alpaca; type < AnimalType.NULL_END; type++)
-        {
-            EntityLiving prototype = Host.MakePrefab(type.ToString()).AddComponent<EntityLiving>();
-            prototype.animalType = type;
-            prototype.livingType = Array.IndexOf(Monsters, type) >= 0 ? EntityLivingType.Monster : EntityLivingType.Animal;
-            factory.entityList[(int)type] = prototype;
-        }
-        Add<ProjectileFactory>("ProjectileFactory");
+        BuildCreatures();
         Add<FallObjectController>("FallObjectController");
         Add<TutorialManager>("TutorialManager");
 
@@ -151,6 +142,109 @@ public static class Scenes
         world.worldPlayerSpawnPosition = new Vector3(8.5f, 126f, 8.5f);
     }
 
+    /// <summary>
+    /// The prototypes by entity id: each AnimalType (its id) with the pig's tree for the animals and
+    /// the mummy's for the monsters (the snowman has its own); after them one projectile per
+    /// ProjectileType (id NULL_END + type); and the simple effects.
+    /// </summary>
+    static void BuildCreatures()
+    {
+        EntityFactory factory = Add<EntityFactory>("EntityFactory");
+        factory.entityList = new Entity[(int)AnimalType.NULL_END + (int)ProjectileType.WandMagic + 1];
+        for (AnimalType type = AnimalType.alpaca; type < AnimalType.NULL_END; type++)
+        {
+            GameObject prefab = Host.MakePrefab(type.ToString());
+            Transform particleSpawnPos = new GameObject("ParticleSpawnPos").transform;
+            particleSpawnPos.parent = prefab.transform;
+            particleSpawnPos.localPosition = new Vector3(0f, 2f, 0f);
+            bool monster = Array.IndexOf(Monsters, type) >= 0;
+            EntityLiving prototype = type == AnimalType.snowman ? prefab.AddComponent<EntitySnowMan>()
+                : monster ? prefab.AddComponent<EntityMummy>() : prefab.AddComponent<EntityPig>();
+            prototype.entityID = (int)type;
+            prototype.animalType = type;
+            prototype.livingType = monster ? EntityLivingType.Monster : EntityLivingType.Animal;
+            prototype.particleSpawnPos = particleSpawnPos;
+            prototype.moveSpeed = monster ? 3f : 2f;
+            prototype.maxHealth = monster ? 20f : 10f;
+            prototype.panicTime = monster ? 0.5f : 2f;
+            prototype.experience = monster ? 10 : 5;
+            prototype.dropItems = monster ? new int[0] : new int[] { 274 }; // raw meat
+            prototype.lastTimeTick = -1200; // a day before tick 0: a new cow or sheep is ready at once
+            factory.entityList[prototype.entityID] = prototype;
+        }
+        ProjectileFactory projectiles = Add<ProjectileFactory>("ProjectileFactory");
+        projectiles.prefabList = new EntityProjectile[(int)ProjectileType.WandMagic + 1];
+        for (ProjectileType type = ProjectileType.Fireball; type <= ProjectileType.WandMagic; type++)
+        {
+            GameObject prefab = Host.MakePrefab(type.ToString());
+            EntityProjectile projectile;
+            if (type == ProjectileType.Arrow)
+            {
+                projectile = prefab.AddComponent<EntityProjectile>();
+                projectile.gravity = 9.8f;
+            }
+            else
+            {
+                prefab.AddComponent<ParticleSystem>();
+                EntityMagic magic = prefab.AddComponent<EntityMagic>();
+                magic.maxDistance = 40f;
+                magic.explorationEffect = SimpleEffectType.Explosion;
+                projectile = magic;
+            }
+            projectile.projectileType = type;
+            projectile.width = projectile.height = 0.25f;
+            projectile.entityID = (int)AnimalType.NULL_END + (int)type;
+            projectiles.prefabList[(int)type] = projectile;
+            factory.entityList[projectile.entityID] = projectile;
+        }
+        SimpleEffectPool effects = Add<SimpleEffectPool>("SimpleEffectPool");
+        effects.simpleEffectPrefabList = new GameObject[9];
+        for (SimpleEffectType type = SimpleEffectType.Love; type <= SimpleEffectType.Explosion; type++)
+        {
+            GameObject prefab = Host.MakePrefab(type.ToString());
+            prefab.AddComponent<ParticleSystem>();
+            TargetFollow follow = prefab.AddComponent<TargetFollow>();
+            follow.autoDestruct = true;
+            follow.destructTime = 2f;
+            effects.simpleEffectPrefabList[(int)type] = prefab;
+        }
+    }
+
+    /// <summary>
+    /// The creatures within 24 blocks of the player (kind, state, position, health), and how many
+    /// animals and monsters live.
+    /// </summary>
+    static void PrintCreatures(World world)
+    {
+        int[] count = new int[2];
+        foreach (EntityLiving creature in MonoInstance<AnimalCreator>.instance.usingEntityTable.SelectMany(list => list))
+        {
+            count[(int)creature.livingType]++;
+            if (Vector3.Distance(creature.pos, world.player.pos) < 24f)
+            {
+                Console.WriteLine("creature " + creature.animalType + " " + (creature.bevInputData == null ? "" : creature.bevInputData.curState)
+                    + " at " + creature.pos + ", health " + creature.health);
+            }
+        }
+        Console.WriteLine("creatures: " + count[0] + " animals, " + count[1] + " monsters; player health " + world.player.health);
+    }
+
+    /// <summary>
+    /// PathFinder's search from the block at the player's feet to the surface block DX, DZ away;
+    /// prints the chain from the goal back to the start.
+    /// </summary>
+    static void PrintPath(World world, Vector3i feet, int dx, int dz)
+    {
+        PathFinder finder = new PathFinder();
+        finder.testStartPoint = feet;
+        int x = feet.x + dx, z = feet.z + dz;
+        PathPoint point = finder.CreateEntityPathTo(null, x, world.map.GetHeight(x, z) + 1, z, 64f);
+        for (; point != null; point = point.parent)
+        {
+            Console.WriteLine("path " + point + " " + world.map.GetBlockType(point.xCoord, point.yCoord - 1, point.zCoord));
+        }
+    }
+
     static UIErrorMessage ErrorEntry(string name, Component parent)
     {
         UIErrorMessage entry = Add<UIErrorMessage>(name, parent);
@@ -184,12 +278,13 @@ public static class Scenes
             Console.WriteLine("world: loaded " + world.isLoaded + ", tick " + world.timeTicks + ", day " + world.GetSurvivedDays()
                 + ", player at " + world.player.pos + (world.player.isGrounded ? " on the ground" : "")
                 + ", chunks " + world.map.chunkRectMinX + ".." + world.map.chunkRectMaxX + " x " + world.map.chunkRectMinZ + ".." + world.map.chunkRectMaxZ);
+            PrintCreatures(world);
         }
     }
 
     /// <summary>
     /// The game scene's commands: `walk DX DZ` moves the player by blocks, `place DX DY DZ BLOCK`
-    /// sets a block relative to the player's feet, `skipnight`, `save`.
+    /// sets a block relative to the player's feet, `skipnight`, `save`, `path DX DZ`.
     /// </summary>
     public static void Command(string[] words)
     {
@@ -220,6 +315,9 @@ public static class Scenes
                 break;
             case "save":
                 world.SaveWorldData(false);
+                break;
+            case "path":
+                PrintPath(world, feet, int.Parse(words[1]), int.Parse(words[2]));
                 break;
             default:
                 Console.WriteLine("unknown command " + string.Join(" ", words));

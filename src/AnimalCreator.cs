@@ -100,7 +100,8 @@ public class AnimalCreator : MonoInstance<AnimalCreator>
     }
 
     /// <summary>
-    /// Makes the creature now, from the pool or the prototype; null when the type has none.
+    /// Makes the creature now, from the pool or the prototype, calm and in the list of the chunk
+    /// it stands in; null when the type has none.
     /// </summary>
     public EntityLiving Create(AnimalCreateRequest request)
     {
@@ -126,8 +127,12 @@ public class AnimalCreator : MonoInstance<AnimalCreator>
         entity.lastTimeTick = request.lastTimeTick;
         entity.isTamed = false;
         entity.favorability = 0;
+        entity.hatred = 0;
+        entity.rage = 0f;
+        entity.buffController.SetBuff(BuffType.None, 0, 0f);
         entity.StopAllAction(false);
         entity.Transport(request.pos);
+        entity.AddToChunk();
         usingEntityTable[type].Add(entity);
         return entity;
     }

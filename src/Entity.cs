@@ -9,8 +9,8 @@ using UnityEngine;
 public class Entity : MonoBehaviour
 {
     /// <summary>
-    /// Which entities a query or projectile may hit. Null accepts every entity; any other value
-    /// only entities of that layer.
+    /// Which entities a query or projectile may hit. All and Null accept every entity; any other
+    /// value only entities of that layer.
     /// </summary>
     public enum CollideLayer
     {
@@ -197,6 +197,22 @@ public class Entity : MonoBehaviour
             ResetSavedChunk();
         }
         gameObject.SetActive(false);
+    }
+
+    /// <summary>
+    /// Puts the entity in the entity list of the loaded chunk under it (and out of the list it was
+    /// in), so that chunk saves it.
+    /// </summary>
+    public void AddToChunk()
+    {
+        ResetSavedChunk();
+        World world = MonoInstance<World>.instance;
+        int chunkX = MathHelper.FastFloor(pos.x) + world.centerAxis.x >> 4;
+        int chunkZ = MathHelper.FastFloor(pos.z) + world.centerAxis.z >> 4;
+        if (world.map.IsChunkExist(chunkX, chunkZ))
+        {
+            world.map.GetChunk(chunkX, chunkZ).AddEntity(this);
+        }
     }
 
     public void SetSavedChunk(Chunk chunk)

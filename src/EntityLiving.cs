@@ -18,7 +18,7 @@ public class EntityLiving : Entity
     public float health;
 
     /// <summary>
-    /// World tick of the last milking or shearing; -1 when never.
+    /// World tick of the last milking or shearing; a new creature takes its prototype's value.
     /// </summary>
     public int lastTimeTick = -1;
 
@@ -48,17 +48,47 @@ public class EntityLiving : Entity
 
     public float disappearTime = 2f;
 
+    /// <summary>
+    /// Raised by each hit from the player: a passive creature escapes while it lasts, a monster
+    /// stops fleeing the sun and keeps chasing until it loses the player.
+    /// </summary>
     public int hatred;
 
+    /// <summary>
+    /// Grows by the damage taken; at maxRage a monster makes a rage attack.
+    /// </summary>
     public float rage;
 
-    public float maxRage = 100f;
+    public float maxRage = 10f;
 
-    public float hitTime;
+    /// <summary>
+    /// Damage of one melee blow to the player.
+    /// </summary>
+    public float damage = 2f;
 
-    public float attackDuration;
+    public float attackRadius = 2f;
 
-    public float cooltime;
+    /// <summary>
+    /// A monster chases the player from farther than x up to y blocks away.
+    /// </summary>
+    public Vector2 moveToTargetRange = new Vector2(1f, 24f);
+
+    /// <summary>
+    /// Seconds a hit creature runs in panic.
+    /// </summary>
+    public float panicTime = 2f;
+
+    public float hitTime = 0.4f;
+
+    public float attackDuration = 0.8f;
+
+    public float cooltime = 1.5f;
+
+    /// <summary>
+    /// Time.time when the last attack ended, for the cooltime.
+    /// </summary>
+    [System.NonSerialized]
+    public float lastAttackTime = -1000f;
 
     public Transform particleSpawnPos;
 
@@ -69,13 +99,13 @@ public class EntityLiving : Entity
 
     public int experience;
 
-    public SimpleEffectType smokeEffect = SimpleEffectType.None;
+    public SimpleEffectType smokeEffect = SimpleEffectType.Smoke;
 
     public EntityLivingBuffController buffController = new EntityLivingBuffController();
 
     protected BevNodePrioritySelector bevRoot;
 
-    protected BevInputData bevInputData;
+    public BevInputData bevInputData;
 
     private bool isStopAllAction;
 
@@ -101,6 +131,8 @@ public class EntityLiving : Entity
         bevInputData = new BevInputData();
         bevInputData.entity = this;
         bevInputData.entityPlayer = MonoInstance<World>.instance.player;
+        bevInputData.moveToTargetRange = moveToTargetRange;
+        bevInputData.attackRadius = attackRadius;
         bevRoot = new BevNodePrioritySelector(null);
         bevRoot.AddChildNode(new AnimalBehavior_Die(bevRoot));
         AddExtraBevTreeNode();
@@ -117,7 +149,20 @@ public class EntityLiving : Entity
             }
             bevInputData.Reset();
         }
+        buffController.Update(this, Time.deltaTime);
+        // Frozen, the creature moves at half the speed its nodes set.
+        float slow = buffController.GetBuff() == BuffType.Frozen ? 0.5f : 1f;
+        velocity.x *= slow;
+        velocity.z *= slow;
+        Vector3 walk = velocity;
         base.Update();
+        velocity.x /= slow;
+        velocity.z /= slow;
+        // A walk that a block stops on the ground jumps, so creatures climb one-block steps.
+        if (isGrounded && ((walk.x != 0f && velocity.x == 0f) || (walk.z != 0f && velocity.z == 0f)))
+        {
+            velocity.y = 5f;
+        }
     }
 
     /// <summary>
@@ -143,9 +188,24 @@ public class EntityLiving : Entity
             return;
         }
         health -= damage;
-        if (bevInputData != null)
+        // A blow (a hand, a weapon or a projectile) angers the creature; a fire or ice blow also
+        // sets that debuff at the blow's level. Burning's own damage does neither.
+        if ((type & DamageType.Entity) != 0)
         {
-            bevInputData.isHited = true;
+            hatred++;
+            rage = Mathf.Min(maxRage, rage + damage);
+            if (bevInputData != null)
+            {
+                bevInputData.isHited = true;
+            }
+            if ((type & DamageType.Burning) != 0)
+            {
+                buffController.SetBuff(BuffType.Burning, buffLevel, EntityLivingBuffController.BUFF_TIME);
+            }
+            else if ((type & DamageType.Frozen) != 0)
+            {
+                buffController.SetBuff(BuffType.Frozen, buffLevel, EntityLivingBuffController.BUFF_TIME);
+            }
         }
     }
 

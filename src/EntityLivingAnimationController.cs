@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Plays a creature's legacy animation clips ("walk", "die") on its Animation component.
+/// Plays a creature's legacy animation clips ("walk", "die", "idle", "attack") on its Animation
+/// component.
 /// </summary>
 public class EntityLivingAnimationController : MonoBehaviour
 {
@@ -23,7 +24,7 @@ public class EntityLivingAnimationController : MonoBehaviour
         }
     }
 
-    private void Play(string clip)
+    public void Play(string clip)
     {
         if (animation != null)
         {

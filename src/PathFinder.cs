@@ -108,7 +108,7 @@ public class PathFinder
             {
                 Debug.LogWarning("find end point");
                 Debug.LogWarning("docount:" + count + " cur path count:" + path.GetCount());
-                break;
+                return dequePoint;
             }
             if (dequePoint.SqureDistanceTo(entityEnd) < closestPoint.SqureDistanceTo(entityEnd))
             {
@@ -126,9 +126,9 @@ public class PathFinder
                 {
                     Debug.LogWarning("find end point first");
                     Debug.LogWarning("docount:" + count + " cur path count:" + path.GetCount());
-                    // Reaching the end as a neighbour returns closestPoint, which is the nearest
-                    // dequeued point, not the end point itself.
-                    return closestPoint;
+                    // The end is returned with its parent set, so the chain leads back to the start.
+                    currentPoint.parent = dequePoint;
+                    return currentPoint;
                 }
 
                 // Step and heuristic costs are both squared distances, so a single horizontal step

@@ -305,9 +305,9 @@ public class PhysicsHelper
 
         if (entityFrom != entityCollide)
         {
-            // Only the Null layer or an exact layer match is accepted; All matches only entities
-            // whose own layer is All.
-            if (collideLayer == Entity.CollideLayer.Null || collideLayer == entityCollide.collideLayer)
+            // All (the default of every ray) and Null accept every entity; another layer only
+            // entities of that layer.
+            if (collideLayer == Entity.CollideLayer.All || collideLayer == Entity.CollideLayer.Null || collideLayer == entityCollide.collideLayer)
             {
                 if (aabbFrom.intersectWith (entityCollide.aabb))
                 {

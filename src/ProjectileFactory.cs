@@ -46,7 +46,8 @@ public class ProjectileFactory : MonoInstance<ProjectileFactory>
     }
 
     /// <summary>
-    /// A projectile at spawnPos that turns toward targetRot; null when the type has no prefab.
+    /// A projectile at spawnPos that turns toward targetRot, saved with the chunk it starts in; null
+    /// when the type has no prefab.
     /// </summary>
     public EntityProjectile Create(ProjectileType type, Vector3 spawnPos, Quaternion spawnRot, Quaternion targetRot, float speed, float damage, Entity.CollideLayer targetLayer, Vector3 sourcePos, int buffLevel)
     {
@@ -73,6 +74,7 @@ public class ProjectileFactory : MonoInstance<ProjectileFactory>
         projectile.sourcePos = sourcePos;
         projectile.buffLevel = buffLevel;
         projectile.Reset();
+        projectile.AddToChunk();
         usingProjectiles.Add(projectile);
         return projectile;
     }

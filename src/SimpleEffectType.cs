@@ -4,5 +4,7 @@
 public enum SimpleEffectType
 {
 	None = -1,
-	Love
+	Love,
+	Smoke,
+	Explosion
 }
