@@ -74,6 +74,8 @@ public class ProjectileFactory : MonoInstance<ProjectileFactory>
         projectile.sourcePos = sourcePos;
         projectile.buffLevel = buffLevel;
         projectile.Reset();
+        // Launched along its spawn facing; magic steers itself each frame, an arrow flies on.
+        projectile.velocity = projectile.transform.forward * speed;
         projectile.AddToChunk();
         usingProjectiles.Add(projectile);
         return projectile;
