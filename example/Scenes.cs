@@ -149,6 +149,160 @@ public static class Scenes
         world.player = player;
         world.handHolder = player.handHolder;
         world.worldPlayerSpawnPosition = new Vector3(8.5f, 126f, 8.5f);
+        BuildPackageScreens(scene);
+    }
+
+    /// <summary>
+    /// The package screens: the HUD's quick slots and backpack button, the backpack with its tabs
+    /// (equipment, crafting, skill, mount), the oven and the chest, and the icon table, whose
+    /// blank placeholder sprites are named after the blocks and items.
+    /// </summary>
+    static void BuildPackageScreens(GameSceneController scene)
+    {
+        Transform Child(string name, Component parent, bool active = true)
+        {
+            GameObject go = new GameObject(name);
+            go.transform.parent = parent.transform;
+            go.SetActive(active);
+            return go.transform;
+        }
+        GameObject Button(string name, Component parent)
+        {
+            UISprite sprite = Add<UISprite>(name, parent);
+            sprite.spriteName = name;
+            return sprite.gameObject.AddComponent<UIEventListener>().gameObject;
+        }
+        NewUIItemPackageEntry Fill(GameObject go)
+        {
+            NewUIItemPackageEntry entry = go.AddComponent<NewUIItemPackageEntry>();
+            entry.imgBt = Button("imgBt", entry).GetComponent<UISprite>();
+            entry.txtNum = Label("txtNum", entry);
+            entry.durabilityBar = Add<NewUIDurabilityBar>("durability", entry);
+            entry.imgSelected = Add<UISprite>("selected", entry);
+            entry.imgSelected.spriteName = "selected";
+            entry.imgSelected.enabled = false;
+            return entry;
+        }
+        NewUIItemPackageEntry[] Slots(string prefix, Component parent, int count)
+        {
+            return Enumerable.Range(0, count).Select(i => Fill(Child(prefix + i, parent).gameObject)).ToArray();
+        }
+
+        UIItemIconFactory icons = Add<UIItemIconFactory>("UIItemIconFactory");
+        var iconRows = Enum.GetValues(typeof(BlockType)).Cast<BlockType>().Select(t => new TextureIDEntry { id = (int)t, spriteName = t.ToString() }).ToList();
+        iconRows.AddRange(DataReader.ReadLines("Items").Select(line => DataReader.Split(line)).Select(f => new TextureIDEntry { id = int.Parse(f[0]), spriteName = f[1] }));
+        icons.textureIDEntrys = iconRows.ToArray();
+
+        NewUIPlaying playing = scene.uiPlaying;
+        playing.gameObject.AddComponent<UIPanel>();
+        playing.shortPackage = Child("ShortPackage", playing).gameObject;
+        playing.shortEntrys = Slots("item", playing.shortPackage.transform, 10);
+        playing.imgPackage = Button("btPackage", playing).GetComponent<UISprite>();
+        playing.imgPackage.gameObject.AddComponent<UIPackageButtonEvent>().uiPlaying = playing;
+        playing.buttonMask = Child("buttonMask", playing, false).gameObject;
+        playing.txtCoins = Label("txtCoins", playing);
+        playing.txtGems = Label("txtGems", playing);
+        playing.bossHealthBar = Add<UISlider>("BossHealth", playing);
+        playing.bossHealthBar.gameObject.SetActive(false);
+
+        NewUIPackage package = scene.uiPackage;
+        package.uiPanelPackage = package.gameObject.AddComponent<UIPanel>();
+        package.btClose = Button("btClose", package);
+        package.buttonMask = Child("buttonMask", package, false).gameObject;
+        NewUITabHolder holder = package.uiTabHolder = Add<NewUITabHolder>("Tabs", package);
+        NewUITabEquip equip = package.uiTabEquip = Add<NewUITabEquip>("TabEquip", package);
+        NewUITabCrafting crafting = package.uiTabCrafting = Add<NewUITabCrafting>("TabCrafting", package);
+        holder.tabs = new[] { equip.gameObject, crafting.gameObject, Child("TabSkill", package).gameObject, package.uiTabMount.gameObject };
+        holder.tabButtons = new[] { "tabEquip", "tabCrafting", "tabSkill", "tabMount" }.Select((name, i) =>
+        {
+            TabButtonEntry tab = Button(name, holder).AddComponent<TabButtonEntry>();
+            tab.button = tab.gameObject.AddComponent<UIButton>();
+            tab.btImg = tab.GetComponent<UISprite>();
+            tab.selectedSpriteName = name + "Selected";
+            tab.unselectedSpriteName = name;
+            UIPackageTabButtonEvent click = tab.gameObject.AddComponent<UIPackageTabButtonEvent>();
+            click.uiTabHolder = holder;
+            click.tabIndex = i;
+            return tab;
+        }).ToArray();
+        PackageTabBarLayout tabBar = holder.gameObject.AddComponent<PackageTabBarLayout>();
+        tabBar.uiRoot = Add<UIRoot>("UI Root");
+        tabBar.trTab = holder.tabButtons.Select(tab => tab.transform).ToArray();
+        tabBar.initOffset = 100;
+
+        equip.itemEntrys = Slots("item", Child("Bag", equip), 30);
+        equip.equipEntrys = Slots("equip", equip, 4);
+        EquipMaterialController model = equip.equipMaterialController = Add<EquipMaterialController>("PlayerModel", equip);
+        Renderer[] Part(string name) => new Renderer[] { Add<MeshRenderer>(name, model) };
+        Material[] Materials(string name) => Enumerable.Range(0, 5).Select(i => new Material(Shader.Find("Diffuse")) { name = name + i }).ToArray();
+        model.headRenderer = Part("head");
+        model.bodyRenderer = Part("body");
+        model.legRenderer = Part("leg");
+        model.footRenderer = Part("foot");
+        model.handRenderer = Part("hand");
+        model.helmetRenderer = Part("helmet");
+        model.helmetExtraRenderer = Part("helmetExtra");
+        model.chestplateRenderer = Part("chestplate");
+        model.chestplateExtraRenderer = Part("chestplateExtra");
+        model.legginsRenderer = Part("leggins");
+        model.shoesRenderer = Part("shoes");
+        model.mainHandRenderer = Part("mainHand");
+        model.mainMaterial = Materials("main");
+        model.equipMaterial = Materials("equip");
+        model.equipExtraMaterial = Materials("equipExtra");
+        model.handMaterial = Materials("hand");
+        UIEquipShowStatusEvent showStatus = Button("imgPlayer", equip).AddComponent<UIEquipShowStatusEvent>();
+        showStatus.uiTabEquip = equip;
+        showStatus.target = model.transform;
+        showStatus.speed = 1f;
+        equip.dialogStatus = Child("Status", equip, false).gameObject;
+        equip.txtHealth = Label("txtHealth", equip.dialogStatus.transform);
+        equip.txtDamage = Label("txtDamage", equip.dialogStatus.transform);
+        equip.txtDefence = Label("txtDefence", equip.dialogStatus.transform);
+
+        NewUIItemCraftEntry craftPrefab = Host.MakePrefab("CraftEntry").AddComponent<NewUIItemCraftEntry>();
+        craftPrefab.imgBt = Button("imgBt", craftPrefab).GetComponent<UISprite>();
+        craftPrefab.txtNum = Label("txtNum", craftPrefab);
+        craftPrefab.txtMaterial = Label("txtMaterial", craftPrefab);
+        crafting.prefabCraftEntry = craftPrefab.gameObject;
+        crafting.craftList = Child("Recipes", crafting).gameObject;
+        crafting.craftPosOffset = new Vector2(80f, -80f);
+        package.gameObject.SetActive(false);
+
+        NewUIConverter oven = scene.uiConverter = Add<NewUIConverter>("UIConverter");
+        oven.prefabCraftEntry = craftPrefab.gameObject;
+        oven.craftList = Child("Recipes", oven).gameObject;
+        oven.craftPosOffset = new Vector2(80f, -80f);
+        oven.uiQueueEntrys = Slots("queue", oven, 4);
+        oven.btFuel = Button("btFuel", oven);
+        oven.btClose = Button("btClose", oven);
+        oven.dialogFuel = Child("DialogFuel", oven).gameObject;
+        Button("background", oven.dialogFuel.transform).AddComponent<UIConverterFuelBackgroundTouchEvent>().uiConverter = oven;
+        oven.fuelEntrys = Slots("fuel", oven.dialogFuel.transform, 6);
+        oven.txtFuel = Label("txtFuel", oven);
+        oven.progressBar = Add<UISlider>("Progress", oven);
+        oven.gameObject.SetActive(false);
+
+        UIChest chest = scene.uiChest = Add<UIChest>("UIChest");
+        chest.buttonMask = Child("buttonMask", chest, false).gameObject;
+        chest.imgClose = Button("btClose", chest).GetComponent<UISprite>();
+        GameObject slotPrefab = Fill(Host.MakePrefab("ItemEntry")).gameObject;
+        UIChestPackage Grid(string name)
+        {
+            UIChestPackage grid = Add<UIChestPackage>(name, chest);
+            grid.itemScrollView = grid.gameObject.AddComponent<UIScrollView>();
+            grid.uiChest = chest;
+            grid.prefabItem = slotPrefab;
+            grid.firstItemPos = Child("first", grid);
+            grid.itemPosOffset = new Vector2(60f, -60f);
+            grid.buttonMask = Child("buttonMask", grid, false).gameObject;
+            return grid;
+        }
+        chest.uiChestPackage = Grid("Chest");
+        chest.uiChestPlayerPackage = Grid("Bag");
+        chest.uiChestPackage.otherPackage = chest.uiChestPlayerPackage;
+        chest.uiChestPlayerPackage.otherPackage = chest.uiChestPackage;
+        chest.gameObject.SetActive(false);
     }
 
     static UIErrorMessage ErrorEntry(string name, Component parent)
@@ -184,12 +338,14 @@ public static class Scenes
             Console.WriteLine("world: loaded " + world.isLoaded + ", tick " + world.timeTicks + ", day " + world.GetSurvivedDays()
                 + ", player at " + world.player.pos + (world.player.isGrounded ? " on the ground" : "")
                 + ", chunks " + world.map.chunkRectMinX + ".." + world.map.chunkRectMaxX + " x " + world.map.chunkRectMinZ + ".." + world.map.chunkRectMaxZ);
+            Console.WriteLine("hand: item " + world.handHolder.currentHoldItemId);
         }
     }
 
     /// <summary>
     /// The game scene's commands: `walk DX DZ` moves the player by blocks, `place DX DY DZ BLOCK`
-    /// sets a block relative to the player's feet, `skipnight`, `save`.
+    /// sets a block relative to the player's feet, `give ID COUNT` puts items in the bag,
+    /// `skipnight`, `save`.
     /// </summary>
     public static void Command(string[] words)
     {
@@ -217,6 +373,10 @@ public static class Scenes
             case "skipnight":
                 world.SkipNight();
                 Host.Step();
+                break;
+            case "give":
+                world.itemPackage.AddItem(int.Parse(words[1]), int.Parse(words[2]), -1);
+                Console.WriteLine("gave " + words[2] + " of item " + words[1]);
                 break;
             case "save":
                 world.SaveWorldData(false);

@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// The rules of one block type. Block.blocks holds one shared instance per type id, built from the
-/// Blocks table; the subclasses in src (water, lily, lily pad, wood) are the entries of their types.
+/// Blocks table; the subclasses in src (water, lily, lily pad, wood, oven, chest) are the entries of their types.
 /// </summary>
 public class Block
 {
@@ -79,6 +79,8 @@ public class Block
 			case BlockType.WaterLily: block = new BlockWaterLily(type, material); break;
 			case BlockType.WaterLilyPad: block = new BlockWaterLilyPad(type, material); break;
 			case BlockType.Wood: block = new BlockWood(type, material); break;
+			case BlockType.Oven: block = new BlockOven(type, material); break;
+			case BlockType.Chest: block = new BlockChest(type, material); break;
 			default: block = new Block(type, material); break;
 			}
 			block.flags = f[2];

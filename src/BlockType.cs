@@ -56,5 +56,6 @@ public enum BlockType : byte
 	CorrodedDirtSurface = 49,
 	LightCorrodedDirt = 50,
 	Cactus = 51,
-	Sugarbeet = 52
+	Sugarbeet = 52,
+	Chest = 53
 }

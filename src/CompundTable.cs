@@ -49,4 +49,12 @@ public static class CompundTable
 		}
 		return true;
 	}
+
+	/// <summary>
+	/// The recipe with that id, or null.
+	/// </summary>
+	public static Recipe GetRecipe(int id)
+	{
+		return recipeList.Find(recipe => recipe.id == id);
+	}
 }

@@ -38,6 +38,12 @@ public class EntityPlayer : Entity
     /// </summary>
     public bool isOnPortal;
 
+    /// <summary>
+    /// The worn armour: head, body, legs, hands (NewUITabEquip).
+    /// </summary>
+    [System.NonSerialized]
+    public ItemPackage equipPackage = new ItemPackage(4);
+
     [System.NonSerialized]
     public SkillManager skillManager;
 
@@ -158,6 +164,20 @@ public class EntityPlayer : Entity
             return handDamage;
         }
         return toolProperty.damage + skillManager.EnchantDamage;
+    }
+
+    /// <summary>
+    /// The defence of the worn armour (its table damage).
+    /// </summary>
+    public float GetDefence()
+    {
+        float defence = 0f;
+        foreach (ItemPackageEntry entry in equipPackage.itemEntrys)
+        {
+            ItemToolProperty armour = Item.GetItemProperty(entry.id) as ItemToolProperty;
+            defence += armour != null ? armour.damage : 0f;
+        }
+        return defence;
     }
 
     /// <summary>

@@ -18,6 +18,10 @@ public class GameSceneController : MonoInstance<GameSceneController>
 
 	public NewUIPackage uiPackage;
 
+	public UIChest uiChest;
+
+	public NewUIConverter uiConverter;
+
 	public UIInAppPurchase uiInAppPurchase;
 
 	public UIShop uiShop;
@@ -37,6 +41,15 @@ public class GameSceneController : MonoInstance<GameSceneController>
 	public GameObject uiRevive;
 
 	public TweenAlpha blackMask;
+
+	private void Start()
+	{
+		// The chest's close sprite has no script of its own.
+		UIEventListener.Get(this.uiChest.imgClose.gameObject).onClick = delegate(GameObject go)
+		{
+			this.uiChest.Hide();
+		};
+	}
 
 	/// <summary>
 	/// Far clip plane fitting the meshed chunks: levels 0 to 2 are GlobalData.mapSizeLevel, a map

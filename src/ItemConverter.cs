@@ -1,5 +1,6 @@
 /// <summary>
-/// Turns items of a package into other items (crafting).
+/// Turns items of a package into other items (crafting) by CompundTable's recipes; the ovens take
+/// their materials and give their products through it too.
 /// </summary>
 public class ItemConverter
 {
@@ -8,5 +9,55 @@ public class ItemConverter
 	public ItemConverter(ItemPackage itemPackage)
 	{
 		this.itemPackage = itemPackage;
+	}
+
+	public bool HasMaterials(CompundTable.Recipe recipe)
+	{
+		for (int i = 0; i < recipe.materialIDs.Length; i++)
+		{
+			if (this.itemPackage.GetItemCount(recipe.materialIDs[i]) < recipe.materialCounts[i])
+			{
+				return false;
+			}
+		}
+		return true;
+	}
+
+	public void TakeMaterials(CompundTable.Recipe recipe)
+	{
+		for (int i = 0; i < recipe.materialIDs.Length; i++)
+		{
+			this.itemPackage.RemoveItem(recipe.materialIDs[i], recipe.materialCounts[i]);
+		}
+	}
+
+	/// <summary>
+	/// Puts the recipe's product in the package (tools at full durability) and counts it for the
+	/// achievements; false, with nothing added, when it does not fit.
+	/// </summary>
+	public bool AddProduct(CompundTable.Recipe recipe)
+	{
+		if (this.itemPackage.CheckPackageCapacityForAddItem(recipe.productID, recipe.productCount) > 0)
+		{
+			return false;
+		}
+		ItemToolProperty tool = Item.GetItemProperty(recipe.productID) as ItemToolProperty;
+		this.itemPackage.AddItem(recipe.productID, recipe.productCount, tool != null ? tool.durability : -1);
+		GlobalData.achievementManager.AddCraftItemCount(recipe.productID, recipe.productCount);
+		return true;
+	}
+
+	/// <summary>
+	/// Crafts the recipe from the package: false when a material is missing or the product does
+	/// not fit, and then nothing is taken.
+	/// </summary>
+	public bool Compound(CompundTable.Recipe recipe)
+	{
+		if (recipe == null || !this.HasMaterials(recipe) || this.itemPackage.CheckPackageCapacityForAddItem(recipe.productID, recipe.productCount) > 0)
+		{
+			return false;
+		}
+		this.TakeMaterials(recipe);
+		return this.AddProduct(recipe);
 	}
 }

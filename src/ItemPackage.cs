@@ -2,7 +2,8 @@ using LibNbt.Tags;
 
 /// <summary>
 /// A set of item slots: the player's inventory (the first slots are the quick bar) or a chest.
-/// A slot holds any number of one item; items with a durability do not stack.
+/// A slot holds any number of one item; items with a durability do not stack. An empty slot holds an
+/// entry with id -1, so the chest screen can swap an item into it.
 /// </summary>
 public class ItemPackage
 {
@@ -23,10 +24,22 @@ public class ItemPackage
 	{
 		this.currentCapacity = capacity;
 		this.itemEntrys = new ItemPackageEntry[capacity];
+		this.FillEmptySlots();
+	}
+
+	private void FillEmptySlots()
+	{
+		for (int i = 0; i < this.currentCapacity; i++)
+		{
+			if (this.itemEntrys[i] == null)
+			{
+				this.itemEntrys[i] = new ItemPackageEntry(-1, 0, -1);
+			}
+		}
 	}
 
 	/// <summary>
-	/// The entry in slot, or null when the slot is empty or out of range.
+	/// The entry in slot (id -1 when the slot is empty), or null out of range.
 	/// </summary>
 	public ItemPackageEntry GetItemPackageEntry(int slot)
 	{
@@ -58,7 +71,7 @@ public class ItemPackage
 		for (int i = 0; i < this.currentCapacity && amount > 0; i++)
 		{
 			ItemPackageEntry entry = this.itemEntrys[i];
-			if (entry == null || (entry.id == id && entry.durability < 0))
+			if (entry.id < 0 || (entry.id == id && entry.durability < 0))
 			{
 				return 0;
 			}
@@ -84,7 +97,7 @@ public class ItemPackage
 		}
 		for (int i = 0; i < this.currentCapacity && amount > 0; i++)
 		{
-			if (this.itemEntrys[i] == null)
+			if (this.itemEntrys[i].id < 0)
 			{
 				int count = durability < 0 ? amount : 1;
 				this.itemEntrys[i] = new ItemPackageEntry(id, count, durability);
@@ -125,7 +138,7 @@ public class ItemPackage
 		{
 			if (this.itemEntrys[i] == entry)
 			{
-				this.itemEntrys[i] = null;
+				this.itemEntrys[i] = new ItemPackageEntry(-1, 0, -1);
 			}
 		}
 	}
@@ -138,7 +151,7 @@ public class ItemPackage
 		for (int i = 0; i < this.currentCapacity; i++)
 		{
 			ItemPackageEntry entry = this.itemEntrys[i];
-			if (entry != null)
+			if (entry.id >= 0)
 			{
 				NbtCompound item = new NbtCompound();
 				item.Tags.Add(new NbtInt("slot", i));
@@ -164,5 +177,18 @@ public class ItemPackage
 			entry.maxDurability = item.Get<NbtInt>("maxDurability").Value;
 			this.itemEntrys[item.Get<NbtInt>("slot").Value] = entry;
 		}
+		this.FillEmptySlots();
+	}
+
+	/// <summary>
+	/// The chest screen's bookkeeping when it swaps slots; GetItemCount sums the slots, so there is
+	/// no total to keep.
+	/// </summary>
+	public void AddItemCount(int id, int count)
+	{
+	}
+
+	public void RemoveItemCount(int id, int count)
+	{
 	}
 }

@@ -5,7 +5,7 @@ using UnityEngine;
 
 /// <summary>
 /// The save folders and the per-world files, all NBT: world.dat (clock, seed, base camp, map
-/// markers), player.dat (position, health, inventory) and tiles.dat (converters, portals). The
+/// markers), player.dat (position, health, inventory, armour) and tiles.dat (converters, portals). The
 /// chunks are written by ChunkProvider into the world folder's "chunks" folder.
 /// </summary>
 public static class SaveHelper
@@ -75,6 +75,10 @@ public static class SaveHelper
 		MonoInstance<World>.instance.playerSpawnPosition = new Vector3(root.Get<NbtFloat>("x").Value, root.Get<NbtFloat>("y").Value, root.Get<NbtFloat>("z").Value);
 		player.health = root.Get<NbtFloat>("health").Value;
 		itemPackage.SetNbtData(root.Get<NbtCompound>("package"));
+		if (root.Get<NbtCompound>("equip") != null)
+		{
+			player.equipPackage.SetNbtData(root.Get<NbtCompound>("equip"));
+		}
 	}
 
 	public static void SavePlayerData(EntityPlayer player, ItemPackage itemPackage)
@@ -86,6 +90,7 @@ public static class SaveHelper
 		root.Tags.Add(new NbtFloat("z", position.z));
 		root.Tags.Add(new NbtFloat("health", player.health));
 		root.Tags.Add(itemPackage.GetNbtData("package"));
+		root.Tags.Add(player.equipPackage.GetNbtData("equip"));
 		SaveHelper.Save("player.dat", root);
 	}
 
