@@ -321,11 +321,11 @@ public static class Scenes
         Console.WriteLine("== screen: " + Application.loadedLevelName + " ==");
         foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>().Where(l => l.isVisible && l.text != ""))
         {
-            Console.WriteLine("label " + label.name + ": " + label.text);
+            Console.WriteLine("label " + (label.transform.parent != null ? label.transform.parent.name + "/" : "") + label.name + ": " + label.text);
         }
         foreach (UISprite sprite in UnityEngine.Object.FindObjectsOfType<UISprite>().Where(s => s.isVisible))
         {
-            Console.WriteLine("sprite " + sprite.name + ": " + sprite.spriteName);
+            Console.WriteLine("sprite " + (sprite.transform.parent != null ? sprite.transform.parent.name + "/" : "") + sprite.name + ": " + sprite.spriteName);
         }
         int chunkMeshes = UnityEngine.Object.FindObjectsOfType<MeshFilter>().Count(m => m.gameObject.activeInHierarchy && m.mesh != null && m.mesh.triangles.Length > 0);
         if (chunkMeshes > 0)

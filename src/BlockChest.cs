@@ -3,15 +3,15 @@
 /// </summary>
 public class BlockChest : Block
 {
-	public BlockChest(BlockType type, DiggingType material) : base(type, material) {}
+    public BlockChest(BlockType type, DiggingType material) : base(type, material) {}
 
-	public override bool OnHit(AABB hitAABB)
-	{
-		World world = MonoInstance<World>.instance;
-		// The hit box is in render space, so centerAxis shifts it back to map coordinates.
-		Vector3i pos = (Vector3i)hitAABB.getPos() + world.centerAxis;
-		Chunk chunk = world.map.GetChunk(pos.x >> 4, pos.z >> 4);
-		MonoInstance<GameSceneController>.instance.uiChest.Show(world.chestPackageController.GetChestPackage(chunk, pos), chunk);
-		return true;
-	}
+    public override bool OnHit(AABB hitAABB)
+    {
+        World world = MonoInstance<World>.instance;
+        // The hit box is in render space, so centerAxis shifts it back to map coordinates.
+        Vector3i pos = (Vector3i)hitAABB.getPos() + world.centerAxis;
+        Chunk chunk = world.map.GetChunk(pos.x >> 4, pos.z >> 4);
+        MonoInstance<GameSceneController>.instance.uiChest.Show(world.chestPackageController.GetChestPackage(chunk, pos), chunk);
+        return true;
+    }
 }

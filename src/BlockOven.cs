@@ -4,20 +4,20 @@
 /// </summary>
 public class BlockOven : Block
 {
-	public BlockOven(BlockType type, DiggingType material) : base(type, material) {}
+    public BlockOven(BlockType type, DiggingType material) : base(type, material) {}
 
-	public override bool OnHit(AABB hitAABB)
-	{
-		// The hit box is in render space, so centerAxis shifts it back to map coordinates.
-		Vector3i pos = (Vector3i)hitAABB.getPos() + MonoInstance<World>.instance.centerAxis;
-		MonoInstance<GameSceneController>.instance.uiConverter.Show(MonoInstance<World>.instance.itemConverterCtrl.GetConverter(pos));
-		return true;
-	}
+    public override bool OnHit(AABB hitAABB)
+    {
+        // The hit box is in render space, so centerAxis shifts it back to map coordinates.
+        Vector3i pos = (Vector3i)hitAABB.getPos() + MonoInstance<World>.instance.centerAxis;
+        MonoInstance<GameSceneController>.instance.uiConverter.Show(MonoInstance<World>.instance.itemConverterCtrl.GetConverter(pos));
+        return true;
+    }
 
-	public override bool NeedUpdate() { return true; }
+    public override bool NeedUpdate() { return true; }
 
-	public override void UpdateTick(World world, Chunk chunk, int x, int y, int z)
-	{
-		world.itemConverterCtrl.UpdateTick(new Vector3i((chunk.chunkX << 4) + x, y, (chunk.chunkZ << 4) + z));
-	}
+    public override void UpdateTick(World world, Chunk chunk, int x, int y, int z)
+    {
+        world.itemConverterCtrl.UpdateTick(new Vector3i((chunk.chunkX << 4) + x, y, (chunk.chunkZ << 4) + z));
+    }
 }

@@ -5,26 +5,26 @@ using UnityEngine;
 /// </summary>
 public class NewUITabHolder : MonoBehaviour
 {
-	public GameObject[] tabs;
+    public GameObject[] tabs;
 
-	public TabButtonEntry[] tabButtons;
+    public TabButtonEntry[] tabButtons;
 
-	public int currentSelect;
+    public int currentSelect;
 
-	public void SetSelect(int tabIndex)
-	{
-		this.currentSelect = tabIndex;
-		for (int i = 0; i < this.tabs.Length; i++)
-		{
-			NGUITools.SetActive(this.tabs[i], i == tabIndex);
-			if (i == tabIndex)
-			{
-				this.tabButtons[i].SetSelected();
-			}
-			else
-			{
-				this.tabButtons[i].SetUnselected();
-			}
-		}
-	}
+    public void SetSelect(int tabIndex)
+    {
+        this.currentSelect = tabIndex;
+        for (int i = 0; i < this.tabs.Length; i++)
+        {
+            NGUITools.SetActive(this.tabs[i], i == tabIndex);
+            if (i == tabIndex)
+            {
+                this.tabButtons[i].SetSelected();
+            }
+            else
+            {
+                this.tabButtons[i].SetUnselected();
+            }
+        }
+    }
 }

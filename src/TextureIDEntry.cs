@@ -4,7 +4,7 @@
 [System.Serializable]
 public class TextureIDEntry
 {
-	public int id;
+    public int id;
 
-	public string spriteName;
+    public string spriteName;
 }
