@@ -11,7 +11,13 @@ public class BlockChest : Block
         // The hit box is in render space, so centerAxis shifts it back to map coordinates.
         Vector3i pos = (Vector3i)hitAABB.getPos() + world.centerAxis;
         Chunk chunk = world.map.GetChunk(pos.x >> 4, pos.z >> 4);
-        MonoInstance<GameSceneController>.instance.uiChest.Show(world.chestPackageController.GetChestPackage(chunk, pos), chunk);
+        UIChest uiChest = MonoInstance<GameSceneController>.instance.uiChest;
+        // The chest screen's close sprite has no script of its own.
+        UIEventListener.Get(uiChest.imgClose.gameObject).onClick = delegate(UnityEngine.GameObject go)
+        {
+            uiChest.Hide();
+        };
+        uiChest.Show(world.chestPackageController.GetChestPackage(chunk, pos), chunk);
         return true;
     }
 }

@@ -42,15 +42,6 @@ public class GameSceneController : MonoInstance<GameSceneController>
 
 	public TweenAlpha blackMask;
 
-	private void Start()
-	{
-		// The chest's close sprite has no script of its own.
-		UIEventListener.Get(this.uiChest.imgClose.gameObject).onClick = delegate(GameObject go)
-		{
-			this.uiChest.Hide();
-		};
-	}
-
 	/// <summary>
 	/// Far clip plane fitting the meshed chunks: levels 0 to 2 are GlobalData.mapSizeLevel, a map
 	/// of (level + 2) * 4 chunks with the outer ring unmeshed; level 3 is the boss arena, six
