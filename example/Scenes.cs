@@ -344,7 +344,7 @@ public static class Scenes
 
     /// <summary>
     /// The game scene's commands: `walk DX DZ` moves the player by blocks, `place DX DY DZ BLOCK`
-    /// sets a block relative to the player's feet, `give ID COUNT` puts items in the bag,
+    /// sets a block relative to the player's feet, `give ITEM COUNT` puts items in the bag,
     /// `skipnight`, `save`.
     /// </summary>
     public static void Command(string[] words)
@@ -375,8 +375,9 @@ public static class Scenes
                 Host.Step();
                 break;
             case "give":
-                world.itemPackage.AddItem(int.Parse(words[1]), int.Parse(words[2]), -1);
-                Console.WriteLine("gave " + words[2] + " of item " + words[1]);
+                int id = Array.FindIndex(Item.itemList, i => i != null && i.name == words[1]);
+                ItemToolProperty tool = Item.GetItemProperty(id) as ItemToolProperty;
+                world.itemPackage.AddItem(id, int.Parse(words[2]), tool != null ? tool.durability : -1);
                 break;
             case "save":
                 world.SaveWorldData(false);
