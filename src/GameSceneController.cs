@@ -18,6 +18,10 @@ public class GameSceneController : MonoInstance<GameSceneController>
 
 	public NewUIPackage uiPackage;
 
+	public UIChest uiChest;
+
+	public NewUIConverter uiConverter;
+
 	public UIInAppPurchase uiInAppPurchase;
 
 	public UIShop uiShop;

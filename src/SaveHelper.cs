@@ -6,8 +6,8 @@ using UnityEngine;
 
 /// <summary>
 /// The save folders and the per-world files, all NBT: world.dat (clock, seed, base camp, map
-/// markers, missions, the shop's offers), player.dat (position, health, inventory, level and
-/// skills) and tiles.dat (converters, portals). The chunks are written by ChunkProvider into the
+/// markers, missions, the shop's offers), player.dat (position, health, inventory, armour, level
+/// and skills) and tiles.dat (converters, portals). The chunks are written by ChunkProvider into the
 /// world folder's "chunks" folder.
 /// </summary>
 public static class SaveHelper
@@ -126,6 +126,7 @@ public static class SaveHelper
 		{
 			node.level = skills[next++];
 		}
+		player.equipPackage.SetNbtData(root.Get<NbtCompound>("equip"));
 	}
 
 	public static void SavePlayerData(EntityPlayer player, ItemPackage itemPackage)
@@ -148,6 +149,7 @@ public static class SaveHelper
 		}
 		skills.AddRange(skillManager.skillTree.passiveSkills.ConvertAll(node => node.level));
 		root.Tags.Add(new NbtIntArray("skills", skills.ToArray()));
+		root.Tags.Add(player.equipPackage.GetNbtData("equip"));
 		SaveHelper.Save("player.dat", root);
 	}
 

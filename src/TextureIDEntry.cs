@@ -1,5 +1,5 @@
 /// <summary>
-/// One row of UIItemIconFactory's table: the atlas sprite of an item id.
+/// One row of UIItemIconFactory's table: an item id and its icon's sprite name.
 /// </summary>
 [System.Serializable]
 public class TextureIDEntry

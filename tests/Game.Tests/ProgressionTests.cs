@@ -70,6 +70,8 @@ public class ProgressionTests
         SkillManager skills = LoadGame().player.skillManager;
         skills.AddExperience(100 + 150 + 200);
         SkillRoutes combat = skills.skillTree.combatSkills;
+        Click("btPackage");
+        Click("/UIPackage/Tabs/tabSkill");
 
         Click("skillCombat0_1");
         Click("skillCombat0_1");
@@ -136,6 +138,8 @@ public class ProgressionTests
         Assert.True(portal.CheckComplete());
 
         Click("btResume");
+        Click("btPackage");
+        Click("/UIPackage/Tabs/tabSkill");
         Click("skillPassive0");
         Click("skillPassive0");
         for (int id = 300; id < 330; id++)
@@ -191,7 +195,7 @@ public class ProgressionTests
         Assert.False(store.activeSelf);
         Assert.Equal(0, GlobalData.coins + GlobalData.gems);
 
-        Click("imgBt");
+        Click("/UIShop/UIShopPackage/ShopPackageView/item0/imgBt");
         Assert.Equal("7", Text("txtSellPrice"));
         Click("btSell");
         Assert.Equal(7, GlobalData.coins);
