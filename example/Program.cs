@@ -36,18 +36,21 @@ public static class Program
     }
 
     /// <summary>
-    /// One finger down at a screen point, held for the given seconds, then lifted.
+    /// One finger down at a screen point, moved evenly to another (or held still) for the given
+    /// seconds of frames, then lifted.
     /// </summary>
-    static void Touch(Vector2 position, float seconds)
+    public static void Touch(Vector2 from, Vector2 to, float seconds)
     {
-        Host.SetTouches(new Touch { position = position, phase = TouchPhase.Began });
+        Host.SetTouches(new Touch { position = from, phase = TouchPhase.Began });
         Host.Step();
-        for (float held = 0f; held < seconds; held += 1f / 30f)
+        int frames = (int)Math.Round(seconds * 30f);
+        for (int i = 1; i <= frames; i++)
         {
-            Host.SetTouches(new Touch { position = position, phase = TouchPhase.Stationary });
+            Vector2 position = from + (to - from) * ((float)i / frames);
+            Host.SetTouches(new Touch { position = position, phase = from == to ? TouchPhase.Stationary : TouchPhase.Moved });
             Host.Step();
         }
-        Host.SetTouches(new Touch { position = position, phase = TouchPhase.Ended });
+        Host.SetTouches(new Touch { position = to, phase = TouchPhase.Ended });
         Host.Step();
     }
 
@@ -66,10 +69,12 @@ public static class Program
                 Host.Run(int.Parse(words[1]));
                 break;
             case "tap":
-                Touch(new Vector2(float.Parse(words[1]), float.Parse(words[2])), 0f);
-                break;
             case "hold":
-                Touch(new Vector2(float.Parse(words[1]), float.Parse(words[2])), float.Parse(words[3]));
+                Vector2 at = new Vector2(float.Parse(words[1]), float.Parse(words[2]));
+                Touch(at, at, words.Length > 3 ? float.Parse(words[3]) : 0f);
+                break;
+            case "drag":
+                Touch(new Vector2(float.Parse(words[1]), float.Parse(words[2])), new Vector2(float.Parse(words[3]), float.Parse(words[4])), float.Parse(words[5]));
                 break;
             case "click":
                 GameObject target = GameObject.Find(words[1]);

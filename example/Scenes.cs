@@ -149,6 +149,74 @@ public static class Scenes
         world.player = player;
         world.handHolder = player.handHolder;
         world.worldPlayerSpawnPosition = new Vector3(8.5f, 126f, 8.5f);
+        BuildPlayerInput(scene, player, camera);
+    }
+
+    /// <summary>
+    /// The touch reader and the jump button, the hand's animations and arrow spawn point, the dig
+    /// outline and progress, the four markers with the compass, and the revive button.
+    /// </summary>
+    static void BuildPlayerInput(GameSceneController scene, EntityPlayer player, Camera camera)
+    {
+        InputHandler input = Add<InputHandler>("InputHandler");
+        input.player = player;
+        UISprite jump = Add<UISprite>("JumpButton", scene.uiPlaying);
+        jump.spriteName = "jump";
+        jump.gameObject.AddComponent<UIEventListener>();
+        jump.gameObject.AddComponent<UIPlayingJumpButtonEvent>().inputHandler = input;
+
+        HandHolder hand = player.handHolder;
+        hand.player = player;
+        hand.arrowSpawnPos = new GameObject("ArrowSpawnPos").transform;
+        hand.arrowSpawnPos.parent = camera.transform;
+        hand.arrowSpawnPos.localPosition = new Vector3(0.3f, -0.2f, 0.5f);
+        PlayerAnimationController animations = hand.animationController = hand.gameObject.AddComponent<PlayerAnimationController>();
+        animations.arrowRenderer = new Renderer[0];
+        animations.animRightHand = Add<Animation>("RightHand", hand);
+        animations.animLeftHand = Add<Animation>("LeftHand", hand);
+        foreach (string clip in new[] { "Idle", "Walk", "Eat", "Draw", "Hit", "Fire" })
+        {
+            (clip == "Fire" ? animations.animLeftHand : animations.animRightHand).AddClip(new AnimationClip
+            {
+                length = clip == "Hit" || clip == "Fire" ? 0.3f : 1f,
+                wrapMode = clip == "Hit" || clip == "Fire" ? WrapMode.Once : clip == "Draw" ? WrapMode.ClampForever : WrapMode.Loop
+            }, "handHolder" + clip);
+        }
+
+        MeshFilter frame = Add<MeshFilter>("AABBWireFrame");
+        frame.mesh.vertices = Enumerable.Range(0, 8).Select(i => new Vector3((i & 1) - 0.5f, (i >> 1 & 1) - 0.5f, (i >> 2) - 0.5f)).ToArray();
+        frame.gameObject.AddComponent<MeshRenderer>();
+        frame.gameObject.AddComponent<AABBWireFrame>();
+        DiggingProgress dig = scene.diggingProgress = Add<DiggingProgress>("DiggingProgress", scene.uiPlaying);
+        dig.mainCamera = camera;
+        dig.uiCamera = Add<Camera>("UICamera");
+        dig.trParent = dig.transform;
+        dig.imgBackground = Add<UISprite>("DigBackground", dig);
+        dig.imgForeground = Add<UISprite>("DigProgress", dig);
+        dig.imgBackground.enabled = dig.imgForeground.enabled = false;
+        dig.particleSpark = Add<ParticleSystem>("DigSpark", dig);
+
+        IndicatorManager indicators = UnityEngine.Object.FindObjectOfType<IndicatorManager>();
+        Compass compass = indicators.compass = Add<Compass>("Compass", scene.uiPlaying);
+        compass.trCamera = camera.transform;
+        indicators.indicatorList = new Indicator[4];
+        compass.imgIndicator = new UISprite[4];
+        compass.trIndicatorList = new Transform[4];
+        for (int i = 0; i < 4; i++)
+        {
+            string type = ((IndicatorManager.Type)i).ToString();
+            indicators.indicatorList[i] = Add<Indicator>("Indicator" + type);
+            indicators.indicatorList[i].gameObject.SetActive(false);
+            compass.imgIndicator[i] = Add<UISprite>("CompassArrow" + type, compass);
+            compass.imgIndicator[i].spriteName = "arrow" + type;
+            compass.trIndicatorList[i] = compass.imgIndicator[i].transform;
+        }
+        compass.gameObject.SetActive(false);
+
+        Label("txtRevive", scene.uiRevive.transform, "You died.");
+        UISprite revive = Add<UISprite>("btRevive", scene.uiRevive.transform);
+        revive.spriteName = "revive";
+        UIEventListener.Get(revive.gameObject).onClick = go => scene.Revive();
     }
 
     static UIErrorMessage ErrorEntry(string name, Component parent)
@@ -184,12 +252,41 @@ public static class Scenes
             Console.WriteLine("world: loaded " + world.isLoaded + ", tick " + world.timeTicks + ", day " + world.GetSurvivedDays()
                 + ", player at " + world.player.pos + (world.player.isGrounded ? " on the ground" : "")
                 + ", chunks " + world.map.chunkRectMinX + ".." + world.map.chunkRectMaxX + " x " + world.map.chunkRectMinZ + ".." + world.map.chunkRectMaxZ);
+            PrintPlayer(world);
         }
     }
 
     /// <summary>
-    /// The game scene's commands: `walk DX DZ` moves the player by blocks, `place DX DY DZ BLOCK`
-    /// sets a block relative to the player's feet, `skipnight`, `save`.
+    /// Health, hunger, facing, the held item, the package, what the screen's centre shows and the
+    /// compass arrows.
+    /// </summary>
+    static void PrintPlayer(World world)
+    {
+        EntityPlayer player = world.player;
+        HandHolder hand = player.handHolder;
+        Func<int, int, string> item = (id, count) => Item.itemList[id].name + " x" + count;
+        Console.WriteLine("player: health " + Math.Round(player.health, 1) + ", hunger " + player.hungerController.hunger
+            + ", facing " + (int)Math.Round(player.transform.eulerAngles.y) + " down " + (int)Math.Round(Camera.main.transform.localEulerAngles.x)
+            + ", holding " + (hand.currentHoldItemId < 0 ? "nothing" : item(hand.currentHoldItemId, hand.GetCurrentHoldItemCount()))
+            + ", package: " + string.Join(", ", world.itemPackage.itemEntrys.Where(e => e != null).Select(e => item(e.id, e.count))));
+        PhysicsHelper.RayHitInfo hit;
+        Ray ray = Camera.main.ScreenPointToRay(new Vector3(Screen.width / 2f, Screen.height / 2f, 0f));
+        if (PhysicsHelper.RayCast(ray, out hit, 8f, 4f, false, false))
+        {
+            Console.WriteLine("looking at " + (hit.blockEntityUnion.IsBlock() ? ((BlockType)hit.blockEntityUnion.id).ToString() : hit.blockEntityUnion.entity.name)
+                + " at " + ((Vector3i)(hit.point + ray.direction * 0.01f) + world.centerAxis));
+        }
+        Compass compass = MonoInstance<IndicatorManager>.instance.compass;
+        if (compass.gameObject.activeInHierarchy)
+        {
+            Console.WriteLine("compass: " + string.Join(", ", compass.imgIndicator.Where(s => s.enabled).Select(s => s.name + " turned " + (int)Math.Round(s.transform.localEulerAngles.z))));
+        }
+    }
+
+    /// <summary>
+    /// The game scene's commands: `give ITEM COUNT` puts items in the package and in the hand, and
+    /// `select SLOT` picks the hotbar slot the hand holds (until the package screens and the hotbar
+    /// do), `skipnight`, `save`.
     /// </summary>
     public static void Command(string[] words)
     {
@@ -199,20 +296,19 @@ public static class Scenes
             Console.WriteLine("unknown command " + string.Join(" ", words));
             return;
         }
-        Vector3i feet = (Vector3i)world.player.pos + world.centerAxis;
+        NewUIPlaying hotbar = MonoInstance<GameSceneController>.instance.uiPlaying;
         switch (words[0])
         {
-            case "walk":
-                world.player.Transport(world.player.pos + new Vector3(float.Parse(words[1]), 0f, float.Parse(words[2])));
-                Host.Step();
+            case "give":
+                int id = Array.FindIndex(Item.itemList, i => i != null && i.name == words[1]);
+                ItemToolProperty tool = Item.GetItemProperty(id) as ItemToolProperty;
+                world.itemPackage.AddItem(id, int.Parse(words[2]), tool != null ? tool.durability : -1);
+                hotbar.currentSelect = Array.FindLastIndex(world.itemPackage.itemEntrys, e => e != null && e.id == id);
+                world.OnSetItemSelect(hotbar.currentSelect);
                 break;
-            case "place":
-                BlockType type = (BlockType)Enum.Parse(typeof(BlockType), words[4]);
-                int x = feet.x + int.Parse(words[1]), y = feet.y + int.Parse(words[2]), z = feet.z + int.Parse(words[3]);
-                world.map.SetBlockType(x, y, z, type);
-                Block.blocks[(int)type].OnBlockAdd(world, x, y, z);
-                world.map.MarkBlockUpdate(x, y, z);
-                Console.WriteLine("placed " + type + " at " + x + "," + y + "," + z);
+            case "select":
+                hotbar.currentSelect = int.Parse(words[1]);
+                world.OnSetItemSelect(hotbar.currentSelect);
                 break;
             case "skipnight":
                 world.SkipNight();

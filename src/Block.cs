@@ -192,8 +192,9 @@ public class Block
 
 	/// <summary>
 	/// A tap on the block (hitAABB in scene coordinates); true when the block used the tap up.
+	/// Settled water is scooped like still water: the bucket's ray picks both.
 	/// </summary>
-	public virtual bool OnHit(AABB hitAABB) { return false; }
+	public virtual bool OnHit(AABB hitAABB) { return type == BlockType.Water && blocks[(int)BlockType.WaterStill].OnHit(hitAABB); }
 
 	/// <summary>
 	/// Kept in its chunk's update list and ticked every world tick.

@@ -186,10 +186,10 @@ public class BlockAdder
 		{
 			return false;
 		}
-		// Doors need a free cell above for the top half; at targetY 127 the check is skipped.
+		// Doors need a free cell above for the top half, so none goes at the top level 127.
 		if (newBlock.type == BlockType.WoodDoor || newBlock.type == BlockType.IronDoor)
 		{
-			if (targetY < 127 && map.GetBlockType(targetX, targetY + 1, targetZ) != 0)
+			if (targetY >= 127 || map.GetBlockType(targetX, targetY + 1, targetZ) != 0)
 			{
 				return false;
 			}
@@ -269,12 +269,6 @@ public class BlockAdder
 		{
 			return false;
 		}
-		// Water is cleared through the remover first so its removal side effects run before the
-		// cell is overwritten.
-		if (block.type == BlockType.Water)
-		{
-			MonoInstance<World>.instance.blockRemover.RemoveBlockAt(targetX, targetY, targetZ, true);
-		}
 		int bedDirection = 0;
 		// The head goes one cell further along the facing; both cells must be in the map and empty
 		// or nothing is placed.
@@ -305,6 +299,12 @@ public class BlockAdder
 		if (world.isTutorial && !MonoInstance<TutorialManager>.instance.CheckBuildingComplete(addBlockType, new Vector3i(targetX, targetY, targetZ)))
 		{
 			return false;
+		}
+		// Water is cleared through the remover once the placement is sure, so its removal side
+		// effects run before the cell is overwritten.
+		if (block.type == BlockType.Water)
+		{
+			MonoInstance<World>.instance.blockRemover.RemoveBlockAt(targetX, targetY, targetZ, true);
 		}
 		if (newBlock.IsDirectional() || newBlock.type == BlockType.Vine || newBlock.HasFrontFace())
 		{

@@ -1,6 +1,9 @@
+using UnityEngine;
+
 /// <summary>
-/// Removes blocks from the map with their side effects: column height, light, remeshing of the
-/// chunk and of the chunks whose faces touch the cell, and the reaction of the six neighbours.
+/// Digs blocks, and removes blocks from the map with their side effects: column height, light,
+/// remeshing of the chunk and of the chunks whose faces touch the cell, and the reaction of the six
+/// neighbours.
 /// </summary>
 public class BlockRemover
 {
@@ -95,11 +98,76 @@ public class BlockRemover
 	}
 
 	/// <summary>
-	/// The block at scene position scenePos that the player is digging, or null outside the map.
+	/// Seconds a bare hand takes to dig a block, by its DiggingType; None (air, liquids, bedrock)
+	/// cannot be dug.
+	/// </summary>
+	private static float[] digSeconds = new float[9] { float.PositiveInfinity, 0.75f, 0.75f, 3f, 2f, 0.2f, 0.5f, 0.5f, 5f };
+
+	private Vector3i diggingPos;
+
+	private float digProgress;
+
+	/// <summary>
+	/// One frame of digging the block at scene position scenePos; returns it, or null outside the
+	/// map. A new hold or another block starts from nothing. The progress shows on DiggingProgress;
+	/// when it is full the block goes, and what it drops falls to be picked up.
 	/// </summary>
 	public Block Digging(Vector3i scenePos)
 	{
 		Vector3i pos = scenePos + this.world.centerAxis;
-		return this.map.GetBlock(pos.x, pos.y, pos.z);
+		Block block = this.map.GetBlock(pos.x, pos.y, pos.z);
+		if (block == null)
+		{
+			return null;
+		}
+		DiggingProgress progress = MonoInstance<GameSceneController>.instance.diggingProgress;
+		if (pos != this.diggingPos || !progress.IsPlaying())
+		{
+			this.digProgress = 0f;
+		}
+		this.diggingPos = pos;
+		this.digProgress += Time.deltaTime * this.GetDigSpeed(block) / digSeconds[(int)block.material];
+		if (this.digProgress < 1f)
+		{
+			progress.SetProgress(this.digProgress);
+			return block;
+		}
+		this.digProgress = 0f;
+		progress.SetProgress(0f);
+		int dropItem = block.GetDropItem(this.map.GetBlockMetaData(pos.x, pos.y, pos.z));
+		MonoInstance<AudioManager>.instance.PlayDigFinishAudio(block.material);
+		this.RemoveBlockAt(pos.x, pos.y, pos.z);
+		if (dropItem >= 0)
+		{
+			MonoInstance<FallObjectController>.instance.CreateFallObject(AABB.getAABBFromPool(scenePos.x, scenePos.y, scenePos.z, scenePos.x + 1, scenePos.y + 1, scenePos.z + 1), dropItem);
+		}
+		if (GlobalData.achievementManager != null)
+		{
+			GlobalData.achievementManager.AddBreakedBlockCount(block.blockID);
+		}
+		this.world.player.OnActionComplete(PlayerAction.Dig, 1f);
+		return block;
+	}
+
+	/// <summary>
+	/// A pickaxe digs stone and metal, a saw wood, faster by its material tier (wood twice as fast
+	/// as a hand, each better tier once more) and the matching skill; anything else digs as a hand.
+	/// </summary>
+	private float GetDigSpeed(Block block)
+	{
+		ItemToolProperty tool = this.world.handHolder.handState.GetToolProperty();
+		if (tool == null)
+		{
+			return 1f;
+		}
+		if (tool.toolType == ToolType.Pickaxe && (block.material == DiggingType.Stone || block.material == DiggingType.Metal))
+		{
+			return (1 + (int)tool.material) * this.world.player.skillManager.PickaxeSpeedUp;
+		}
+		if (tool.toolType == ToolType.Saw && block.material == DiggingType.Wood)
+		{
+			return (1 + (int)tool.material) * this.world.player.skillManager.SawSpeedUp;
+		}
+		return 1f;
 	}
 }

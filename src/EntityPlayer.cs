@@ -1,8 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// The player's body. It falls under gravity and stands on the blocks through Entity's movement,
-/// or sits on the mount it rides. It owns the skill, hunger and buff state.
+/// The player's body. It walks, jumps and turns as InputHandler asks, falls under gravity and stands
+/// on the blocks through Entity's movement, or sits on the mount it rides. It owns the skill, hunger
+/// and buff state, and takes damage from falls, drowning, starving and cactus.
 /// </summary>
 public class EntityPlayer : Entity
 {
@@ -38,6 +39,38 @@ public class EntityPlayer : Entity
     /// </summary>
     public bool isOnPortal;
 
+    /// <summary>
+    /// Upward speed of a jump, in blocks per second; enough to climb one block.
+    /// </summary>
+    public float jumpSpeed = 5f;
+
+    /// <summary>
+    /// Blocks a fall may drop without harm; each block more costs one health.
+    /// </summary>
+    public float safeFallHeight = 3f;
+
+    /// <summary>
+    /// Fastest sinking in water, in blocks per second.
+    /// </summary>
+    public float sinkSpeed = 2f;
+
+    /// <summary>
+    /// Height of the eyes above the feet: the head is under water when this point is.
+    /// </summary>
+    public float eyeHeight = 1.6f;
+
+    /// <summary>
+    /// Set each frame while the feet are in water.
+    /// </summary>
+    [System.NonSerialized]
+    public bool isInWater;
+
+    /// <summary>
+    /// Seconds of breath left under water; refilled to the skill's MaxOxygenLevel above it.
+    /// </summary>
+    [System.NonSerialized]
+    public int oxygen = 10;
+
     [System.NonSerialized]
     public SkillManager skillManager;
 
@@ -48,6 +81,25 @@ public class EntityPlayer : Entity
     public EntityPlayerBuffController buffController;
 
     private float lastHurtTime = -1000f;
+
+    /// <summary>
+    /// Highest point since the feet last stood on the ground or in water.
+    /// </summary>
+    private float fallStartY;
+
+    /// <summary>
+    /// False after a spawn or a transport until the first landing, which then does not hurt.
+    /// </summary>
+    private bool hasLanded;
+
+    private bool canDoubleJump;
+
+    /// <summary>
+    /// The camera's tilt in degrees, down positive.
+    /// </summary>
+    private float cameraPitch;
+
+    private Regulator survivalTimer = new Regulator(1f);
 
     public EntityPlayer()
     {
@@ -110,7 +162,13 @@ public class EntityPlayer : Entity
         }
         else
         {
+            isInWater = IsWater(world, pos);
+            if (isInWater && velocity.y < -sinkSpeed)
+            {
+                velocity.y = -sinkSpeed;
+            }
             base.Update();
+            UpdateFall();
         }
         int x = MathHelper.FastFloor(pos.x) + world.centerAxis.x;
         int z = MathHelper.FastFloor(pos.z) + world.centerAxis.z;
@@ -118,6 +176,137 @@ public class EntityPlayer : Entity
         {
             currentBiomeID = world.map.GetBiomeAt(x, z);
         }
+        hungerController.AddExhaustion(Time.deltaTime * HungerController.EXHAUSTION_PER_SECOND * (1f - skillManager.HungerExhuastionReduce));
+        if (survivalTimer.IsReady(Time.deltaTime))
+        {
+            UpdateEachSecond(world);
+        }
+    }
+
+    /// <summary>
+    /// A landing hurts by the blocks fallen past safeFallHeight, less the fall skill's share.
+    /// </summary>
+    private void UpdateFall()
+    {
+        if (isGrounded)
+        {
+            float fallen = fallStartY - pos.y;
+            if (hasLanded && fallen > safeFallHeight)
+            {
+                OnDamage(DamageType.Fall, (fallen - safeFallHeight) * (1f - skillManager.FallDamageReduce));
+            }
+            hasLanded = true;
+            fallStartY = pos.y;
+        }
+        else if (pos.y > fallStartY || isInWater)
+        {
+            fallStartY = pos.y;
+        }
+    }
+
+    /// <summary>
+    /// Breath runs out under water and then drowning costs one health a second; so does an empty
+    /// hunger bar, and touching a cactus.
+    /// </summary>
+    private void UpdateEachSecond(World world)
+    {
+        if (IsWater(world, pos + Vector3.up * eyeHeight))
+        {
+            oxygen--;
+            if (oxygen < 0)
+            {
+                oxygen = 0;
+                OnDamage(DamageType.Drown, 1f);
+            }
+        }
+        else
+        {
+            oxygen = skillManager.MaxOxygenLevel;
+        }
+        if (hungerController.hunger <= 0f)
+        {
+            OnDamage(DamageType.Hunger, 1f);
+        }
+        var boxes = PhysicsHelper.GetCollidingAABBs(this, aabb.Expand(0.05f, 0f, 0.05f), false, true);
+        for (int i = 0; i < boxes.Count; i++)
+        {
+            if (boxes[i].blockEntityUnion.id == (int)BlockType.Cactus)
+            {
+                OnDamage(DamageType.Cactus, 1f);
+                break;
+            }
+        }
+    }
+
+    private static bool IsWater(World world, Vector3 scenePos)
+    {
+        Vector3i p = (Vector3i)scenePos + world.centerAxis;
+        if (!world.map.IsBlockExist(p.x, p.y, p.z))
+        {
+            return false;
+        }
+        BlockType type = world.map.GetBlockType(p.x, p.y, p.z);
+        return type == BlockType.Water || type == BlockType.WaterStill || type == BlockType.WaterFlow;
+    }
+
+    /// <summary>
+    /// Walks along the ground: input.x to the right, input.y forward, each from -1 to 1 of full
+    /// speed (times the swim skill in water, half while drawing a bow or eating).
+    /// </summary>
+    public void Move(Vector2 input)
+    {
+        Vector3 direction = transform.right * input.x + transform.forward * input.y;
+        float speed = moveSpeed * (isInWater ? skillManager.SwimSpeedUp : 1f);
+        if (handHolder.handState != null && handHolder.handState.NeedReduceSpeed())
+        {
+            speed *= 0.5f;
+        }
+        velocity.x = direction.x * speed;
+        velocity.z = direction.z * speed;
+    }
+
+    /// <summary>
+    /// Jumps from the ground or swims up in water; with the jump skill at its top level, once more
+    /// in the air.
+    /// </summary>
+    public void Jump()
+    {
+        if (isGrounded || isInWater)
+        {
+            canDoubleJump = skillManager.EnableDoubleJump;
+        }
+        else if (canDoubleJump)
+        {
+            canDoubleJump = false;
+        }
+        else
+        {
+            return;
+        }
+        velocity.y = jumpSpeed * skillManager.JumpSpeedUp;
+        isGrounded = false;
+        OnActionComplete(PlayerAction.Jump, 0.2f);
+    }
+
+    /// <summary>
+    /// Turns the body by yaw degrees to the right and tilts the camera by pitch degrees down,
+    /// short of straight up or down.
+    /// </summary>
+    public void Rotate(float yaw, float pitch)
+    {
+        transform.Rotate(Vector3.up, yaw);
+        cameraPitch = Mathf.Clamp(cameraPitch + pitch, -85f, 85f);
+        Camera.main.transform.localRotation = Quaternion.Euler(cameraPitch, 0f, 0f);
+    }
+
+    /// <summary>
+    /// A transport (a respawn, a portal) is no fall.
+    /// </summary>
+    public override void Transport(Vector3 position)
+    {
+        base.Transport(position);
+        hasLanded = false;
+        fallStartY = position.y;
     }
 
     public override void OnDamage(DamageType type, float damage, int buffLevel = 0)
@@ -147,25 +336,19 @@ public class EntityPlayer : Entity
     }
 
     /// <summary>
-    /// The held tool's damage (plus the enchant's), or handDamage.
+    /// handDamage plus what the held item's state adds (a tool's damage, a sword's enchant).
     /// </summary>
     public float GetDamage()
     {
-        int itemId = handHolder != null ? handHolder.currentHoldItemId : -1;
-        ItemToolProperty toolProperty = itemId >= 0 ? Item.GetItemProperty(itemId) as ItemToolProperty : null;
-        if (toolProperty == null)
-        {
-            return handDamage;
-        }
-        return toolProperty.damage + skillManager.EnchantDamage;
+        return handDamage + handHolder.handState.GetAdditionDamage();
     }
 
     /// <summary>
-    /// Each finished action tires the player by amount.
+    /// Each finished action tires the player by amount, less the hunger skill's share.
     /// </summary>
     public void OnActionComplete(PlayerAction action, float amount)
     {
-        hungerController.AddExhaustion(amount);
+        hungerController.AddExhaustion(amount * (1f - skillManager.HungerExhuastionReduce));
     }
 
     /// <summary>

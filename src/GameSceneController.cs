@@ -80,6 +80,15 @@ public class GameSceneController : MonoInstance<GameSceneController>
 	}
 
 	/// <summary>
+	/// The revive screen's button: the player comes back at the spawn point with full health.
+	/// </summary>
+	public void Revive()
+	{
+		this.SetActive(this.uiRevive, false);
+		MonoInstance<World>.instance.RespawnPlayer();
+	}
+
+	/// <summary>
 	/// The screen goes black and clears again (after sleeping): blackMask fades alpha 1 to 0.
 	/// </summary>
 	public void TweenBlackMask()

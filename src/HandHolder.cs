@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The player's hand: it keeps the selected package entry and uses it up through World's item
-/// package. The hand states (HandState) are not wired to it yet.
+/// The player's hand: it keeps the selected package entry, uses it up through World's item
+/// package, and picks the HandState that the held item acts through.
 /// </summary>
 public class HandHolder : MonoBehaviour
 {
@@ -14,15 +14,49 @@ public class HandHolder : MonoBehaviour
 
     public int currentHoldItemId = -1;
 
+    /// <summary>
+    /// What the held item does with taps and holds; InputHandler hands the touches to it.
+    /// </summary>
+    [System.NonSerialized]
+    public HandState handState;
+
     private ItemPackageEntry currentEntry;
 
+    private void Awake()
+    {
+        HandState.InitializeAllHandStates(this);
+    }
+
+    private void Update()
+    {
+        if (animationController != null)
+        {
+            animationController.SetWalkSpeed(new Vector2(player.velocity.x, player.velocity.z).magnitude / player.moveSpeed);
+        }
+        if (handState != null)
+        {
+            handState.Update();
+        }
+    }
+
     /// <summary>
-    /// A null entry (or a negative id) empties the hand.
+    /// A null entry (or a negative id) empties the hand. The state of the item held before stops
+    /// what it was doing; a compass shows its arrows.
     /// </summary>
     public void SetHoldItem(ItemPackageEntry itemPackageEntry, bool refresh)
     {
+        if (handState != null)
+        {
+            handState.InterruptCurrentAction();
+        }
         currentEntry = itemPackageEntry != null && itemPackageEntry.id >= 0 ? itemPackageEntry : null;
         currentHoldItemId = currentEntry != null ? currentEntry.id : -1;
+        // An id above 255 that the item table does not know gets no state of its own.
+        handState = HandState.free.SetHoldItem(currentEntry) ?? HandState.free;
+        if (handState == HandState.holdCompass)
+        {
+            MonoInstance<IndicatorManager>.instance.ShowCompass();
+        }
     }
 
     public int GetCurrentHoldItemCount()
@@ -69,7 +103,7 @@ public class HandHolder : MonoBehaviour
             return;
         }
         currentEntry.id = itemId;
-        currentHoldItemId = itemId;
+        SetHoldItem(currentEntry, false);
     }
 
     /// <summary>
@@ -91,16 +125,17 @@ public class HandHolder : MonoBehaviour
     }
 
     /// <summary>
-    /// No item drop is in progress without the hand states.
+    /// No hand state drops items over time, so there is no drop in progress to cancel.
     /// </summary>
     public void CancelDropItem()
     {
     }
 
     /// <summary>
-    /// Nothing to reset until the hand states are wired.
+    /// Stops what the hand was doing and takes up the held item afresh.
     /// </summary>
     public void ResetStates()
     {
+        SetHoldItem(currentEntry, true);
     }
 }

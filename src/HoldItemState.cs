@@ -48,8 +48,8 @@ public class HoldItemState : HandState
 			// 혹은
 			else
 			{
-				// entityLiving is null for entities that are not EntityLiving; only the tamed
-				// check guards against that, so the milking branch below assumes a living entity.
+				// entityLiving is null for entities that are not EntityLiving; such an entity gives
+				// no milk.
 				EntityLiving entityLiving = rayHitInfo.blockEntityUnion.entity as EntityLiving;
 				if (entityLiving != null && entityLiving.isTamed)
 				{
@@ -61,7 +61,7 @@ public class HoldItemState : HandState
 				int currentHoldItemId = MonoInstance<World>.instance.handHolder.currentHoldItemId;
 				if (currentHoldItemId == Item.emptyBottle.id)
 				{
-					if (entityLiving.animalType == AnimalType.cow)
+					if (entityLiving != null && entityLiving.animalType == AnimalType.cow)
 					{
 						// A cow gives milk at most once per full day of ticks since lastTimeTick,
 						// which is shared with the shearing cooldown.

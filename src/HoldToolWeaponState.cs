@@ -80,8 +80,8 @@ public class HoldToolWeaponState : HandState
 				if (toolProperty.toolType == ToolType.Shears)
 				{
 					// Shearing is limited to once per day of ticks per sheep, using the same
-					// lastTimeTick as milking.
-					if (entityLiving.animalType == AnimalType.sheep)
+					// lastTimeTick as milking; an entity that is not living has no wool.
+					if (entityLiving != null && entityLiving.animalType == AnimalType.sheep)
 					{
 						if (MonoInstance<World>.instance.timeTicks - entityLiving.lastTimeTick >= MonoInstance<DayNightCycleController>.instance.totalTicksPerDay)
 						{

@@ -22,6 +22,11 @@ public class TutorialManager : MonoInstance<TutorialManager>
 
 	public bool IsSummoned;
 
+	/// <summary>
+	/// Set when a hoe makes farmland in the tutorial.
+	/// </summary>
+	public bool IsPloughed;
+
 	private List<BlockType> placedBlockList = new List<BlockType>();
 
 	/// <summary>
