@@ -62,11 +62,11 @@ public class PlayerTests
         Program.Touch(Centre, Centre, 0f);
     }
 
-    static void Finger(TouchPhase phase, int frames = 1)
+    static void Finger(TouchPhase phase, int frames = 1, float dx = 0f)
     {
         for (int frame = 0; frame < frames; frame++)
         {
-            Host.SetTouches(new Touch { position = Centre, phase = phase });
+            Host.SetTouches(new Touch { position = Centre + new Vector2(dx, 0f), phase = phase });
             Host.Step();
         }
     }
@@ -127,6 +127,24 @@ public class PlayerTests
     }
 
     [Fact]
+    public void RefusedPlacementsLeaveTheWaterAndTheTopOfTheWorldAlone()
+    {
+        World world = Start("BedFeet");
+        Set(world, 0, 80, 2, BlockType.Water);
+        Set(world, 0, 80, 3, BlockType.Dirt);
+        Tap();
+        Assert.Equal(BlockType.Water, Get(world, 0, 80, 2));
+        Assert.Equal(1, world.handHolder.GetCurrentHoldItemCount());
+
+        world.itemPackage.AddItem((int)BlockType.WoodDoor, 1, -1);
+        world.OnSetItemSelect(1);
+        Set(world, 0, 126, 2, BlockType.Dirt);
+        world.AddBlockAt(new Vector3(0.5f, 126.99f, 2.5f));
+        Assert.Equal(BlockType.Air, Get(world, 0, 127, 2));
+        Assert.Equal(1, world.handHolder.GetCurrentHoldItemCount());
+    }
+
+    [Fact]
     public void AnEmptyBucketScoopsSettledWaterAndTheWaterBucketPoursIt()
     {
         World world = Start("emptyBucket");
@@ -184,6 +202,34 @@ public class PlayerTests
 
         Host.Run(61, 1f);
         Assert.Equal(14f, world.player.hungerController.hunger);
+    }
+
+    [Fact]
+    public void ABowDrawsWhileTheFingerAimsAndShootsWhenLifted()
+    {
+        World world = Start("bow");
+        PlayerAnimationController hand = world.handHolder.animationController;
+        Finger(TouchPhase.Began);
+        Finger(TouchPhase.Stationary, 15);
+        Finger(TouchPhase.Moved, 1, 100f);
+        Assert.Equal(30f, world.player.transform.eulerAngles.y, 0);
+        Assert.True(hand.animRightHand.IsPlaying("handHolderDraw") && hand.DrawAnimationTime > 0f);
+
+        Finger(TouchPhase.Ended, 1, 100f);
+        Assert.False(hand.animRightHand.IsPlaying("handHolderDraw"));
+        Assert.True(hand.animLeftHand.IsPlaying("handHolderFire"));
+    }
+
+    [Fact]
+    public void UnderWaterTheBreathLastsTenSecondsThenDrowningHurts()
+    {
+        World world = Start();
+        Set(world, 0, 80, 0, BlockType.Water);
+        Set(world, 0, 81, 0, BlockType.Water);
+        Host.Run(10, 1f);
+        Assert.Equal(20f, world.player.health);
+        Host.Run(2, 1f);
+        Assert.Equal(18f, world.player.health);
     }
 
     [Fact]
