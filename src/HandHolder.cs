@@ -27,6 +27,14 @@ public class HandHolder : MonoBehaviour
         HandState.InitializeAllHandStates(this);
     }
 
+    /// <summary>
+    /// The shared states let go of this hand when the scene goes.
+    /// </summary>
+    private void OnDestroy()
+    {
+        HandState.ReleaseAllStates();
+    }
+
     private void Update()
     {
         if (animationController != null)
