@@ -462,6 +462,18 @@ public class World : MonoInstance<World>
 		}
 	}
 
+	/// <summary>
+	/// Waits for a running streaming build, which reads World.instance, before the scene goes.
+	/// </summary>
+	private new void OnDestroy()
+	{
+		if (this.IsBackgroundThreadWorking)
+		{
+			this.thread.Join();
+		}
+		base.OnDestroy();
+	}
+
 	private void LateUpdate()
 	{
 		this.map.GenMesh(this);

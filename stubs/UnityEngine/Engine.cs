@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -375,7 +376,9 @@ namespace UnityEngine
                 Debug.LogError("Level '" + name + "' couldn't be loaded because it is not registered");
                 return;
             }
-            foreach (GameObject go in objects.ToArray())
+            // Newest first, so the world (built last) stops its streaming thread before the
+            // singletons that thread reads are gone.
+            foreach (GameObject go in Enumerable.Reverse(objects.ToArray()))
             {
                 if (!go.destroyed && !go.isPrefab && !go.keep && go.transform.parentT == null)
                 {
@@ -399,7 +402,9 @@ namespace UnityEngine
             building = 0;
             inFrame = false;
             pendingLevel = null;
-            foreach (GameObject go in objects.ToArray())
+            // Newest first, so the world (built last) stops its streaming thread before the
+            // singletons that thread reads are gone.
+            foreach (GameObject go in Enumerable.Reverse(objects.ToArray()))
             {
                 if (!go.destroyed && go.transform.parentT == null)
                 {

@@ -153,9 +153,10 @@ public class CreatureTests
         pig.OnDamage(DamageType.Entity, 20f);
         Host.Step();
         Assert.Equal("Die", pig.bevInputData.curState);
-        Assert.Equal(1, world.itemPackage.GetItemCount(274));
         Assert.Equal(experience + pig.experience, world.player.skillManager.ExpValue);
+        world.player.Transport(pig.pos);
         Host.Run(65);
+        Assert.Equal(1, world.itemPackage.GetItemCount(274));
         Assert.False(pig.gameObject.activeSelf);
         Assert.Contains(Object.FindObjectsOfType<TargetFollow>(), e => e.name.StartsWith("Smoke"));
     }
