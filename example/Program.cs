@@ -70,8 +70,10 @@ public static class Program
                 break;
             case "tap":
             case "hold":
-                Vector2 at = new Vector2(float.Parse(words[1]), float.Parse(words[2]));
-                Touch(at, at, words.Length > 3 ? float.Parse(words[3]) : 0f);
+                bool named = !float.TryParse(words[1], out float x);
+                Vector2 at = named ? Scenes.ScreenPointOf(words[1]) : new Vector2(x, float.Parse(words[2]));
+                int seconds = named ? 2 : 3;
+                Touch(at, at, words.Length > seconds ? float.Parse(words[seconds]) : 0f);
                 break;
             case "drag":
                 Touch(new Vector2(float.Parse(words[1]), float.Parse(words[2])), new Vector2(float.Parse(words[3]), float.Parse(words[4])), float.Parse(words[5]));

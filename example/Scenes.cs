@@ -228,6 +228,93 @@ public static class Scenes
         BuildProgressionScreens(scene, player);
         BuildPackageScreens(scene);
         BuildPlayerInput(scene, player, camera);
+        BuildMounts(scene);
+    }
+
+    /// <summary>
+    /// The mounts of the Mounts table: their prototypes ride (the first feed item tames them) and
+    /// carry a hidden saddle; the HUD's mount button summons, or gets off while riding; the mount
+    /// tab has a page button and a preview a slot, arrows, the favour bar, the buy and feed buttons
+    /// and the feed dialog.
+    /// </summary>
+    static void BuildMounts(GameSceneController scene)
+    {
+        GameObject Sprite(string name, Component parent)
+        {
+            UISprite sprite = Add<UISprite>(name, parent);
+            sprite.spriteName = name;
+            return sprite.gameObject.AddComponent<UIEventListener>().gameObject;
+        }
+        TamedEntity[] mounts = new TamedEntity[8];
+        DataReader.ReadTamedEntitys(mounts);
+        EntityFactory factory = UnityEngine.Object.FindObjectOfType<EntityFactory>();
+        NewUITabMount tab = scene.uiPackage.uiTabMount;
+        scene.uiPlaying.btMount = Sprite("btMount", scene.uiPlaying);
+        scene.uiPlaying.btMount.AddComponent<UIPlayingDismountButtonEvent>();
+        tab.pageButtons = new UIMountPageButtonEvent[mounts.Length];
+        tab.models = new TamedEntityModel[mounts.Length];
+        Material Named(string name) => new Material(Shader.Find("Diffuse")) { name = name };
+        for (int i = 0; i < mounts.Length; i++)
+        {
+            EntityLiving prototype = (EntityLiving)factory.entityList[mounts[i].id];
+            prototype.isRidable = true;
+            prototype.feedItemID = mounts[i].feedController.feedItemList[0];
+            prototype.saddle = Add<MeshRenderer>("Saddle", prototype);
+            prototype.saddle.enabled = false;
+
+            UIMountPageButtonEvent page = tab.pageButtons[i] = Sprite("page" + i, tab).AddComponent<UIMountPageButtonEvent>();
+            page.uiMount = tab;
+            page.index = i;
+            page.icon = page.GetComponent<UISprite>();
+            page.lockSpriteName = "mountLocked";
+            page.normalSpriteaName = prototype.animalType.ToString();
+            page.imgCheck = Add<UISprite>("imgCheck", page);
+            page.imgCheck.spriteName = "check";
+
+            TamedEntityModel model = tab.models[i] = Add<TamedEntityModel>(prototype.animalType.ToString(), tab);
+            model.bodyRenderer = new MeshRenderer[] { Add<MeshRenderer>("body", model) };
+            model.saddleRenderer = Add<MeshRenderer>("saddle", model);
+            model.shadowRenderer = Add<MeshRenderer>("shadow", model);
+            model.normalMaterial = Named("normal");
+            model.shadowedMaterial = Named("shadowed");
+            model.normalSaddleMaterial = Named("saddle");
+            model.shadowedSaddleMaterial = Named("saddleShadowed");
+            model.hasEatAnimation = true;
+            model.eatTimeInternal = new Vector2(2f, 4f);
+            model.animationController = model.gameObject.AddComponent<EntityLivingAnimationController>();
+            Animation clips = model.gameObject.AddComponent<Animation>();
+            foreach (string clip in new[] { "walk", "idle", "eat" })
+            {
+                clips.AddClip(new AnimationClip { length = 1f, wrapMode = WrapMode.Loop }, clip);
+            }
+            model.gameObject.SetActive(false);
+        }
+        foreach (UIMountArrowButtonEvent.ArrowType type in new[] { UIMountArrowButtonEvent.ArrowType.Prev, UIMountArrowButtonEvent.ArrowType.Succ })
+        {
+            UIMountArrowButtonEvent arrow = Sprite("bt" + type, tab).AddComponent<UIMountArrowButtonEvent>();
+            arrow.uiMount = tab;
+            arrow.type = type;
+        }
+        tab.favorBar = Add<UISlider>("FavorBar", tab);
+        tab.btFeed = Sprite("btFeed", tab);
+        tab.btBuy = Sprite("btBuy", tab);
+        tab.txtPrice = Label("txtPrice", tab.btBuy.transform);
+        tab.dialogFeed = new GameObject("DialogFeed");
+        tab.dialogFeed.transform.parent = tab.transform;
+        Sprite("background", tab.dialogFeed.transform).AddComponent<UIMountFeedBackgroundTouchEvent>().uiMount = tab;
+        tab.feedItemList = Add<UIScrollView>("FeedList", tab.dialogFeed.transform);
+        tab.feedEntrys = new NewUIItemPackageEntry[6];
+        for (int i = 0; i < tab.feedEntrys.Length; i++)
+        {
+            NewUIItemPackageEntry entry = tab.feedEntrys[i] = Add<NewUIItemPackageEntry>("feed" + i, tab.feedItemList);
+            entry.imgBt = Sprite("imgBt", entry).GetComponent<UISprite>();
+            entry.imgBt.gameObject.AddComponent<UIMountFeedSelectEvent>().uiMount = tab;
+            entry.txtNum = Label("txtNum", entry);
+            entry.durabilityBar = Add<NewUIDurabilityBar>("durability", entry);
+            entry.imgSelected = Add<UISprite>("selected", entry);
+            entry.imgSelected.enabled = false;
+        }
+        tab.dialogFeed.SetActive(false);
     }
 
     static GameObject Button(string name, Component parent, Action onClick = null)
@@ -472,6 +559,16 @@ public static class Scenes
             }
         }
         Console.WriteLine("creatures: " + count[0] + " animals, " + count[1] + " monsters; player health " + world.player.health);
+    }
+
+    /// <summary>
+    /// Where the top of the nearest creature of the kind shows on the screen (`tap KIND`).
+    /// </summary>
+    public static Vector2 ScreenPointOf(string kind)
+    {
+        EntityLiving creature = MonoInstance<AnimalCreator>.instance.usingEntityTable[(int)Enum.Parse(typeof(AnimalType), kind)]
+            .OrderBy(c => Vector3.Distance(c.pos, World.instance.player.pos)).First();
+        return Camera.main.WorldToScreenPoint(creature.pos + Vector3.up * (creature.height * 0.9f));
     }
 
     /// <summary>
@@ -745,6 +842,7 @@ public static class Scenes
                 + ", chunks " + world.map.chunkRectMinX + ".." + world.map.chunkRectMaxX + " x " + world.map.chunkRectMinZ + ".." + world.map.chunkRectMaxZ);
             PrintCreatures(world);
             PrintPlayer(world);
+            PrintMounts(world);
         }
     }
 
@@ -776,8 +874,41 @@ public static class Scenes
     }
 
     /// <summary>
+    /// The unlocked mounts (favour, what they digest, where the summoned one is), the ride, and the
+    /// mount tab's page with its preview.
+    /// </summary>
+    static void PrintMounts(World world)
+    {
+        TamedEntityManager manager = world.tamedEntityManager;
+        for (int i = 0; i < manager.entitiesCanBeTamed.Length; i++)
+        {
+            TamedEntity mount = manager.entitiesCanBeTamed[i];
+            FeedController feed = mount.feedController;
+            EntityLiving summoned = mount.summonedEntity;
+            if (mount.isUnlocked)
+            {
+                Console.WriteLine("mount " + i + " " + (AnimalType)mount.id + (i == manager.selectedEntity ? " (selected)" : "") + ": favour "
+                    + Math.Round(mount.summoningFavorability, 3) + " of " + mount.maxSummoningFavorability + ", summons from " + mount.summoningSucceedFavorability
+                    + (feed.currentFeedItem < 0 ? "" : ", eating " + Item.itemList[feed.currentFeedItem].name + " x" + feed.currentFeedCount + " at " + feed.feedPercentage + "%")
+                    + (summoned != null && summoned.gameObject.activeSelf ? ", out at " + summoned.pos + (summoned.saddle.enabled ? " with its saddle" : "") : ""));
+            }
+        }
+        if (world.player.isRiding)
+        {
+            Console.WriteLine("riding the " + world.player.ridingEntity.animalType + " at " + world.player.ridingEntity.pos);
+        }
+        NewUITabMount tab = MonoInstance<GameSceneController>.instance.uiPackage.uiTabMount;
+        if (tab.gameObject.activeInHierarchy)
+        {
+            TamedEntityModel model = tab.models[tab.currentPage];
+            Console.WriteLine("mount tab: page " + tab.currentPage + ", the " + model.name + " preview is " + model.bodyRenderer[0].sharedMaterial.name);
+        }
+    }
+
+    /// <summary>
     /// The game scene's commands: `give ITEM COUNT` puts items in the package (the items a save
-    /// would hold), `skipnight`, `save`, `path DX DZ`.
+    /// would hold), `skipnight`, `save`, `path DX DZ`, `spawn KIND` (a creature two blocks ahead, as
+    /// a saved chunk would hold it).
     /// </summary>
     public static void Command(string[] words)
     {
@@ -800,6 +931,10 @@ public static class Scenes
                 break;
             case "save":
                 world.SaveWorldData(false);
+                break;
+            case "spawn":
+                Vector3 ahead = world.player.pos + world.player.transform.forward * 2f;
+                MonoInstance<AnimalCreator>.instance.Create(new AnimalCreateRequest((AnimalType)Enum.Parse(typeof(AnimalType), words[1]), ahead, Quaternion.identity, 10f, -1));
                 break;
             case "path":
                 PrintPath(world, (Vector3i)world.player.pos + world.centerAxis, int.Parse(words[1]), int.Parse(words[2]));

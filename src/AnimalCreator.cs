@@ -126,6 +126,11 @@ public class AnimalCreator : MonoInstance<AnimalCreator>
         entity.health = request.health;
         entity.lastTimeTick = request.lastTimeTick;
         entity.isTamed = false;
+        // A pooled creature may come back from being a summoned mount.
+        if (entity.saddle != null)
+        {
+            entity.saddle.enabled = false;
+        }
         entity.favorability = 0;
         entity.hatred = 0;
         entity.rage = 0f;

@@ -13,7 +13,8 @@ public static class DataReader
 	public static int[] levelUpExperience;
 
 	/// <summary>
-	/// False when a table is missing. The experience table also goes to the player's skill manager.
+	/// False when a table is missing. The experience table also goes to the player's skill manager,
+	/// the mount table to the world's mount slots.
 	/// </summary>
 	public static bool ReadInitialData()
 	{
@@ -32,6 +33,32 @@ public static class DataReader
 		if (world != null && world.player != null && world.player.skillManager != null)
 		{
 			world.player.skillManager.SetLevelUpExperience(levelUpExperience);
+		}
+		return world == null || world.tamedEntityManager == null || ReadTamedEntitys(world.tamedEntityManager.entitiesCanBeTamed);
+	}
+
+	/// <summary>
+	/// The mount table ("slot AnimalType price MoneyType maxFavor succeedFavor feedItems", the feed
+	/// item ids comma-separated) into the slots, each with its FeedController. False when missing.
+	/// </summary>
+	public static bool ReadTamedEntitys(TamedEntity[] slots)
+	{
+		List<string> lines = ReadLines("Mounts");
+		if (lines == null)
+		{
+			return false;
+		}
+		foreach (string line in lines)
+		{
+			string[] f = Split(line);
+			TamedEntity entity = new TamedEntity();
+			entity.id = (int)(AnimalType)System.Enum.Parse(typeof(AnimalType), f[1]);
+			entity.price = int.Parse(f[2]);
+			entity.moneyType = (MoneyType)System.Enum.Parse(typeof(MoneyType), f[3]);
+			entity.maxSummoningFavorability = int.Parse(f[4]);
+			entity.summoningSucceedFavorability = int.Parse(f[5]);
+			entity.feedController = new FeedController(entity, new List<int>(System.Array.ConvertAll(f[6].Split(','), int.Parse)));
+			slots[int.Parse(f[0])] = entity;
 		}
 		return true;
 	}

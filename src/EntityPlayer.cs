@@ -257,11 +257,18 @@ public class EntityPlayer : Entity
 
     /// <summary>
     /// Walks along the ground: input.x to the right, input.y forward, each from -1 to 1 of full
-    /// speed (times the swim skill in water, half while drawing a bow or eating).
+    /// speed (times the swim skill in water, half while drawing a bow or eating). Riding, it walks
+    /// the mount at the mount's speed.
     /// </summary>
     public void Move(Vector2 input)
     {
         Vector3 direction = transform.right * input.x + transform.forward * input.y;
+        if (isRiding && ridingEntity != null)
+        {
+            ridingEntity.velocity.x = direction.x * ridingEntity.moveSpeed;
+            ridingEntity.velocity.z = direction.z * ridingEntity.moveSpeed;
+            return;
+        }
         float speed = moveSpeed * (isInWater ? skillManager.SwimSpeedUp : 1f);
         if (handHolder.handState != null && handHolder.handState.NeedReduceSpeed())
         {
@@ -373,7 +380,8 @@ public class EntityPlayer : Entity
 
     /// <summary>
     /// checkFavorability is true for a tap on the mount, which needs enough favour; a ride
-    /// restored from a save skips the check. Does nothing while already riding.
+    /// restored from a save skips the check. Does nothing while already riding. The mount's own
+    /// behaviour stops while it is ridden.
     /// </summary>
     public void Mount(EntityLiving entity, bool checkFavorability)
     {
@@ -388,6 +396,7 @@ public class EntityPlayer : Entity
         }
         isRiding = true;
         ridingEntity = entity;
+        entity.StopAllAction(true);
         velocity = Vector3.zero;
     }
 
@@ -401,6 +410,7 @@ public class EntityPlayer : Entity
             return;
         }
         isRiding = false;
+        ridingEntity.StopAllAction(false);
         ridingEntity = null;
         velocity = Vector3.zero;
         ResetAABB();
@@ -433,6 +443,10 @@ public class EntityPlayer : Entity
 
     public void StopMove()
     {
+        if (isRiding && ridingEntity != null)
+        {
+            ridingEntity.StopAllAction(true);
+        }
         velocity.x = 0f;
         velocity.z = 0f;
     }

@@ -61,8 +61,7 @@ public class MountAnimalBehavior_Wander : BevNodeTerminal
 		float deltaTime = Time.deltaTime;
 		TamedEntityModel entity = mountBevInputData.entity;
 		Vector3 localEulerAngles = entity.transform.localEulerAngles;
-		// Lerping euler angles does not wrap, so a turn across 0/360 goes the long way round.
-		localEulerAngles.y = Mathf.Lerp(localEulerAngles.y, targetAngles, deltaTime * 2f);
+		localEulerAngles.y = Mathf.LerpAngle(localEulerAngles.y, targetAngles, deltaTime * 2f);
 		entity.transform.localEulerAngles = localEulerAngles;
 		timeFlag += deltaTime;
 		if (timeFlag > wanderTime)

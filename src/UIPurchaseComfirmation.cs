@@ -13,7 +13,8 @@ public class UIPurchaseComfirmation : NewUIBase
     /// </summary>
     public enum JumpType
     {
-        Shop
+        Shop,
+        Mount
     }
 
     public MoneyType moneyType;

@@ -20,6 +20,13 @@ namespace UnityEngine
         public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
         public static float Clamp01(float v) => Clamp(v, 0f, 1f);
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
+        /// <summary>Lerp between angles in degrees, the short way round 360.</summary>
+        public static float LerpAngle(float a, float b, float t)
+        {
+            float d = (b - a) % 360f;
+            d = d > 180f ? d - 360f : d < -180f ? d + 360f : d;
+            return a + d * Clamp01(t);
+        }
         public static float Sin(float f) => (float)Math.Sin(f);
         public static float Cos(float f) => (float)Math.Cos(f);
         public static float Tan(float f) => (float)Math.Tan(f);
