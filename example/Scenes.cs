@@ -224,11 +224,60 @@ public static class Scenes
         world.player = player;
         world.handHolder = player.handHolder;
         world.worldPlayerSpawnPosition = new Vector3(8.5f, 126f, 8.5f);
-        world.worldTutorialPlayerSpawnPosition = new Vector3(62.5f, 72f, 62.5f);
+        world.worldTutorialPlayerSpawnPosition = new Vector3(62.5f, 33f, 62.5f);
         BuildProgressionScreens(scene, player);
         BuildPackageScreens(scene);
         BuildPlayerInput(scene, player, camera);
         BuildMounts(scene);
+        BuildTutorial(scene);
+    }
+
+    /// <summary>
+    /// The tutorial's message boxes (small, medium, large, and one with a picture) at their five
+    /// positions, and its overlay: the finger, the swipe arrow and circle, the black mask with its
+    /// cutout, the clips fingerPress and tutorialSwipe, the skip button; the input it gates, and
+    /// the mount tab's icon and title that it raises.
+    /// </summary>
+    static void BuildTutorial(GameSceneController scene)
+    {
+        GameObject Sprite(string name, Component parent, bool active = false)
+        {
+            UISprite sprite = Add<UISprite>(name, parent);
+            sprite.spriteName = name;
+            sprite.gameObject.SetActive(active);
+            return sprite.gameObject;
+        }
+        UITutorialMessageEntry Entry(string name)
+        {
+            UITutorialMessageEntry entry = Add<UITutorialMessageEntry>(name, scene.uiMessage);
+            entry.description = Label("txt" + name, entry);
+            entry.gameObject.SetActive(false);
+            return entry;
+        }
+        scene.uiMessage.tutorialMessageEntryList = new[] { Entry("TutorialSmall"), Entry("TutorialMedium"), Entry("TutorialLarge") };
+        scene.uiMessage.tutorialMessageEntryWithPic = Entry("TutorialWithPic");
+        scene.uiMessage.tutorialMessageEntryWithPic.imgIcon = Add<UISprite>("imgIcon", scene.uiMessage.tutorialMessageEntryWithPic);
+        scene.uiMessage.messagePosition = new[] { Vector3.zero, new Vector3(0f, 160f, 0f), new Vector3(200f, 0f, 0f), new Vector3(-200f, 0f, 0f), new Vector3(0f, -160f, 0f) };
+
+        TutorialManager tutorial = UnityEngine.Object.FindObjectOfType<TutorialManager>();
+        tutorial.inputHandler = UnityEngine.Object.FindObjectOfType<InputHandler>();
+        tutorial.trTutorialPanel = Add<UIPanel>("TutorialPanel", tutorial).transform;
+        Animation clips = tutorial.trTutorialPanel.gameObject.AddComponent<Animation>();
+        clips.AddClip(new AnimationClip { length = 0.5f, wrapMode = WrapMode.Loop }, "fingerPress");
+        clips.AddClip(new AnimationClip { length = 1f, wrapMode = WrapMode.Loop }, "tutorialSwipe");
+        tutorial.objBlackMask = Sprite("imgBlackMask", tutorial.trTutorialPanel);
+        tutorial.objCutoutMask = Sprite("imgCutoutMask", tutorial.trTutorialPanel);
+        tutorial.trCutoutMask = tutorial.objCutoutMask.transform;
+        tutorial.imgArrow = Sprite("imgSwipeArrow", tutorial.trTutorialPanel);
+        tutorial.imgArrow.transform.localPosition = new Vector3(0f, -80f, 0f);
+        tutorial.imgCircle = Sprite("imgSwipeCircle", tutorial.trTutorialPanel);
+        tutorial.imgFinger = Sprite("imgFinger", tutorial.trTutorialPanel);
+        tutorial.btSkip = Sprite("btSkip", tutorial.trTutorialPanel);
+        tutorial.btSkip.AddComponent<UIEventListener>();
+
+        NewUIPackage package = scene.uiPackage;
+        package.imgMount = package.uiTabHolder.tabButtons[3].btImg;
+        package.imgMountTitle = Sprite("imgMountTitle", package.imgMount, true).GetComponent<UISprite>();
     }
 
     /// <summary>

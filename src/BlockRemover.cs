@@ -137,6 +137,10 @@ public class BlockRemover
 		int dropItem = block.GetDropItem(this.map.GetBlockMetaData(pos.x, pos.y, pos.z));
 		MonoInstance<AudioManager>.instance.PlayDigFinishAudio(block.material);
 		this.RemoveBlockAt(pos.x, pos.y, pos.z);
+		if (this.world.isTutorial)
+		{
+			MonoInstance<TutorialManager>.instance.CheckAndRevert(pos);
+		}
 		if (dropItem >= 0)
 		{
 			MonoInstance<FallObjectController>.instance.CreateFallObject(AABB.getAABBFromPool(scenePos.x, scenePos.y, scenePos.z, scenePos.x + 1, scenePos.y + 1, scenePos.z + 1), dropItem);

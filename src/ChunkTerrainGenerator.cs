@@ -11,6 +11,12 @@ public class ChunkTerrainGenerator
 	public const int SEA_LEVEL = 63;
 
 	/// <summary>
+	/// The tutorial island's flat ground, a block over its sea: TamedEntityManagerInTutorial's
+	/// summon points stand on it at y 33.
+	/// </summary>
+	public const int TUTORIAL_GROUND = 32;
+
+	/// <summary>
 	/// Open-world biome ids by temperature (cold, mild, hot): dry, wet and mountain variants.
 	/// </summary>
 	private static readonly int[] dryBiomes = { 4, 1, 3 };
@@ -57,6 +63,7 @@ public class ChunkTerrainGenerator
 		float[] mask = null;
 		int low = bossStage ? -3 : 2;
 		int high = bossStage ? 2 : 5;
+		int seaLevel = tutorial ? TUTORIAL_GROUND - 1 : SEA_LEVEL;
 		if (bossStage || tutorial)
 		{
 			mask = new float[256];
@@ -93,12 +100,12 @@ public class ChunkTerrainGenerator
 				{
 					// Off the arena: invisible walls; off the island: sea over a sand floor.
 					biomeID = bossStage ? world.bossDungeonInfo.biomeID : RIVER;
-					height = bossStage ? -1 : SEA_LEVEL - 6;
+					height = bossStage ? -1 : seaLevel - 6;
 				}
 				else
 				{
 					biomeID = bossStage ? world.bossDungeonInfo.biomeID : PLAIN;
-					height = SEA_LEVEL + 2 + (int)(Fbm(wx / 24f, wz / 24f, seed + 6, 2) * 2f);
+					height = tutorial ? TUTORIAL_GROUND : SEA_LEVEL + 2 + (int)(Fbm(wx / 24f, wz / 24f, seed + 6, 2) * 2f);
 				}
 				chunk.biomeList[x * 16 + z] = biomeID;
 				Biome biome = Biome.biomeList[biomeID];
@@ -121,7 +128,7 @@ public class ChunkTerrainGenerator
 					float density = depth * 0.02f + (depth < 18 ? Noise(wx / 24f, y / 16f, wz / 24f, seed + 8) * 0.6f : 0f);
 					blocks[column | y << Chunk.SIZE_Z_BITS] = biome.GetSurfaceBlock(depth, density, randomDepth);
 				}
-				for (int y = height + 1; y <= SEA_LEVEL; y++)
+				for (int y = height + 1; y <= seaLevel; y++)
 				{
 					if (blocks[column | y << Chunk.SIZE_Z_BITS] == 0)
 					{

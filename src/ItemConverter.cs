@@ -23,11 +23,19 @@ public class ItemConverter
 		return true;
 	}
 
+	/// <summary>
+	/// The recipe is made (crafting) or queued (an oven): its materials leave the package, and the
+	/// tutorial learns of it.
+	/// </summary>
 	public void TakeMaterials(CompundTable.Recipe recipe)
 	{
 		for (int i = 0; i < recipe.materialIDs.Length; i++)
 		{
 			this.itemPackage.RemoveItem(recipe.materialIDs[i], recipe.materialCounts[i]);
+		}
+		if (MonoInstance<World>.instance.isTutorial)
+		{
+			MonoInstance<TutorialManager>.instance.InsertCompound(recipe.id);
 		}
 	}
 

@@ -64,6 +64,10 @@ public class ItemConverterController
 		{
 			converter.progress = 0;
 			converter.finished++;
+			if (MonoInstance<World>.instance.isTutorial)
+			{
+				MonoInstance<TutorialManager>.instance.IsConverterFinished = true;
+			}
 		}
 	}
 

@@ -195,6 +195,10 @@ public class NewUIConverter : NewUIBase
         MonoInstance<AudioManager>.instance.PlayButtonSound();
         this.converter.fuel += Item.GetItemProperty(this.fuels[i].id).burnTime;
         MonoInstance<World>.instance.itemPackage.RemoveItem(this.fuels[i], 1);
+        if (MonoInstance<World>.instance.isTutorial)
+        {
+            MonoInstance<TutorialManager>.instance.IsFuelOK = true;
+        }
         this.RefreshFuel();
         this.Refresh();
     }

@@ -20,6 +20,13 @@ public class NewUIPackage : NewUIBase
 
 	public UIPanel uiPanelPackage;
 
+	/// <summary>
+	/// The mount tab's button and its title, raised by the tutorial while it points at them.
+	/// </summary>
+	public UISprite imgMount;
+
+	public UISprite imgMountTitle;
+
 	public GameObject btClose;
 
 	private void Start()

@@ -189,6 +189,10 @@ public class NewUITabMount : MonoBehaviour
 		controller.currentFeedItem = this.feeds[i].id;
 		controller.currentFeedCount++;
 		MonoInstance<World>.instance.itemPackage.RemoveItem(this.feeds[i], 1);
+		if (MonoInstance<World>.instance.isTutorial)
+		{
+			MonoInstance<TutorialManager>.instance.IsFeedOK = true;
+		}
 		this.RefreshFeedItems();
 	}
 

@@ -26,7 +26,7 @@ public class TutorialOpenMount : Tutorial
         var item = MonoInstance<World>.instance.tamedEntityManager.entitiesCanBeTamed[index];
         // Sets favorability to one below the success value, e.g. 100 gives 99.
         item.summoningFavorability = item.summoningSucceedFavorability - 1;
-        MonoInstance<World>.instance.tamedEntityManager.UnlockTamedEntity(7);
+        MonoInstance<World>.instance.tamedEntityManager.UnlockTamedEntity(index);
     }
 
     public override bool CheckComplete()

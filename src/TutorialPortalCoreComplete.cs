@@ -54,10 +54,16 @@ public class TutorialPortalCoreComplete : Tutorial
 	}
 
 	/// <summary>
-	/// Always rewrites the hint block at hintPosition, whatever position is passed.
+	/// Other positions are ignored. At hintPosition the hint block comes back and the core counts
+	/// as not placed.
 	/// </summary>
 	public void CheckAndRevert(Vector3i position)
 	{
+		if (position != hintPosition)
+		{
+			return;
+		}
+		isCompleted = false;
 		Map map = MonoInstance<World>.instance.map;
 		map.SetBlockType(hintPosition.x, hintPosition.y, hintPosition.z, BlockType.HintPortalBase);
 		map.MarkBlockUpdate(hintPosition.x, hintPosition.y, hintPosition.z);

@@ -25,6 +25,7 @@ namespace UnityEngine
         }
 
         public Transform transform => trans;
+        public GameObject gameObject => this;
         public bool activeSelf => self;
 
         /// <summary>Active itself and under active parents, and not part of a prefab.</summary>
