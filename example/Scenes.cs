@@ -228,6 +228,7 @@ public static class Scenes
         BuildProgressionScreens(scene, player);
         BuildPackageScreens(scene);
         BuildPlayerInput(scene, player, camera);
+        BuildPortalScreen(scene, world);
     }
 
     static GameObject Button(string name, Component parent, Action onClick = null)
@@ -710,6 +711,60 @@ public static class Scenes
         UIEventListener.Get(revive.gameObject).onClick = go => scene.Revive();
     }
 
+    /// <summary>
+    /// The portal screen (a tap on a portal opens it): the Main and Dungeon tabs, the list of
+    /// portals, the enter button and the dungeon's requirement; the boss arena's spawn points and
+    /// one boss prototype for each row of the dungeon table, at its monster id.
+    /// </summary>
+    static void BuildPortalScreen(GameSceneController scene, World world)
+    {
+        UIPortal portal = scene.uiPortal;
+        portal.uiPanel = portal.gameObject.AddComponent<UIPanel>();
+        foreach (PortalType type in new[] { PortalType.Main, PortalType.Dungeon })
+        {
+            UISprite tab = Add<UISprite>("tab" + type, portal);
+            tab.spriteName = "tab" + type;
+            tab.gameObject.AddComponent<UIEventListener>();
+            UIPortalSwitchTabEvent click = tab.gameObject.AddComponent<UIPortalSwitchTabEvent>();
+            click.uiPortal = portal;
+            click.type = type;
+        }
+        portal.portalListParent = new GameObject("Portals");
+        portal.portalListParent.transform.parent = portal.transform;
+        portal.entryPosOffset = new Vector2(0f, -60f);
+        UIPortalEntry entry = Host.MakePrefab("PortalEntry").AddComponent<UIPortalEntry>();
+        entry.imgBack = Add<UISprite>("imgBack", entry);
+        entry.normalSpriteName = entry.imgBack.spriteName = "portalEntry";
+        entry.selectSpriteName = "portalEntrySelected";
+        entry.txtName = Label("txtName", entry);
+        portal.prefabPortalEntry = entry.gameObject;
+        portal.imgPortalEnter = Add<UISprite>("imgPortalEnter", portal);
+        portal.imgPortalEnter.spriteName = "btEnter";
+        portal.imgPortalEnterTitle = Label("imgPortalEnterTitle", portal.imgPortalEnter, "Enter");
+        portal.txtDescription = Label("txtPortalDescription", portal);
+        UISprite close = Add<UISprite>("btPortalClose", portal);
+        close.spriteName = "btClose";
+        portal.btClose = close.gameObject;
+        portal.gameObject.SetActive(false);
+
+        world.playerSpawnPositionInBossStage = new Vector3(0.5f, 100f, -7.5f);
+        world.bossSpawnPosition = new Vector3(0.5f, 90f, 0.5f);
+        EntityFactory factory = UnityEngine.Object.FindObjectOfType<EntityFactory>();
+        foreach (DungeonInfo dungeon in DataReader.ReadDungeonInfos())
+        {
+            Array.Resize(ref factory.entityList, Math.Max(factory.entityList.Length, dungeon.monsterID + 1));
+            EntityBoss boss = Host.MakePrefab("boss" + dungeon.monsterID).AddComponent<EntityBoss>();
+            boss.entityID = dungeon.monsterID;
+            boss.animalType = AnimalType.dragon;
+            boss.livingType = EntityLivingType.Monster;
+            boss.particleSpawnPos = boss.transform;
+            boss.moveSpeed = 2f;
+            boss.maxHealth = 20f;
+            boss.experience = 100;
+            factory.entityList[boss.entityID] = boss;
+        }
+    }
+
     static UIErrorMessage ErrorEntry(string name, Component parent)
     {
         UIErrorMessage entry = Add<UIErrorMessage>(name, parent);
@@ -744,6 +799,10 @@ public static class Scenes
                 + ", player at " + world.player.pos + (world.player.isGrounded ? " on the ground" : "")
                 + ", chunks " + world.map.chunkRectMinX + ".." + world.map.chunkRectMaxX + " x " + world.map.chunkRectMinZ + ".." + world.map.chunkRectMaxZ);
             PrintCreatures(world);
+            if (world.isInBossStage && world.boss != null)
+            {
+                Console.WriteLine("boss: health " + Math.Round(world.boss.health, 1) + " of " + world.boss.maxHealth + ", bar " + Math.Round(MonoInstance<GameSceneController>.instance.uiPlaying.bossHealthBar.value, 2));
+            }
             PrintPlayer(world);
         }
     }

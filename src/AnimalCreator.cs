@@ -152,6 +152,7 @@ public class AnimalCreator : MonoInstance<AnimalCreator>
         boss.maxHealth = prototype.maxHealth * healthRatio;
         boss.health = boss.maxHealth;
         boss.dropoutItems = dropoutItems;
+        boss.damage = prototype.damage * damageRatio;
         boss.damageRatio = damageRatio;
         boss.defenseRatio = defenseRatio;
         boss.Transport(pos);

@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// The rules of one block type. Block.blocks holds one shared instance per type id, built from the
-/// Blocks table; the subclasses in src (water, lily, lily pad, wood, shop, oven, chest) are the entries of their types.
+/// Blocks table; the subclasses in src (water, lily, lily pad, wood, shop, oven, chest, portal) are the entries of their types.
 /// </summary>
 public class Block
 {
@@ -82,6 +82,7 @@ public class Block
 			case BlockType.Shop: block = new BlockShop(type, material); break;
 			case BlockType.Oven: block = new BlockOven(type, material); break;
 			case BlockType.Chest: block = new BlockChest(type, material); break;
+			case BlockType.Portal: case BlockType.PortalBase: block = new BlockPortal(type, material); break;
 			default: block = new Block(type, material); break;
 			}
 			block.flags = f[2];

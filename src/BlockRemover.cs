@@ -52,6 +52,10 @@ public class BlockRemover
 		}
 		chunk.SetBlockType(localX, y, localZ, BlockType.Air);
 		chunk.SetBlockMetaData(localX, y, localZ, 0);
+		if (block is BlockPortal)
+		{
+			this.world.portalController.OnPortalBlockRemove(new Vector3i(x, y, z));
+		}
 		chunk.precipitationHeightMap[localX * Chunk.SIZE_Z + localZ] = -1;
 		chunk.isBlockDirty = true;
 		chunk.markedUpdate = true;

@@ -13,7 +13,8 @@ public static class DataReader
 	public static int[] levelUpExperience;
 
 	/// <summary>
-	/// False when a table is missing. The experience table also goes to the player's skill manager.
+	/// False when a table is missing. The experience table also goes to the player's skill manager,
+	/// the dungeon table to the world's portals.
 	/// </summary>
 	public static bool ReadInitialData()
 	{
@@ -33,7 +34,57 @@ public static class DataReader
 		{
 			world.player.skillManager.SetLevelUpExperience(levelUpExperience);
 		}
+		List<DungeonInfo> dungeons = ReadDungeonInfos();
+		if (dungeons == null)
+		{
+			return false;
+		}
+		if (world != null && world.portalController != null)
+		{
+			world.portalController.SetDungeonInfos(dungeons);
+		}
 		return true;
+	}
+
+	/// <summary>
+	/// The dungeon table ("description|biomeID|monsterID|levelLimit|id:count,...|id:count:percent,...
+	/// |coinRewards|health|damage|defense ratio"); null when it is missing.
+	/// </summary>
+	public static List<DungeonInfo> ReadDungeonInfos()
+	{
+		List<string> lines = ReadLines("Dungeons");
+		if (lines == null)
+		{
+			return null;
+		}
+		List<DungeonInfo> dungeons = new List<DungeonInfo>();
+		foreach (string line in lines)
+		{
+			string[] f = line.Split('|');
+			DungeonInfo dungeon = new DungeonInfo();
+			dungeon.description = f[0];
+			dungeon.biomeID = int.Parse(f[1]);
+			dungeon.monsterID = int.Parse(f[2]);
+			dungeon.levelLimit = int.Parse(f[3]);
+			dungeon.consumableItems = new List<DungeonInfo.ItemUnion>();
+			foreach (string item in f[4].Split(','))
+			{
+				string[] n = item.Split(':');
+				dungeon.consumableItems.Add(new DungeonInfo.ItemUnion(int.Parse(n[0]), int.Parse(n[1])));
+			}
+			dungeon.dropoutItems = new List<DropoutUnion>();
+			foreach (string item in f[5].Split(','))
+			{
+				string[] n = item.Split(':');
+				dungeon.dropoutItems.Add(new DropoutUnion(int.Parse(n[0]), int.Parse(n[1]), int.Parse(n[2])));
+			}
+			dungeon.coinRewards = int.Parse(f[6]);
+			dungeon.healthRadio = float.Parse(f[7], System.Globalization.CultureInfo.InvariantCulture);
+			dungeon.damageRadio = float.Parse(f[8], System.Globalization.CultureInfo.InvariantCulture);
+			dungeon.defenseRadio = float.Parse(f[9], System.Globalization.CultureInfo.InvariantCulture);
+			dungeons.Add(dungeon);
+		}
+		return dungeons;
 	}
 
 	/// <summary>

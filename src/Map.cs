@@ -451,8 +451,8 @@ public class Map
 	}
 
 	/// <summary>
-	/// Also adds the area two chunks inside the gap to the boss spawn list; each call appends again
-	/// without clearing it.
+	/// Also adds the area two chunks inside the gap to the boss spawn list, cleared first so that a
+	/// second visit does not list the chunks twice.
 	/// </summary>
 	public List<Chunk> GetAllVisibleChunksInBossStage()
 	{
@@ -465,6 +465,7 @@ public class Map
 				chunkList.Add(GetRectLocalChunk(i, j));
 			}
 		}
+		saveChunksInBossStage.Clear();
 		for (int k = gap + 2; k < chunkRectWidthX - gap - 2; k++)
 		{
 			for (int l = gap + 2; l < chunkRectWidthZ - gap - 2; l++)
