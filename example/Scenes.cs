@@ -799,9 +799,10 @@ public static class Scenes
                 + ", player at " + world.player.pos + (world.player.isGrounded ? " on the ground" : "")
                 + ", chunks " + world.map.chunkRectMinX + ".." + world.map.chunkRectMaxX + " x " + world.map.chunkRectMinZ + ".." + world.map.chunkRectMaxZ);
             PrintCreatures(world);
-            if (world.isInBossStage && world.boss != null)
+            if (world.isInBossStage)
             {
-                Console.WriteLine("boss: health " + Math.Round(world.boss.health, 1) + " of " + world.boss.maxHealth + ", bar " + Math.Round(MonoInstance<GameSceneController>.instance.uiPlaying.bossHealthBar.value, 2));
+                Console.WriteLine("boss bar " + Math.Round(MonoInstance<GameSceneController>.instance.uiPlaying.bossHealthBar.value, 2)
+                    + (world.boss != null ? ", boss health " + Math.Round(world.boss.health, 1) + " of " + world.boss.maxHealth : ", no boss"));
             }
             PrintPlayer(world);
         }
