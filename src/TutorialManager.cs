@@ -79,7 +79,8 @@ public class TutorialManager : MonoInstance<TutorialManager>
 
 	/// <summary>
 	/// Where the portal is built on hint blocks, four blocks ahead of the spawn point: its core in
-	/// the island's ground (y 32), its frame around the cell above.
+	/// the island's ground (y 32), its frame around the cell above, where the portal puts whoever
+	/// travels to it.
 	/// </summary>
 	private static readonly Vector3i PORTAL_BASE = new Vector3i(62, 32, 66);
 
@@ -171,7 +172,10 @@ public class TutorialManager : MonoInstance<TutorialManager>
 				new Vector3i(b.x + 1, b.y + 1, b.z)
 			}),
 			new TutorialSelectItem(dict["tutorial_select_portal_base"], (int)BlockType.PortalBase),
-			new TutorialPortalCoreComplete(b)
+			new TutorialPortalCoreComplete(b),
+			new TutorialOpenPortal(dict["tutorial_open_portal"]),
+			new TutorialPortalSelect(dict["tutorial_portal_select"]),
+			new TutorialPortalTransport(dict["tutorial_portal_transport"], new Vector3(b.x + 0.5f, b.y + 1f, b.z + 0.5f))
 		};
 		Platform.FlurryTutorialEnter(0);
 		this.tutorials[0].Enter();

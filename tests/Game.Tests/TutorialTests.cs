@@ -148,7 +148,14 @@ public class TutorialTests
         Assert.Equal(BlockType.HintPortalBase, world.map.GetBlockType(62, 32, 66));
         Tap(62.5f, 32.8f, 67f);
         Assert.Equal(BlockType.PortalBase, world.map.GetBlockType(62, 32, 66));
-        Host.Run(3);
+
+        Shows("tutorial_open_portal");
+        Tap(61.5f, 34.5f, 66f);
+        Shows("tutorial_portal_select");
+        Click("/UIPortal/Portals/portal0/imgBack");
+        Shows("tutorial_portal_transport");
+        Click("/UIPortal/imgPortalEnter");
+        Host.Run(40);
         Assert.Equal("main", Application.loadedLevelName);
         Assert.False(GlobalData.isTutorial);
     }
