@@ -456,8 +456,8 @@ public static class Scenes
     }
 
     /// <summary>
-    /// The creatures within 24 blocks of the player (kind, state, position, health), and how many
-    /// animals and monsters live.
+    /// The creatures within 24 blocks of the player (kind, state, position, health, debuff), and how
+    /// many animals and monsters live.
     /// </summary>
     static void PrintCreatures(World world)
     {
@@ -468,7 +468,8 @@ public static class Scenes
             if (Vector3.Distance(creature.pos, world.player.pos) < 24f)
             {
                 Console.WriteLine("creature " + creature.animalType + " " + (creature.bevInputData == null ? "" : creature.bevInputData.curState)
-                    + " at " + creature.pos + ", health " + creature.health);
+                    + " at " + creature.pos + ", health " + creature.health
+                    + (creature.buffController.GetBuff() == BuffType.None ? "" : ", " + creature.buffController.GetBuff()));
             }
         }
         Console.WriteLine("creatures: " + count[0] + " animals, " + count[1] + " monsters; player health " + world.player.health);
@@ -749,8 +750,8 @@ public static class Scenes
     }
 
     /// <summary>
-    /// Health, hunger, facing, the held item, the package, what the screen's centre shows and the
-    /// compass arrows.
+    /// Health, hunger, level and experience, facing, the held item, the package, what the screen's
+    /// centre shows and the compass arrows.
     /// </summary>
     static void PrintPlayer(World world)
     {
@@ -758,6 +759,7 @@ public static class Scenes
         HandHolder hand = player.handHolder;
         Func<int, int, string> item = (id, count) => Item.itemList[id].name + " x" + count;
         Console.WriteLine("player: health " + Math.Round(player.health, 1) + ", hunger " + player.hungerController.hunger
+            + ", level " + player.skillManager.Level + " exp " + player.skillManager.ExpValue
             + ", facing " + (int)Math.Round(player.transform.eulerAngles.y) + " down " + (int)Math.Round(Camera.main.transform.localEulerAngles.x)
             + ", holding " + (hand.currentHoldItemId < 0 ? "nothing" : item(hand.currentHoldItemId, hand.GetCurrentHoldItemCount()))
             + ", package: " + string.Join(", ", world.itemPackage.itemEntrys.Where(e => e.id >= 0).Select(e => item(e.id, e.count))));

@@ -255,9 +255,14 @@ public class EntityLiving : Entity
         }
     }
 
+    /// <summary>
+    /// The player's reward for the kill: the experience, and the kill counted for the kill
+    /// achievements (AchievementKill reads the count).
+    /// </summary>
     public void AddPlayerExperience()
     {
         MonoInstance<World>.instance.player.skillManager.AddExperience(experience);
+        GlobalData.achievementManager.AddKillCount((int)animalType);
     }
 
     public void SpawnSmoke()

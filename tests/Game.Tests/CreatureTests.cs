@@ -49,6 +49,27 @@ public class CreatureTests
         return living;
     }
 
+    /// <summary>
+    /// A finger put down and lifted where the creature's middle shows on the screen (a hold for
+    /// the given seconds).
+    /// </summary>
+    static void Tap(EntityLiving living, float seconds = 0f)
+    {
+        Vector3 at = Camera.main.WorldToScreenPoint(living.aabb.center);
+        Program.Touch(at, at, seconds);
+    }
+
+    static void Select(int slot)
+    {
+        UICamera.Click(GameObject.Find("/UIPlaying/ShortPackage/item" + slot + "/imgBt"));
+        Host.Run(10);
+    }
+
+    static string Error()
+    {
+        return GameSceneController.instance.uiMessage.bigErrorMessageEntry.description.text;
+    }
+
     [Fact]
     public void AnimalsAppearWithTheirChunksAndWanderOrIdle()
     {
@@ -135,25 +156,50 @@ public class CreatureTests
     }
 
     [Fact]
-    public void FireAndIceBlowsSetDebuffsAndAKilledAnimalDropsLootAndExperience()
+    public void TapsOfTheHandWandBowAndFireOrIceSwordHurtAnAnimalAndItsDeathPaysLootExperienceAndAKill()
     {
         World world = Load();
         Flatten(world, world.player.pos, 4);
-        EntityLiving pig = Spawn(AnimalType.pig, world.player.pos + new Vector3(2f, 0f, 0f));
-        pig.OnDamage(DamageType.Entity | DamageType.Burning, 1f, 2);
+        EntityLiving pig = Spawn(AnimalType.pig, world.player.pos + new Vector3(0f, 0f, 2.5f));
+        pig.StopAllAction(true);
+        pig.health = 20f;
+        Tap(pig);
+        Assert.Equal(19f, pig.health);
+
+        foreach (int id in new[] { 267, 270, 271 })
+        {
+            world.itemPackage.AddItem(id, 1, 60);
+        }
+        Select(2);
+        Tap(pig);
+        Host.Run(10);
+        Assert.Equal(19f - 5f, pig.health);
+        Select(1);
+        Tap(pig, 1.5f);
+        Host.Run(10);
+        Assert.Equal(14f - 3f, pig.health);
+
+        SkillManager skills = world.player.skillManager;
+        skills.AddExperience(450);
+        skills.LevelUpSkill(skills.skillTree.combatSkills.routes[0][0]);
+        Select(0);
+        Tap(pig);
         Assert.Equal(BuffType.Burning, pig.buffController.GetBuff());
         Host.Run(31);
-        Assert.Equal(10f - 1f - 3f, pig.health);
-        pig.OnDamage(DamageType.Entity | DamageType.Frozen, 1f, 1);
+        Assert.Equal(11f - 6f - 2f, pig.health);
+        skills.ResetSkillTree();
+        skills.LevelUpSkill(skills.skillTree.combatSkills.routes[1][0]);
+        Tap(pig);
         Assert.Equal(BuffType.Frozen, pig.buffController.GetBuff());
-        Host.Run(100);
+        Host.Run(91);
         Assert.Equal(BuffType.None, pig.buffController.GetBuff());
 
-        int experience = world.player.skillManager.ExpValue;
-        pig.OnDamage(DamageType.Entity, 20f);
+        int experience = skills.ExpValue, kills = GlobalData.achievementManager.GetKillCount((int)AnimalType.pig);
+        pig.StopAllAction(false);
         Host.Step();
         Assert.Equal("Die", pig.bevInputData.curState);
-        Assert.Equal(experience + pig.experience, world.player.skillManager.ExpValue);
+        Assert.Equal(experience + pig.experience, skills.ExpValue);
+        Assert.Equal(kills + 1, GlobalData.achievementManager.GetKillCount((int)AnimalType.pig));
         world.player.Transport(pig.pos);
         Host.Run(65);
         Assert.Equal(1, world.itemPackage.GetItemCount(274));
@@ -162,20 +208,45 @@ public class CreatureTests
     }
 
     [Fact]
-    public void WandMagicHurtsAnAnimalAndASavedProjectileIsMadeAgainFromItsChunk()
+    public void TapsWithShearsTakeWoolAndWithABottleMilkACowOnceADay()
+    {
+        World world = Load();
+        Flatten(world, world.player.pos, 4);
+        EntityLiving sheep = Spawn(AnimalType.sheep, world.player.pos + new Vector3(-0.5f, 0f, 2f));
+        EntityLiving cow = Spawn(AnimalType.cow, world.player.pos + new Vector3(0.6f, 0f, 3f));
+        sheep.StopAllAction(true);
+        cow.StopAllAction(true);
+        world.itemPackage.AddItem(266, 1, 120);
+        world.itemPackage.AddItem(262, 2, -1);
+        Host.Step();
+        Tap(sheep);
+        Assert.Equal(GlobalStringManager.dict["error_sheep_not_ready"], Error());
+        Select(1);
+        Tap(cow);
+        Assert.Equal(GlobalStringManager.dict["error_cow_not_ready"], Error());
+
+        world.timeTicks += DayNightCycleController.instance.totalTicksPerDay;
+        Tap(cow);
+        Assert.Equal(new[] { 1, 1 }, new[] { world.itemPackage.GetItemCount(262), world.itemPackage.GetItemCount(263) });
+        Select(0);
+        Tap(sheep);
+        Tap(sheep);
+        Assert.Equal(GlobalStringManager.dict["error_sheep_not_ready"], Error());
+        Select(1);
+        Tap(cow);
+        Assert.Equal(GlobalStringManager.dict["error_cow_not_ready"], Error());
+        Assert.Equal(1, world.itemPackage.GetItemCount(263));
+        Host.Run(30);
+        Assert.Equal(1, world.itemPackage.GetItemCount(264));
+    }
+
+    [Fact]
+    public void ASavedProjectileIsMadeAgainFromItsChunk()
     {
         World world = Load();
         Flatten(world, world.player.pos, 8);
-        EntityLiving pig = Spawn(AnimalType.pig, world.player.pos + new Vector3(0f, 0f, 6f));
-        pig.StopAllAction(true);
         Vector3 from = world.player.pos + Vector3.up;
-        Quaternion aim = Quaternion.LookRotation(pig.pos + new Vector3(0f, 0.5f, 0f) - from);
-        EntityProjectile magic = ProjectileFactory.instance.Create(ProjectileType.WandMagic, from, aim, aim, 20f, 4f, Entity.CollideLayer.Animal, world.player.pos, 0);
-        Host.Run(15);
-        Assert.Equal(6f, pig.health);
-        Assert.False(magic.gameObject.activeSelf);
-
-        magic = ProjectileFactory.instance.Create(ProjectileType.WandMagic, from, Quaternion.LookRotation(Vector3.up), Quaternion.LookRotation(Vector3.up), 20f, 7f, Entity.CollideLayer.Animal, world.player.pos, 3);
+        EntityProjectile magic = ProjectileFactory.instance.Create(ProjectileType.WandMagic, from, Quaternion.LookRotation(Vector3.up), Quaternion.LookRotation(Vector3.up), 20f, 7f, Entity.CollideLayer.Animal, world.player.pos, 3);
         Vector3i block = (Vector3i)from + world.centerAxis;
         Chunk chunk = world.map.GetChunk(block.x >> 4, block.z >> 4);
         Assert.Contains(magic, chunk.entityList);
@@ -188,19 +259,6 @@ public class CreatureTests
         Assert.Equal(new object[] { 7f, 20f, Entity.CollideLayer.Animal, 3 }, new object[] { again.damage, again.moveSpeed, again.targetCollideLayer, again.buffLevel });
         Assert.InRange((again.pos - from).magnitude, 0f, 2f);
         Assert.Contains(again, chunk.entityList);
-    }
-
-    [Fact]
-    public void ATapRayReachesAnAnimalInFrontOfTheCamera()
-    {
-        World world = Load();
-        Flatten(world, world.player.pos, 6);
-        EntityLiving cow = Spawn(AnimalType.cow, world.player.pos + new Vector3(3f, 0f, 0f));
-        Vector3 eye = Camera.mainCamera.transform.position;
-        PhysicsHelper.RayHitInfo hit;
-
-        Assert.True(PhysicsHelper.RayCast(new Ray(eye, cow.aabb.center - eye), out hit, 8f, 4f, false, true));
-        Assert.Same(cow, hit.blockEntityUnion.entity);
     }
 
     [Fact]
