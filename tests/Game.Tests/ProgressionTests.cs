@@ -28,6 +28,29 @@ public class ProgressionTests
         return World.instance;
     }
 
+    /// <summary>
+    /// The player stands on a cleared floor three blocks in front of the base camp's shop block,
+    /// facing it, and taps it.
+    /// </summary>
+    static void TapShop(World world)
+    {
+        Vector3i at = (Vector3i)world.player.pos + world.centerAxis;
+        Vector3i shop = at;
+        for (int x = -8; x <= 8; x++)
+            for (int z = -8; z <= 8; z++)
+                for (int y = 1; y < 127; y++)
+                    if (world.map.GetBlockType(at.x + x, y, at.z + z) == BlockType.Shop)
+                        shop = new Vector3i(at.x + x, y, at.z + z);
+        for (int x = -1; x <= 1; x++)
+            for (int z = -4; z < 0; z++)
+                for (int y = -1; y < 3; y++)
+                    world.map.SetBlockType(shop.x + x, shop.y + y, shop.z + z, y < 0 ? BlockType.Stone : BlockType.Air);
+        world.player.Transport(new Vector3(shop.x + 0.5f, shop.y, shop.z - 2.5f) - (Vector3)world.centerAxis);
+        Host.Step();
+        Vector3 tap = Camera.main.WorldToScreenPoint(new Vector3(shop.x + 0.5f, shop.y + 0.5f, shop.z + 0.5f) - (Vector3)world.centerAxis);
+        Program.Touch(tap, tap, 0f);
+    }
+
     static bool Click(string name)
     {
         bool clicked = UICamera.Click(GameObject.Find(name));
@@ -182,8 +205,8 @@ public class ProgressionTests
     {
         World world = LoadGame();
         world.itemPackage.AddItem(22, 7, -1);
-        Block.blocks[(int)BlockType.Shop].OnHit(null);
-        Host.Step();
+        TapShop(world);
+        Assert.True(GameSceneController.instance.uiShop.gameObject.activeSelf);
         ShopEntry offer = world.shop.GetSaleEntry(0);
         GameObject store = GameSceneController.instance.uiInAppPurchase.gameObject;
 
