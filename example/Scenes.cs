@@ -60,6 +60,24 @@ public static class Scenes
         main.uiQuit = Add<UIQuit>("UIQuit", main);
         main.uiQuit.gameObject.SetActive(false);
         BuildMenuPanels(main);
+        BuildMenuStore(main);
+    }
+
+    /// <summary>
+    /// The menu's store and limited-sale dialog, which Platform's billing callbacks refresh. No
+    /// menu button opens them: nothing in src shows them or a UIPurchaseConfirmationInMain there.
+    /// </summary>
+    static void BuildMenuStore(MainUIController main)
+    {
+        UIInAppPurchase store = main.uiInAppPurchase = Add<UIInAppPurchase>("UIInAppPurchase", main);
+        store.txtCoins = Label("txtStoreCoins", store);
+        store.txtGems = Label("txtStoreGems", store);
+        store.btPacks = Enumerable.Range(0, 6).Select(i => Button("btPack" + i, store)).ToArray();
+        store.btClose = Button("btStoreClose", store);
+        store.gameObject.SetActive(false);
+        main.uiLimitSales = Add<UILimitSales>("UILimitSales", main);
+        main.uiLimitSales.btBuy = Add<UIButton>("btBuyBundle", main.uiLimitSales);
+        main.uiLimitSales.gameObject.SetActive(false);
     }
 
     /// <summary>

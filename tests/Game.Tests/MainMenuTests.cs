@@ -146,4 +146,19 @@ public class MainMenuTests
         Click("btCloseCredit");
         Assert.False(main.uiCredit.gameObject.activeSelf);
     }
+
+    [Fact]
+    public void BillingCallbacksOnTheMenuRefreshItsStoreAndCloseTheLimitedSale()
+    {
+        MainUIController main = Launch(firstOpen: false);
+        GameObject platform = GameObject.Find("Platform");
+        platform.SendMessage("PurchaseProducts", "Coin_0");
+        platform.SendMessage("OnCoinPurchaseSuccess", "0");
+        Assert.Equal("500", main.uiInAppPurchase.txtCoins.text);
+
+        platform.SendMessage("OnBundlePurchaseSuccess", "0");
+        Assert.Equal("500", main.txtCoins.text);
+        Assert.True(GlobalData.limitSalesController.isPurchased);
+        Assert.False(main.uiLimitSales.btBuy.isEnabled);
+    }
 }
