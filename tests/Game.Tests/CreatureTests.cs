@@ -15,11 +15,7 @@ public class CreatureTests
         Host.Reset();
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "creature-tests-" + Path.GetRandomFileName());
         Host.RegisterScene("game", Scenes.BuildGame);
-        Application.LoadLevel("game");
-        for (int frame = 0; frame < 300 && (World.instance == null || !World.instance.isLoaded); frame++)
-        {
-            Host.Step();
-        }
+        TestWorld.Load();
         Host.Run(30);
         return World.instance;
     }

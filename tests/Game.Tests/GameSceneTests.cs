@@ -17,12 +17,7 @@ public class GameSceneTests
             Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Path.GetRandomFileName());
             Host.RegisterScene("game", Scenes.BuildGame);
         }
-        Application.LoadLevel("game");
-        for (int frame = 0; frame < 300 && (World.instance == null || !World.instance.isLoaded); frame++)
-        {
-            Host.Step();
-        }
-        return World.instance;
+        return TestWorld.Load();
     }
 
     static void WaitForStreaming(World world)

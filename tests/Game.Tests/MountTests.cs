@@ -24,12 +24,7 @@ public class MountTests
             GlobalData.mountUnlockArray[i] = true;
         }
         Host.RegisterScene("game", Scenes.BuildGame);
-        Application.LoadLevel("game");
-        for (int frame = 0; frame < 300 && (World.instance == null || !World.instance.isLoaded); frame++)
-        {
-            Host.Step();
-        }
-        World world = World.instance;
+        World world = TestWorld.Load();
         AnimalCreator.instance.RecycleAllUnused();
         for (int x = -6; x <= 6; x++)
             for (int z = -6; z <= 6; z++)

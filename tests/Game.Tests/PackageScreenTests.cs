@@ -16,11 +16,7 @@ public class PackageScreenTests
             Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "package-tests-" + Path.GetRandomFileName());
             Host.RegisterScene("game", Scenes.BuildGame);
         }
-        Application.LoadLevel("game");
-        for (int frame = 0; frame < 300 && (World.instance == null || !World.instance.isLoaded); frame++)
-        {
-            Host.Step();
-        }
+        TestWorld.Load();
         Host.Step();
         return World.instance;
     }

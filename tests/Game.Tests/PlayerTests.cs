@@ -21,12 +21,7 @@ public class PlayerTests
         Host.Reset();
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "player-tests-" + Path.GetRandomFileName());
         Host.RegisterScene("game", Scenes.BuildGame);
-        Application.LoadLevel("game");
-        for (int frame = 0; frame < 300 && (World.instance == null || !World.instance.isLoaded); frame++)
-        {
-            Host.Step();
-        }
-        World world = World.instance;
+        World world = TestWorld.Load();
         for (int x = -6; x <= 6; x++)
         {
             for (int z = -6; z <= 6; z++)

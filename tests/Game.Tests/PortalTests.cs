@@ -21,12 +21,7 @@ public class PortalTests
         Host.Reset();
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "portal-tests-" + Path.GetRandomFileName());
         Host.RegisterScene("game", Scenes.BuildGame);
-        Application.LoadLevel("game");
-        for (int frame = 0; frame < 300 && (World.instance == null || !World.instance.isLoaded); frame++)
-        {
-            Host.Step();
-        }
-        World world = World.instance;
+        World world = TestWorld.Load();
         AnimalCreator.instance.RecycleAllUnused();
         for (int x = -6; x <= 6; x++)
         {

@@ -19,11 +19,7 @@ public class ProgressionTests
             Host.RegisterScene("game", Scenes.BuildGame);
             GlobalData.coins = GlobalData.gems = 0;
         }
-        Application.LoadLevel("game");
-        for (int frame = 0; frame < 300 && (World.instance == null || !World.instance.isLoaded); frame++)
-        {
-            Host.Step();
-        }
+        TestWorld.Load();
         Host.Step();
         return World.instance;
     }
