@@ -39,6 +39,16 @@ public static class Scenes
         return label;
     }
 
+    /// <summary>
+    /// A sprite named after itself that takes clicks.
+    /// </summary>
+    static GameObject SpriteButton(string name, Component parent)
+    {
+        UISprite sprite = Add<UISprite>(name, parent);
+        sprite.spriteName = name;
+        return sprite.gameObject.AddComponent<UIEventListener>().gameObject;
+    }
+
     static void BuildAStar()
     {
         GameObject tests = new GameObject("AStarTests");
@@ -307,17 +317,11 @@ public static class Scenes
     /// </summary>
     static void BuildMounts(GameSceneController scene)
     {
-        GameObject Sprite(string name, Component parent)
-        {
-            UISprite sprite = Add<UISprite>(name, parent);
-            sprite.spriteName = name;
-            return sprite.gameObject.AddComponent<UIEventListener>().gameObject;
-        }
         TamedEntity[] mounts = new TamedEntity[8];
         DataReader.ReadTamedEntitys(mounts);
         EntityFactory factory = UnityEngine.Object.FindObjectOfType<EntityFactory>();
         NewUITabMount tab = scene.uiPackage.uiTabMount;
-        scene.uiPlaying.btMount = Sprite("btMount", scene.uiPlaying);
+        scene.uiPlaying.btMount = SpriteButton("btMount", scene.uiPlaying);
         scene.uiPlaying.btMount.AddComponent<UIPlayingDismountButtonEvent>();
         tab.pageButtons = new UIMountPageButtonEvent[mounts.Length];
         tab.models = new TamedEntityModel[mounts.Length];
@@ -330,7 +334,7 @@ public static class Scenes
             prototype.saddle = Add<MeshRenderer>("Saddle", prototype);
             prototype.saddle.enabled = false;
 
-            UIMountPageButtonEvent page = tab.pageButtons[i] = Sprite("page" + i, tab).AddComponent<UIMountPageButtonEvent>();
+            UIMountPageButtonEvent page = tab.pageButtons[i] = SpriteButton("page" + i, tab).AddComponent<UIMountPageButtonEvent>();
             page.uiMount = tab;
             page.index = i;
             page.icon = page.GetComponent<UISprite>();
@@ -359,23 +363,23 @@ public static class Scenes
         }
         foreach (UIMountArrowButtonEvent.ArrowType type in new[] { UIMountArrowButtonEvent.ArrowType.Prev, UIMountArrowButtonEvent.ArrowType.Succ })
         {
-            UIMountArrowButtonEvent arrow = Sprite("bt" + type, tab).AddComponent<UIMountArrowButtonEvent>();
+            UIMountArrowButtonEvent arrow = SpriteButton("bt" + type, tab).AddComponent<UIMountArrowButtonEvent>();
             arrow.uiMount = tab;
             arrow.type = type;
         }
         tab.favorBar = Add<UISlider>("FavorBar", tab);
-        tab.btFeed = Sprite("btFeed", tab);
-        tab.btBuy = Sprite("btBuy", tab);
+        tab.btFeed = SpriteButton("btFeed", tab);
+        tab.btBuy = SpriteButton("btBuy", tab);
         tab.txtPrice = Label("txtPrice", tab.btBuy.transform);
         tab.dialogFeed = new GameObject("DialogFeed");
         tab.dialogFeed.transform.parent = tab.transform;
-        Sprite("background", tab.dialogFeed.transform).AddComponent<UIMountFeedBackgroundTouchEvent>().uiMount = tab;
+        SpriteButton("background", tab.dialogFeed.transform).AddComponent<UIMountFeedBackgroundTouchEvent>().uiMount = tab;
         tab.feedItemList = Add<UIScrollView>("FeedList", tab.dialogFeed.transform);
         tab.feedEntrys = new NewUIItemPackageEntry[6];
         for (int i = 0; i < tab.feedEntrys.Length; i++)
         {
             NewUIItemPackageEntry entry = tab.feedEntrys[i] = Add<NewUIItemPackageEntry>("feed" + i, tab.feedItemList);
-            entry.imgBt = Sprite("imgBt", entry).GetComponent<UISprite>();
+            entry.imgBt = SpriteButton("imgBt", entry).GetComponent<UISprite>();
             entry.imgBt.gameObject.AddComponent<UIMountFeedSelectEvent>().uiMount = tab;
             entry.txtNum = Label("txtNum", entry);
             entry.durabilityBar = Add<NewUIDurabilityBar>("durability", entry);
@@ -670,16 +674,10 @@ public static class Scenes
             go.SetActive(active);
             return go.transform;
         }
-        GameObject Button(string name, Component parent)
-        {
-            UISprite sprite = Add<UISprite>(name, parent);
-            sprite.spriteName = name;
-            return sprite.gameObject.AddComponent<UIEventListener>().gameObject;
-        }
         NewUIItemPackageEntry Fill(GameObject go)
         {
             NewUIItemPackageEntry entry = go.AddComponent<NewUIItemPackageEntry>();
-            entry.imgBt = Button("imgBt", entry).GetComponent<UISprite>();
+            entry.imgBt = SpriteButton("imgBt", entry).GetComponent<UISprite>();
             entry.txtNum = Label("txtNum", entry);
             entry.durabilityBar = Add<NewUIDurabilityBar>("durability", entry);
             entry.imgSelected = Add<UISprite>("selected", entry);
@@ -701,7 +699,7 @@ public static class Scenes
         playing.gameObject.AddComponent<UIPanel>();
         playing.shortPackage = Child("ShortPackage", playing).gameObject;
         playing.shortEntrys = Slots("item", playing.shortPackage.transform, 10);
-        playing.imgPackage = Button("btPackage", playing).GetComponent<UISprite>();
+        playing.imgPackage = SpriteButton("btPackage", playing).GetComponent<UISprite>();
         playing.imgPackage.gameObject.AddComponent<UIPackageButtonEvent>().uiPlaying = playing;
         playing.buttonMask = Child("buttonMask", playing, false).gameObject;
         playing.txtCoins = Label("txtCoins", playing);
@@ -711,7 +709,7 @@ public static class Scenes
 
         NewUIPackage package = scene.uiPackage;
         package.uiPanelPackage = package.gameObject.AddComponent<UIPanel>();
-        package.btClose = Button("btClose", package);
+        package.btClose = SpriteButton("btClose", package);
         package.buttonMask = Child("buttonMask", package, false).gameObject;
         NewUITabHolder holder = package.uiTabHolder = Add<NewUITabHolder>("Tabs", package);
         NewUITabEquip equip = package.uiTabEquip = Add<NewUITabEquip>("TabEquip", package);
@@ -719,7 +717,7 @@ public static class Scenes
         holder.tabs = new[] { equip.gameObject, crafting.gameObject, package.transform.Find("TabSkill").gameObject, package.uiTabMount.gameObject };
         holder.tabButtons = new[] { "tabEquip", "tabCrafting", "tabSkill", "tabMount" }.Select((name, i) =>
         {
-            TabButtonEntry tab = Button(name, holder).AddComponent<TabButtonEntry>();
+            TabButtonEntry tab = SpriteButton(name, holder).AddComponent<TabButtonEntry>();
             tab.button = tab.gameObject.AddComponent<UIButton>();
             tab.btImg = tab.GetComponent<UISprite>();
             tab.selectedSpriteName = name + "Selected";
@@ -755,7 +753,7 @@ public static class Scenes
         model.equipMaterial = Materials("equip");
         model.equipExtraMaterial = Materials("equipExtra");
         model.handMaterial = Materials("hand");
-        UIEquipShowStatusEvent showStatus = Button("imgPlayer", equip).AddComponent<UIEquipShowStatusEvent>();
+        UIEquipShowStatusEvent showStatus = SpriteButton("imgPlayer", equip).AddComponent<UIEquipShowStatusEvent>();
         showStatus.uiTabEquip = equip;
         showStatus.target = model.transform;
         showStatus.speed = 1f;
@@ -765,7 +763,7 @@ public static class Scenes
         equip.txtDefence = Label("txtDefence", equip.dialogStatus.transform);
 
         NewUIItemCraftEntry craftPrefab = Host.MakePrefab("CraftEntry").AddComponent<NewUIItemCraftEntry>();
-        craftPrefab.imgBt = Button("imgBt", craftPrefab).GetComponent<UISprite>();
+        craftPrefab.imgBt = SpriteButton("imgBt", craftPrefab).GetComponent<UISprite>();
         craftPrefab.txtNum = Label("txtNum", craftPrefab);
         craftPrefab.txtMaterial = Label("txtMaterial", craftPrefab);
         crafting.prefabCraftEntry = craftPrefab.gameObject;
@@ -778,10 +776,10 @@ public static class Scenes
         oven.craftList = Child("Recipes", oven).gameObject;
         oven.craftPosOffset = new Vector2(80f, -80f);
         oven.uiQueueEntrys = Slots("queue", oven, 4);
-        oven.btFuel = Button("btFuel", oven);
-        oven.btClose = Button("btClose", oven);
+        oven.btFuel = SpriteButton("btFuel", oven);
+        oven.btClose = SpriteButton("btClose", oven);
         oven.dialogFuel = Child("DialogFuel", oven).gameObject;
-        Button("background", oven.dialogFuel.transform).AddComponent<UIConverterFuelBackgroundTouchEvent>().uiConverter = oven;
+        SpriteButton("background", oven.dialogFuel.transform).AddComponent<UIConverterFuelBackgroundTouchEvent>().uiConverter = oven;
         oven.fuelEntrys = Slots("fuel", oven.dialogFuel.transform, 6);
         oven.txtFuel = Label("txtFuel", oven);
         oven.progressBar = Add<UISlider>("Progress", oven);
@@ -789,7 +787,7 @@ public static class Scenes
 
         UIChest chest = scene.uiChest = Add<UIChest>("UIChest");
         chest.buttonMask = Child("buttonMask", chest, false).gameObject;
-        chest.imgClose = Button("btClose", chest).GetComponent<UISprite>();
+        chest.imgClose = SpriteButton("btClose", chest).GetComponent<UISprite>();
         GameObject slotPrefab = Fill(Host.MakePrefab("ItemEntry")).gameObject;
         UIChestPackage Grid(string name)
         {
