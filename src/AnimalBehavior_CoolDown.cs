@@ -24,11 +24,9 @@ public class AnimalBehavior_CoolDown : BevNodeTerminal
         if (data == null)
             return BevRunningStatus.k_BRS_Finish;
         EntityLiving entity = data.entity;
-        entity.velocity.x = 0f;
-        entity.velocity.z = 0f;
         Vector3 heading = data.entityPlayer.pos - entity.pos;
         heading.y = 0f;
-        entity.transform.rotation = Quaternion.Lerp(entity.transform.rotation, Quaternion.LookRotation(heading), data.deltaTime * entity.rotateSpeed);
+        entity.WalkAlong(heading, 0f, data.deltaTime);
         return _DoEvaluate(input) ? BevRunningStatus.k_BRS_Executing : BevRunningStatus.k_BRS_Finish;
     }
 

@@ -31,9 +31,7 @@ public class AnimalBehavior_Escape : BevNodeTerminal
         if (data == null)
             return BevRunningStatus.k_BRS_Finish;
         EntityLiving entity = data.entity;
-        entity.velocity.x = direction.x * entity.moveSpeed;
-        entity.velocity.z = direction.z * entity.moveSpeed;
-        entity.transform.rotation = Quaternion.Lerp(entity.transform.rotation, Quaternion.LookRotation(direction), data.deltaTime * entity.rotateSpeed);
+        entity.WalkAlong(direction, entity.moveSpeed, data.deltaTime);
         timeFlag += data.deltaTime;
         return timeFlag > 2f ? BevRunningStatus.k_BRS_Finish : BevRunningStatus.k_BRS_Executing;
     }

@@ -40,9 +40,7 @@ public class AnimalBehavior_MoveToTarget : BevNodeTerminal
         direction = GetTarget(data).pos - entity.pos;
         direction.y = 0f;
         direction.Normalize();
-        entity.velocity.x = direction.x * entity.moveSpeed;
-        entity.velocity.z = direction.z * entity.moveSpeed;
-        entity.transform.rotation = Quaternion.Lerp(entity.transform.rotation, Quaternion.LookRotation(direction), data.deltaTime * entity.rotateSpeed);
+        entity.WalkAlong(direction, entity.moveSpeed, data.deltaTime);
         return BevRunningStatus.k_BRS_Executing;
     }
 

@@ -36,9 +36,7 @@ public class AnimalBehavior_Panic : BevNodeTerminal
             direction.y = 0f;
             direction.Normalize();
         }
-        entity.velocity.x = direction.x * entity.moveSpeed * 2f;
-        entity.velocity.z = direction.z * entity.moveSpeed * 2f;
-        entity.transform.rotation = Quaternion.Lerp(entity.transform.rotation, Quaternion.LookRotation(direction), data.deltaTime * entity.rotateSpeed);
+        entity.WalkAlong(direction, entity.moveSpeed * 2f, data.deltaTime);
         timeFlag += data.deltaTime;
         return timeFlag > entity.panicTime ? BevRunningStatus.k_BRS_Finish : BevRunningStatus.k_BRS_Executing;
     }

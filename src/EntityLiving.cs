@@ -230,6 +230,16 @@ public class EntityLiving : Entity
     }
 
     /// <summary>
+    /// Walks along a flat direction at speed (0 stands) and turns toward it.
+    /// </summary>
+    public void WalkAlong(Vector3 direction, float speed, float deltaTime)
+    {
+        velocity.x = direction.x * speed;
+        velocity.z = direction.z * speed;
+        transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.LookRotation(direction), deltaTime * rotateSpeed);
+    }
+
+    /// <summary>
     /// Freezes (true) or frees the creature; while frozen the tree does not run.
     /// </summary>
     public void StopAllAction(bool stop)
