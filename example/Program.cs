@@ -90,6 +90,11 @@ public static class Program
                     Host.Step();
                 }
                 break;
+            case "pause":
+            case "resume":
+                Host.Pause(words[0] == "pause");
+                Host.Step();
+                break;
             case "screen":
                 Scenes.PrintScreen();
                 break;
