@@ -257,6 +257,7 @@ public static class Scenes
         BuildPackageScreens(scene);
         BuildPlayerInput(scene, player, camera);
         BuildMounts(scene);
+        BuildMagic(scene);
         BuildPortalScreen(scene, world);
         BuildTutorial(scene);
     }
@@ -872,6 +873,46 @@ public static class Scenes
         UISprite revive = Add<UISprite>("btRevive", scene.uiRevive.transform);
         revive.spriteName = "revive";
         UIEventListener.Get(revive.gameObject).onClick = go => scene.Revive();
+    }
+
+    /// <summary>
+    /// The HUD's shoot-magic and gain-magic buttons, each with a cool-down ring of four segments, and
+    /// the screen effects of a gain and of a monster's magic on the player, a sprite and a clip each.
+    /// </summary>
+    static void BuildMagic(GameSceneController scene)
+    {
+        NewUICirclePercentage Ring(GameObject button)
+        {
+            NewUICirclePercentage ring = Add<NewUICirclePercentage>("CoolDown", button.transform);
+            ring.percentageImg = Enumerable.Range(0, 4).Select(i => Add<UISprite>("coolDown" + i, ring)).ToArray();
+            ring.finishColor = Color.white;
+            ring.unfinishColor = Color.grey;
+            return ring;
+        }
+        NewUIPlaying playing = scene.uiPlaying;
+        playing.btShootMagic = SpriteButton("btShootMagic", playing);
+        playing.shootMagicCoolDown = Ring(playing.btShootMagic);
+        playing.btGainMagic = SpriteButton("btGainMagic", playing);
+        playing.gainMagicCoolDown = Ring(playing.btGainMagic);
+
+        UIGainMagic screen = scene.uiGainMagic = Add<UIGainMagic>("UIGainMagic");
+        screen.gainScreenAnimation = Add<Animation>("GainFx", screen);
+        screen.gameObjectGainFx = screen.gainScreenAnimation.gameObject;
+        screen.hurtScreenAnimation = Add<Animation>("HurtFx", screen);
+        screen.gameObjectHurtFx = screen.hurtScreenAnimation.gameObject;
+        UISprite Effect(string name, Animation fx)
+        {
+            fx.AddClip(new AnimationClip { length = 3f, wrapMode = WrapMode.Once }, name);
+            UISprite sprite = Add<UISprite>("img" + name, fx);
+            sprite.spriteName = name;
+            return sprite;
+        }
+        screen.imgHeal = Effect(screen.animHeal = "Heal", screen.gainScreenAnimation);
+        screen.imgDefence = Effect(screen.animDefence = "Defence", screen.gainScreenAnimation);
+        screen.imgHypnosis = Effect(screen.animHypnosis = "Hypnosis", screen.gainScreenAnimation);
+        screen.imgPoison = Effect(screen.animPoison = "Poison", screen.hurtScreenAnimation);
+        screen.imgHemophagia = Effect(screen.animHemophagia = "Hemophagia", screen.hurtScreenAnimation);
+        screen.imgHagMagic = Effect(screen.animHagMagic = "HagMagic", screen.hurtScreenAnimation);
     }
 
     /// <summary>

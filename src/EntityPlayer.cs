@@ -328,7 +328,8 @@ public class EntityPlayer : Entity
         {
             return;
         }
-        health -= damage;
+        // The Defence buff takes its addition off each hit.
+        health -= Mathf.Max(0f, damage - buffController.IceDefense);
         lastHurtTime = Time.time;
         if (health <= 0f)
         {

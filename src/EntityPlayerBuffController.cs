@@ -31,8 +31,8 @@ public class EntityPlayerBuffController
     {
         get
         {
-            // This yields buffAddition only while no buff is active.
-            return buffType != GainType.None ? 0f : buffAddition;
+            // This yields buffAddition only while the Defence buff is active.
+            return buffType != GainType.Defence ? 0f : buffAddition;
         }
     }
 

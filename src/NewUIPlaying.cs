@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The in-game HUD: the quick slots (the first slots of the bag) with the selected one in the hand,
-/// the backpack button, the money, the boss health bar and the mount button.
+/// the backpack button, the money, the boss health bar, the mount button and the magic buttons.
 /// </summary>
 public class NewUIPlaying : MonoBehaviour
 {
@@ -33,12 +33,32 @@ public class NewUIPlaying : MonoBehaviour
 
 	public UILabel txtGems;
 
+	/// <summary>
+	/// Casts the learned shoot magic; shown while the skill tab's route gives one.
+	/// </summary>
+	public GameObject btShootMagic;
+
+	public NewUICirclePercentage shootMagicCoolDown;
+
+	/// <summary>
+	/// Casts the learned gain magic; shown while the skill tab's route gives one.
+	/// </summary>
+	public GameObject btGainMagic;
+
+	public NewUICirclePercentage gainMagicCoolDown;
+
+	private float shootMagicTime = -1000f;
+
+	private float gainMagicTime = -1000f;
+
 	private void Start()
 	{
 		for (int i = 0; i < this.shortEntrys.Length; i++)
 		{
 			UIEventListener.Get(this.shortEntrys[i].imgBt.gameObject).onClick = this.OnShortEntryClick;
 		}
+		UIEventListener.Get(this.btShootMagic).onClick = this.OnShootMagicClick;
+		UIEventListener.Get(this.btGainMagic).onClick = this.OnGainMagicClick;
 		this.RefreshMoney();
 	}
 
@@ -85,6 +105,73 @@ public class NewUIPlaying : MonoBehaviour
 		{
 			world.OnSetItemSelect(this.currentSelect);
 		}
+		SkillManager skills = world.player.skillManager;
+		this.UpdateMagicButton(this.btShootMagic, this.shootMagicCoolDown, skills.CanUseShootMagic(), this.shootMagicTime, skills.MagicCoolTime);
+		this.UpdateMagicButton(this.btGainMagic, this.gainMagicCoolDown, skills.CanUseGainMagic(), this.gainMagicTime, skills.GainCoolTime);
+	}
+
+	/// <summary>
+	/// Shows the button while its magic is learned, and its ring, filling, while it cools down.
+	/// </summary>
+	private void UpdateMagicButton(GameObject button, NewUICirclePercentage ring, bool canUse, float castTime, float coolTime)
+	{
+		NGUITools.SetActive(button, canUse);
+		float passed = MonoInstance<TimeManager>.instance.time - castTime;
+		if (passed < coolTime)
+		{
+			ring.Show();
+			ring.SetPercentage((int)(passed / coolTime * ring.percentageImg.Length));
+		}
+		else
+		{
+			ring.Hide();
+		}
+	}
+
+	/// <summary>
+	/// Spends the cost unless the magic cast at castTime still cools down or the mana is short.
+	/// </summary>
+	private bool Cast(ref float castTime, float coolTime, int cost)
+	{
+		float time = MonoInstance<TimeManager>.instance.time;
+		if (time - castTime < coolTime || !MonoInstance<World>.instance.player.skillManager.UseMagic(cost))
+		{
+			return false;
+		}
+		castTime = time;
+		return true;
+	}
+
+	/// <summary>
+	/// Shoots the magic's projectile along the view from the hand, as the wand does.
+	/// </summary>
+	private void OnShootMagicClick(GameObject bt)
+	{
+		EntityPlayer player = MonoInstance<World>.instance.player;
+		SkillManager skills = player.skillManager;
+		if (!this.Cast(ref this.shootMagicTime, skills.MagicCoolTime, skills.MagicCost))
+		{
+			return;
+		}
+		Transform spawn = player.handHolder.arrowSpawnPos;
+		MonoInstance<ProjectileFactory>.instance.Create(
+			skills.magicType, spawn.position + player.velocity * Time.deltaTime, spawn.rotation, Camera.main.transform.rotation,
+			skills.MagicSpeed, skills.MagicDamage, Entity.CollideLayer.Animal, player.pos, skills.MagicLevel);
+	}
+
+	/// <summary>
+	/// Sets the gain magic's buff on the player and shows it on the screen.
+	/// </summary>
+	private void OnGainMagicClick(GameObject bt)
+	{
+		EntityPlayer player = MonoInstance<World>.instance.player;
+		SkillManager skills = player.skillManager;
+		if (!this.Cast(ref this.gainMagicTime, skills.GainCoolTime, skills.GainCost))
+		{
+			return;
+		}
+		player.buffController.SetBuff(skills.gainType, skills.GainAddition, skills.GainDuration);
+		MonoInstance<GameSceneController>.instance.uiGainMagic.PlayAnimScreenEffect(skills.gainType);
 	}
 
 	public void ShowShortPackage()
