@@ -876,8 +876,9 @@ public static class Scenes
     }
 
     /// <summary>
-    /// The HUD's shoot-magic and gain-magic buttons, each with a cool-down ring of four segments, and
-    /// the screen effects of a gain and of a monster's magic on the player, a sprite and a clip each.
+    /// The HUD's shoot-magic and gain-magic buttons (hidden until learned), each with a cool-down ring
+    /// of four segments, and the screen effects of a gain and of a monster's magic on the player, a
+    /// sprite and a clip each.
     /// </summary>
     static void BuildMagic(GameSceneController scene)
     {
@@ -885,8 +886,10 @@ public static class Scenes
         {
             NewUICirclePercentage ring = Add<NewUICirclePercentage>("CoolDown", button.transform);
             ring.percentageImg = Enumerable.Range(0, 4).Select(i => Add<UISprite>("coolDown" + i, ring)).ToArray();
+            Array.ForEach(ring.percentageImg, sprite => sprite.spriteName = "coolDown");
             ring.finishColor = Color.white;
             ring.unfinishColor = Color.grey;
+            button.SetActive(false);
             return ring;
         }
         NewUIPlaying playing = scene.uiPlaying;
