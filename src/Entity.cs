@@ -201,7 +201,8 @@ public class Entity : MonoBehaviour
 
     /// <summary>
     /// Puts the entity in the entity list of the loaded chunk under it (and out of the list it was
-    /// in), so that chunk saves it.
+    /// in), so that chunk saves it. Before the world makes its chunks (a mount restored with the
+    /// player) it is in none.
     /// </summary>
     public void AddToChunk()
     {
@@ -209,7 +210,7 @@ public class Entity : MonoBehaviour
         World world = MonoInstance<World>.instance;
         int chunkX = MathHelper.FastFloor(pos.x) + world.centerAxis.x >> 4;
         int chunkZ = MathHelper.FastFloor(pos.z) + world.centerAxis.z >> 4;
-        if (world.map.IsChunkExist(chunkX, chunkZ))
+        if (world.map.IsChunkExist(chunkX, chunkZ) && world.map.GetChunk(chunkX, chunkZ) != null)
         {
             world.map.GetChunk(chunkX, chunkZ).AddEntity(this);
         }

@@ -381,7 +381,7 @@ public class EntityPlayer : Entity
     /// <summary>
     /// checkFavorability is true for a tap on the mount, which needs enough favour; a ride
     /// restored from a save skips the check. Does nothing while already riding. The mount's own
-    /// behaviour stops while it is ridden.
+    /// behaviour stops while it is ridden, and it leaves its chunk: it is saved with the player.
     /// </summary>
     public void Mount(EntityLiving entity, bool checkFavorability)
     {
@@ -397,11 +397,12 @@ public class EntityPlayer : Entity
         isRiding = true;
         ridingEntity = entity;
         entity.StopAllAction(true);
+        entity.ResetSavedChunk();
         velocity = Vector3.zero;
     }
 
     /// <summary>
-    /// Leaves the mount where it stands; the player drops from the seat.
+    /// Leaves the mount where it stands, in the chunk there; the player drops from the seat.
     /// </summary>
     public void Dismount()
     {
@@ -411,6 +412,7 @@ public class EntityPlayer : Entity
         }
         isRiding = false;
         ridingEntity.StopAllAction(false);
+        ridingEntity.AddToChunk();
         ridingEntity = null;
         velocity = Vector3.zero;
         ResetAABB();

@@ -6,9 +6,10 @@ using UnityEngine;
 
 /// <summary>
 /// The save folders and the per-world files, all NBT: world.dat (clock, seed, base camp, map
-/// markers, missions, the shop's offers), player.dat (position, health, inventory, armour, level
-/// and skills) and tiles.dat (converters, portals). The chunks are written by ChunkProvider into the
-/// world folder's "chunks" folder.
+/// markers, missions, the shop's offers, the unlocked mounts' favour and feeding, the selected
+/// mount), player.dat (position, health, inventory, armour, level and skills, the mount ridden) and
+/// tiles.dat (converters, portals). The chunks are written by ChunkProvider into the world folder's
+/// "chunks" folder.
 /// </summary>
 public static class SaveHelper
 {
@@ -66,6 +67,12 @@ public static class SaveHelper
 				world.shop.ResetSalesByID(i, sales[i], soldOut[i] != 0);
 			}
 		}
+		foreach (NbtTag tag in root.Get<NbtList>("mounts").Tags)
+		{
+			NbtCompound mount = (NbtCompound)tag;
+			world.tamedEntityManager.SetTamedEntity(mount.Get<NbtInt>("id").Value, mount.Get<NbtFloat>("favorability").Value, mount.Get<NbtInt>("feedItem").Value, mount.Get<NbtInt>("feedCount").Value, mount.Get<NbtInt>("feedPercentage").Value);
+		}
+		world.tamedEntityManager.SetSelect(root.Get<NbtInt>("selectedMount").Value);
 	}
 
 	public static void SaveWorldData(World world)
@@ -89,11 +96,28 @@ public static class SaveHelper
 		ShopEntry[] sales = world.shop.foregroundSaleEntrys;
 		root.Tags.Add(new NbtIntArray("shopSales", System.Array.ConvertAll(sales, e => e == null ? -1 : e.id)));
 		root.Tags.Add(new NbtByteArray("shopSoldOut", System.Array.ConvertAll(sales, e => (byte)(e != null && e.isSoldOut ? 1 : 0))));
+		NbtList mounts = new NbtList("mounts", NbtTagType.TAG_Compound);
+		foreach (TamedEntity entity in world.tamedEntityManager.entitiesCanBeTamed)
+		{
+			if (entity != null && entity.isUnlocked)
+			{
+				NbtCompound mount = new NbtCompound();
+				mount.Tags.Add(new NbtInt("id", entity.id));
+				mount.Tags.Add(new NbtFloat("favorability", entity.summoningFavorability));
+				mount.Tags.Add(new NbtInt("feedItem", entity.feedController.currentFeedItem));
+				mount.Tags.Add(new NbtInt("feedCount", entity.feedController.currentFeedCount));
+				mount.Tags.Add(new NbtInt("feedPercentage", entity.feedController.feedPercentage));
+				mounts.Tags.Add(mount);
+			}
+		}
+		root.Tags.Add(mounts);
+		root.Tags.Add(new NbtInt("selectedMount", world.tamedEntityManager.selectedEntity));
 		SaveHelper.Save("world.dat", root);
 	}
 
 	/// <summary>
-	/// A saved player starts where they were: the world's spawn position becomes the saved one.
+	/// A saved player starts where they were: the world's spawn position becomes the saved one. A
+	/// ridden mount is made again there, tamed; InitPlayerPos seats the player on it.
 	/// </summary>
 	public static void LoadPlayerData(EntityPlayer player, ItemPackage itemPackage)
 	{
@@ -127,6 +151,14 @@ public static class SaveHelper
 			node.level = skills[next++];
 		}
 		player.equipPackage.SetNbtData(root.Get<NbtCompound>("equip"));
+		int riding = root.Get<NbtInt>("riding").Value;
+		if (riding >= 0)
+		{
+			EntityLiving mount = MonoInstance<EntityFactory>.instance.GetEntityByID(riding) as EntityLiving;
+			player.ridingEntity = MonoInstance<AnimalCreator>.instance.Create(new AnimalCreateRequest(mount.animalType, MonoInstance<World>.instance.playerSpawnPosition, Quaternion.identity, 100f, -1));
+			player.ridingEntity.isTamed = true;
+			player.isRiding = true;
+		}
 	}
 
 	public static void SavePlayerData(EntityPlayer player, ItemPackage itemPackage)
@@ -150,6 +182,7 @@ public static class SaveHelper
 		skills.AddRange(skillManager.skillTree.passiveSkills.ConvertAll(node => node.level));
 		root.Tags.Add(new NbtIntArray("skills", skills.ToArray()));
 		root.Tags.Add(player.equipPackage.GetNbtData("equip"));
+		root.Tags.Add(new NbtInt("riding", player.isRiding ? player.ridingEntity.entityID : -1));
 		SaveHelper.Save("player.dat", root);
 	}
 

@@ -225,6 +225,7 @@ public class World : MonoInstance<World>
 		if (this.player.isRiding && this.player.ridingEntity != null)
 		{
 			this.player.isRiding = false;
+			this.player.ridingEntity.Transport(this.player.transform.position);
 			this.player.Mount(this.player.ridingEntity, false);
 			this.tamedEntityManager.SetSummonedEntity(this.player.ridingEntity);
 			if (this.player.ridingEntity.saddle != null)

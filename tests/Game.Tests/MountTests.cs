@@ -203,4 +203,48 @@ public class MountTests
         Assert.False(world.player.isRiding);
         Assert.True(world.player.isGrounded && world.player.pos.y == 80f, "at " + world.player.pos);
     }
+
+    [Fact]
+    public void TheMountsFavourFoodSelectionAndRideComeBackAfterThePhonesPause()
+    {
+        World world = Start(0);
+        TamedEntity mount = world.tamedEntityManager.entitiesCanBeTamed[0];
+        mount.summoningFavorability = 30f;
+        world.itemPackage.AddItem(24, 2, -1);
+        OpenTab();
+        Click("btFeed");
+        Click("/UIPackage/TabMount/DialogFeed/FeedList/feed0/imgBt");
+        Click("/UIPackage/TabMount/DialogFeed/FeedList/feed0/imgBt");
+        Click("/UIPackage/btClose");
+        Host.Run(40);
+        float favour = mount.summoningFavorability;
+        Assert.Equal(25, mount.feedController.feedPercentage);
+        Host.Pause(true);
+
+        world = TestWorld.Load();
+        mount = world.tamedEntityManager.entitiesCanBeTamed[0];
+        Assert.Equal(favour, mount.summoningFavorability, 3);
+        Assert.Equal(24, mount.feedController.currentFeedItem);
+        Assert.Equal(2, mount.feedController.currentFeedCount);
+        Assert.Equal(25, mount.feedController.feedPercentage);
+        Click("btMount");
+        EntityLiving horse = mount.summonedEntity;
+        Assert.True(horse.gameObject.activeSelf && horse.isTamed);
+        Program.Touch(new Vector2(100f, 300f), new Vector2(700f, 300f), 0.5f);
+        Tap(Scenes.ScreenPointOf("horse"));
+        Assert.True(world.player.isRiding);
+        // An edit there would have its chunk saved too: the ridden horse is saved once, with the player.
+        Vector3i at = (Vector3i)horse.pos + world.centerAxis;
+        world.map.GetChunk(at.x >> 4, at.z >> 4).isBlockDirty = true;
+        Host.Pause(true);
+
+        world = TestWorld.Load();
+        horse = world.player.ridingEntity;
+        Assert.True(world.player.isRiding && horse.isTamed && horse.saddle.enabled);
+        Assert.Equal(AnimalType.horse, horse.animalType);
+        Assert.Same(horse, world.tamedEntityManager.entitiesCanBeTamed[0].summonedEntity);
+        Host.Run(60);
+        Assert.Equal(horse.aabb.MaxY, world.player.pos.y, 3);
+        Assert.Single(AnimalCreator.instance.usingEntityTable[(int)AnimalType.horse]);
+    }
 }
