@@ -760,7 +760,6 @@ public static class Scenes
         equip.dialogStatus = Child("Status", equip, false).gameObject;
         equip.txtHealth = Label("txtHealth", equip.dialogStatus.transform);
         equip.txtDamage = Label("txtDamage", equip.dialogStatus.transform);
-        equip.txtDefence = Label("txtDefence", equip.dialogStatus.transform);
 
         NewUIItemCraftEntry craftPrefab = Host.MakePrefab("CraftEntry").AddComponent<NewUIItemCraftEntry>();
         craftPrefab.imgBt = SpriteButton("imgBt", craftPrefab).GetComponent<UISprite>();
@@ -988,7 +987,7 @@ public static class Scenes
             + ", package: " + string.Join(", ", world.itemPackage.itemEntrys.Where(e => e.id >= 0).Select(e => item(e.id, e.count))));
         PhysicsHelper.RayHitInfo hit;
         Ray ray = Camera.main.ScreenPointToRay(new Vector3(Screen.width / 2f, Screen.height / 2f, 0f));
-        if (PhysicsHelper.RayCast(ray, out hit, 8f, 4f, false, false))
+        if (world.isLoaded && PhysicsHelper.RayCast(ray, out hit, 8f, 4f, false, false))
         {
             Console.WriteLine("looking at " + (hit.blockEntityUnion.IsBlock() ? ((BlockType)hit.blockEntityUnion.id).ToString() : hit.blockEntityUnion.entity.name)
                 + " at " + ((Vector3i)(hit.point + ray.direction * 0.01f) + world.centerAxis));
@@ -1034,8 +1033,8 @@ public static class Scenes
 
     /// <summary>
     /// The game scene's commands: `give ITEM COUNT` puts items in the package (the items a save
-    /// would hold), `skipnight`, `save`, `path DX DZ`, `spawn KIND` (a creature two blocks ahead, as
-    /// a saved chunk would hold it).
+    /// would hold), `path DX DZ`, `spawn KIND` (a creature two blocks ahead, as a saved chunk would
+    /// hold it: the prototype's health and lastTimeTick).
     /// </summary>
     public static void Command(string[] words)
     {
@@ -1047,21 +1046,20 @@ public static class Scenes
         }
         switch (words[0])
         {
-            case "skipnight":
-                world.SkipNight();
-                Host.Step();
-                break;
             case "give":
                 int id = Array.FindIndex(Item.itemList, i => i != null && i.name == words[1]);
+                if (id < 0)
+                {
+                    Console.WriteLine("unknown item " + words[1]);
+                    break;
+                }
                 ItemToolProperty tool = Item.GetItemProperty(id) as ItemToolProperty;
                 world.itemPackage.AddItem(id, int.Parse(words[2]), tool != null ? tool.durability : -1);
                 break;
-            case "save":
-                world.SaveWorldData(false);
-                break;
             case "spawn":
                 Vector3 ahead = world.player.pos + world.player.transform.forward * 2f;
-                MonoInstance<AnimalCreator>.instance.Create(new AnimalCreateRequest((AnimalType)Enum.Parse(typeof(AnimalType), words[1]), ahead, Quaternion.identity, 10f, -1));
+                EntityLiving prototype = (EntityLiving)MonoInstance<EntityFactory>.instance.GetEntityByID((int)Enum.Parse(typeof(AnimalType), words[1]));
+                MonoInstance<AnimalCreator>.instance.Create(new AnimalCreateRequest(prototype.animalType, ahead, Quaternion.identity, prototype.maxHealth, prototype.lastTimeTick));
                 break;
             case "path":
                 PrintPath(world, (Vector3i)world.player.pos + world.centerAxis, int.Parse(words[1]), int.Parse(words[2]));

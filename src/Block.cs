@@ -82,6 +82,7 @@ public class Block
 			case BlockType.Shop: block = new BlockShop(type, material); break;
 			case BlockType.Oven: block = new BlockOven(type, material); break;
 			case BlockType.Chest: block = new BlockChest(type, material); break;
+			case BlockType.BedFeet: case BlockType.BedHead: block = new BlockBed(type, material); break;
 			case BlockType.Portal: case BlockType.PortalBase: block = new BlockPortal(type, material); break;
 			default: block = new Block(type, material); break;
 			}

@@ -56,6 +56,14 @@ public class BlockRemover
 		{
 			this.world.portalController.OnPortalBlockRemove(new Vector3i(x, y, z));
 		}
+		else if (block is BlockChest)
+		{
+			chunk.RemoveChestPackage(new Vector3i(x, y, z), this.world.chestPackageController.GetChestPackage(chunk, new Vector3i(x, y, z)));
+		}
+		else if (block is BlockOven)
+		{
+			this.world.itemConverterCtrl.converters.Remove(new Vector3i(x, y, z));
+		}
 		chunk.precipitationHeightMap[localX * Chunk.SIZE_Z + localZ] = -1;
 		chunk.isBlockDirty = true;
 		chunk.markedUpdate = true;

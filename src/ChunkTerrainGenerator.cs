@@ -218,6 +218,8 @@ public class ChunkTerrainGenerator
 				if (map.IsChunkExist(chunk.chunkX + i, chunk.chunkZ + j))
 				{
 					map.GetChunk(chunk.chunkX + i, chunk.chunkZ + j).UpdateHeightMap();
+					// Saved with what was decorated into it, so the chunk is not populated again.
+					map.GetChunk(chunk.chunkX + i, chunk.chunkZ + j).isBlockDirty = true;
 				}
 			}
 		}

@@ -357,20 +357,6 @@ public class EntityPlayer : Entity
     }
 
     /// <summary>
-    /// The defence of the worn armour (its table damage).
-    /// </summary>
-    public float GetDefence()
-    {
-        float defence = 0f;
-        foreach (ItemPackageEntry entry in equipPackage.itemEntrys)
-        {
-            ItemToolProperty armour = Item.GetItemProperty(entry.id) as ItemToolProperty;
-            defence += armour != null ? armour.damage : 0f;
-        }
-        return defence;
-    }
-
-    /// <summary>
     /// Each finished action tires the player by amount, less the hunger skill's share.
     /// </summary>
     public void OnActionComplete(PlayerAction action, float amount)

@@ -19,8 +19,6 @@ public class NewUITabEquip : MonoBehaviour
 
     public UILabel txtDamage;
 
-    public UILabel txtDefence;
-
     private void Start()
     {
         for (int i = 0; i < this.itemEntrys.Length; i++)
@@ -121,6 +119,5 @@ public class NewUITabEquip : MonoBehaviour
         EntityPlayer player = MonoInstance<World>.instance.player;
         this.txtHealth.text = Mathf.RoundToInt(player.health) + "/" + player.maxHealth;
         this.txtDamage.text = player.GetDamage().ToString();
-        this.txtDefence.text = player.GetDefence().ToString();
     }
 }

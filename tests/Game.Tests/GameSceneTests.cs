@@ -64,17 +64,28 @@ public class GameSceneTests
     }
 
     [Fact]
-    public void PlacedBlockComesBackWhenTheWorldIsLoadedAgain()
+    public void APlantDugNearAChunkBorderIsStillGoneAfterThePhonesPauseAndARestart()
     {
         World world = LoadGame();
-        int x = world.centerAxis.x + 3, z = world.centerAxis.z + 12;
-        int y = world.map.GetHeight(x, z) + 1;
-        world.map.SetBlockType(x, y, z, BlockType.Glass);
-        world.SaveWorldData(false);
+        Vector3i at = (Vector3i)world.player.pos + world.centerAxis;
+        // In the first half of its chunk along x or z: the -x or -z neighbour's Populate put it there.
+        Vector3i plant = Enumerable.Range(-12, 25).SelectMany(dx => Enumerable.Range(-12, 25).Select(dz => new Vector3i(at.x + dx, world.map.GetHeight(at.x + dx, at.z + dz), at.z + dz)))
+            .First(p => ((p.x & 15) < 8 || (p.z & 15) < 8) && world.map.GetBlockType(p.x, p.y, p.z) == BlockType.Grass);
+        for (int x = -1; x <= 1; x++)
+            for (int z = -4; z < 0; z++)
+                for (int y = -1; y < 3; y++)
+                    world.map.SetBlockType(plant.x + x, plant.y + y, plant.z + z, y < 0 ? BlockType.Stone : BlockType.Air);
+        world.player.Transport(new Vector3(plant.x + 0.5f, plant.y, plant.z - 2.5f) - (Vector3)world.centerAxis);
+        Host.Step();
+        Vector3 point = Camera.main.WorldToScreenPoint(new Vector3(plant.x + 0.5f, plant.y + 0.3f, plant.z + 0.5f) - (Vector3)world.centerAxis);
+        Program.Touch(point, point, 0.5f);
+        Assert.Equal(BlockType.Air, world.map.GetBlockType(plant.x, plant.y, plant.z));
+        WaitForStreaming(world);
+        Host.Pause(true);
 
         world = LoadGame(false);
 
-        Assert.Equal(BlockType.Glass, world.map.GetBlockType(x, y, z));
+        Assert.Equal(BlockType.Air, world.map.GetBlockType(plant.x, plant.y, plant.z));
     }
 
     [Fact]
@@ -105,24 +116,6 @@ public class GameSceneTests
         Assert.True(counts[0] < counts[2] && counts[2] < counts[4]);
         Assert.Equal(counts[6], counts[7]);
         Assert.Equal(BlockType.Air, world.map.GetBlockType(x + 8, y, z));
-    }
-
-    [Fact]
-    public void SkipNightRefusesByDayAndMovesTheClockToDayByNight()
-    {
-        World world = LoadGame();
-        DayNightCycleController dayNight = DayNightCycleController.instance;
-
-        world.SkipNight();
-        Assert.Equal(GlobalStringManager.dict["error_sleep_day"], GameSceneController.instance.uiMessage.bigErrorMessageEntry.description.text);
-        Assert.Equal(300, world.timeTicks);
-
-        world.timeTicks = 900;
-        dayNight.SetTime(900);
-        Assert.True(dayNight.IsSkyDark());
-        world.SkipNight();
-        Assert.True(world.timeTicks > 900);
-        Assert.False(dayNight.IsSkyDark());
     }
 
     [Fact]

@@ -116,6 +116,8 @@ public class PackageScreenTests
         world.itemPackage.AddItem(274, 2, -1);
         world.itemPackage.AddItem(276, 1, -1);
         Vector3i pos = Place(world, BlockType.Oven);
+        // Placed, its chunk is saved on the pause.
+        world.map.GetChunk(pos.x >> 4, pos.z >> 4).isBlockDirty = true;
         Tap(world, pos);
         NewUIConverter oven = GameSceneController.instance.uiConverter;
         Assert.True(oven.dialogFuel.activeSelf);
@@ -135,7 +137,7 @@ public class PackageScreenTests
         Assert.Equal(1, converter.finished);
         Click("/UIConverter/queue1/imgBt");
         Assert.Equal(0, world.itemPackage.GetItemCount(275));
-        world.SaveWorldData(false);
+        Host.Pause(true);
 
         world = LoadGame(false);
         converter = world.itemConverterCtrl.GetConverter(pos);
@@ -178,7 +180,7 @@ public class PackageScreenTests
     }
 
     [Fact]
-    public void WearingArmourDressesTheModelAndRaisesTheDefence()
+    public void WearingArmourDressesTheModelAndTheSaveKeepsIt()
     {
         World world = LoadGame();
         world.itemPackage.AddItem(25, 1, -1);
@@ -194,16 +196,14 @@ public class PackageScreenTests
         Assert.Same(model.equipMaterial[1], model.chestplateRenderer[0].sharedMaterial);
         Assert.Same(model.mainMaterial[1], model.bodyRenderer[0].sharedMaterial);
         Assert.Equal(0, world.itemPackage.GetItemCount(277));
-        Click("/UIPackage/TabEquip/imgPlayer");
-        Assert.Equal("3", GameObject.Find("/UIPackage/TabEquip/Status/txtDefence").GetComponent<UILabel>().text);
 
-        world.SaveWorldData(false);
+        Host.Pause(true);
         world = LoadGame(false);
-        Assert.Equal(3f, world.player.GetDefence());
         Click("/UIPlaying/btPackage");
+        model = GameSceneController.instance.uiPackage.uiTabEquip.equipMaterialController;
+        Assert.Same(model.equipMaterial[1], model.chestplateRenderer[0].sharedMaterial);
         Click("/UIPackage/TabEquip/equip1/imgBt");
         Assert.Equal(1, world.itemPackage.GetItemCount(277));
-        Assert.Equal(0f, world.player.GetDefence());
-        Assert.False(GameSceneController.instance.uiPackage.uiTabEquip.equipMaterialController.chestplateRenderer[0].enabled);
+        Assert.False(model.chestplateRenderer[0].enabled);
     }
 }

@@ -128,6 +128,54 @@ public class PlayerTests
     }
 
     [Fact]
+    public void ATapOnEitherHalfOfABedRefusesByDayAndSleepsToTheMorningAtNight()
+    {
+        World world = Start("BedFeet");
+        Tap();
+        Assert.Equal(BlockType.BedFeet, Get(world, 0, 80, 2));
+        Tap();
+        Assert.Equal(GlobalStringManager.dict["error_sleep_day"], GameSceneController.instance.uiMessage.bigErrorMessageEntry.description.text);
+        Assert.Equal(300, world.timeTicks);
+
+        world.timeTicks = 900;
+        DayNightCycleController.instance.SetTime(900);
+        // Looking up onto the head.
+        Program.Touch(new Vector2(600f, 190f), new Vector2(600f, 300f), 0.5f);
+        Tap();
+        Assert.True(world.timeTicks > 900);
+        Assert.False(DayNightCycleController.instance.IsSkyDark());
+    }
+
+    [Fact]
+    public void ADugChestOrOvenTakesItsContentsSoANewOneThereIsEmpty()
+    {
+        World world = Start("Chest");
+        world.itemPackage.AddItem(25, 3, -1);
+        Tap();
+        Tap();
+        UICamera.Click(GameObject.Find("/UIChest/Bag/item1/imgBt"));
+        UICamera.Click(GameObject.Find("/UIChest/Chest/item0/imgBt"));
+        UICamera.Click(GameObject.Find("/UIChest/btClose"));
+        Finger(TouchPhase.Began);
+        Finger(TouchPhase.Stationary, 70);
+        Finger(TouchPhase.Ended);
+        Assert.Equal(BlockType.Air, Get(world, 0, 80, 2));
+        Host.Run(40);
+        Select(0);
+        Tap();
+        Tap();
+        Vector3i pos = new Vector3i(world.centerAxis.x, 80, world.centerAxis.z + 2);
+        Assert.Equal(BlockType.Chest, world.map.GetBlockType(pos.x, pos.y, pos.z));
+        Assert.Equal(0, world.chestPackageController.GetChestPackage(world.map.GetChunk(pos.x >> 4, pos.z >> 4), pos).GetItemCount(25));
+        Assert.Equal(0, world.itemPackage.GetItemCount(25));
+
+        Set(world, 0, 80, 2, BlockType.Oven);
+        world.itemConverterCtrl.GetConverter(pos).fuel = 80;
+        world.blockRemover.RemoveBlockAt(pos.x, pos.y, pos.z);
+        Assert.Equal(0, world.itemConverterCtrl.GetConverter(pos).fuel);
+    }
+
+    [Fact]
     public void RefusedPlacementsLeaveTheWaterAndTheTopOfTheWorldAlone()
     {
         World world = Start("BedFeet");

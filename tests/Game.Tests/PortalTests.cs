@@ -107,7 +107,7 @@ public class PortalTests
         Assert.Equal(1, portals.ActivedPortalCount);
         Assert.Equal("1/1", new MissionPortal("", 1, null, 0, 0, 0).GetProgress());
 
-        world.SaveWorldData(false);
+        Host.Pause(true);
         Application.LoadLevel("game");
         WaitLoaded(World.instance);
         Assert.Equal(1, World.instance.portalController.ActivedPortalCount);

@@ -170,7 +170,7 @@ public class ProgressionTests
         AssertError("error_package_full");
         Assert.Equal(1, world.player.skillManager.Level);
 
-        world.SaveWorldData(false);
+        Host.Pause(true);
         world = LoadGame(false);
 
         Assert.Equal(new[] { "Explore the Plain", "Explore the Forest", "Learn 1 passive skill", "Build 1 portal" }, MissionController.instance.ActivedMission.Select(n => n.mission.GetDescription()));
@@ -254,7 +254,7 @@ public class ProgressionTests
         int[] second = world.shop.foregroundSaleEntrys.Select(e => e.id).ToArray();
         Assert.Empty(second.Intersect(first));
         world.shop.GetSaleEntry(3).isSoldOut = true;
-        world.SaveWorldData(false);
+        Host.Pause(true);
         world = LoadGame(false);
 
         Assert.Equal(second, world.shop.foregroundSaleEntrys.Select(e => e.id));
