@@ -967,7 +967,11 @@ public static class Scenes
                     + (world.boss != null ? ", boss health " + Math.Round(world.boss.health, 1) + " of " + world.boss.maxHealth : ", no boss"));
             }
             PrintPlayer(world);
-            PrintMounts(world);
+            // The mount slots are filled when the world loads.
+            if (world.isLoaded)
+            {
+                PrintMounts(world);
+            }
         }
     }
 
