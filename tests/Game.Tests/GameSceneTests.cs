@@ -71,13 +71,7 @@ public class GameSceneTests
         // In the first half of its chunk along x or z: the -x or -z neighbour's Populate put it there.
         Vector3i plant = Enumerable.Range(-12, 25).SelectMany(dx => Enumerable.Range(-12, 25).Select(dz => new Vector3i(at.x + dx, world.map.GetHeight(at.x + dx, at.z + dz), at.z + dz)))
             .First(p => ((p.x & 15) < 8 || (p.z & 15) < 8) && world.map.GetBlockType(p.x, p.y, p.z) == BlockType.Grass);
-        for (int x = -1; x <= 1; x++)
-            for (int z = -4; z < 0; z++)
-                for (int y = -1; y < 3; y++)
-                    world.map.SetBlockType(plant.x + x, plant.y + y, plant.z + z, y < 0 ? BlockType.Stone : BlockType.Air);
-        world.player.Transport(new Vector3(plant.x + 0.5f, plant.y, plant.z - 2.5f) - (Vector3)world.centerAxis);
-        Host.Step();
-        Vector3 point = Camera.main.WorldToScreenPoint(new Vector3(plant.x + 0.5f, plant.y + 0.3f, plant.z + 0.5f) - (Vector3)world.centerAxis);
+        Vector3 point = TestWorld.StandBefore(world, plant, 0.3f);
         Program.Touch(point, point, 0.5f);
         Assert.Equal(BlockType.Air, world.map.GetBlockType(plant.x, plant.y, plant.z));
         WaitForStreaming(world);

@@ -37,13 +37,7 @@ public class ProgressionTests
                 for (int y = 1; y < 127; y++)
                     if (world.map.GetBlockType(at.x + x, y, at.z + z) == BlockType.Shop)
                         shop = new Vector3i(at.x + x, y, at.z + z);
-        for (int x = -1; x <= 1; x++)
-            for (int z = -4; z < 0; z++)
-                for (int y = -1; y < 3; y++)
-                    world.map.SetBlockType(shop.x + x, shop.y + y, shop.z + z, y < 0 ? BlockType.Stone : BlockType.Air);
-        world.player.Transport(new Vector3(shop.x + 0.5f, shop.y, shop.z - 2.5f) - (Vector3)world.centerAxis);
-        Host.Step();
-        Vector3 tap = Camera.main.WorldToScreenPoint(new Vector3(shop.x + 0.5f, shop.y + 0.5f, shop.z + 0.5f) - (Vector3)world.centerAxis);
+        Vector3 tap = TestWorld.StandBefore(world, shop, 0.5f);
         Program.Touch(tap, tap, 0f);
     }
 

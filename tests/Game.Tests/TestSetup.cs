@@ -22,4 +22,19 @@ public static class TestWorld
         }
         return World.instance;
     }
+
+    /// <summary>
+    /// Clears a walk of air on stone in front of (−z of) the block, stands the player there facing it
+    /// and returns the screen point of the block at the height above its floor.
+    /// </summary>
+    public static Vector3 StandBefore(World world, Vector3i block, float height)
+    {
+        for (int x = -1; x <= 1; x++)
+            for (int z = -4; z < 0; z++)
+                for (int y = -1; y < 3; y++)
+                    world.map.SetBlockType(block.x + x, block.y + y, block.z + z, y < 0 ? BlockType.Stone : BlockType.Air);
+        world.player.Transport(new Vector3(block.x + 0.5f, block.y, block.z - 2.5f) - (Vector3)world.centerAxis);
+        Host.Step();
+        return Camera.main.WorldToScreenPoint(new Vector3(block.x + 0.5f, block.y + height, block.z + 0.5f) - (Vector3)world.centerAxis);
+    }
 }
