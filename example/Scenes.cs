@@ -615,15 +615,17 @@ public static class Scenes
     }
 
     /// <summary>
-    /// The creatures within 24 blocks of the player (kind, state, position, health, debuff), and how
-    /// many animals and monsters live.
+    /// The creatures and projectiles within 24 blocks of the player (kind, state, position, health,
+    /// debuff), and how many animals and monsters live and how many of them fell below the world.
     /// </summary>
     static void PrintCreatures(World world)
     {
         int[] count = new int[2];
+        int below = 0;
         foreach (EntityLiving creature in MonoInstance<AnimalCreator>.instance.usingEntityTable.SelectMany(list => list))
         {
             count[(int)creature.livingType]++;
+            below += creature.pos.y < 0f ? 1 : 0;
             if (Vector3.Distance(creature.pos, world.player.pos) < 24f)
             {
                 Console.WriteLine("creature " + creature.animalType + " " + (creature.bevInputData == null ? "" : creature.bevInputData.curState)
@@ -631,7 +633,11 @@ public static class Scenes
                     + (creature.buffController.GetBuff() == BuffType.None ? "" : ", " + creature.buffController.GetBuff()));
             }
         }
-        Console.WriteLine("creatures: " + count[0] + " animals, " + count[1] + " monsters; player health " + world.player.health);
+        foreach (EntityProjectile projectile in UnityEngine.Object.FindObjectsOfType<EntityProjectile>().Where(p => p.gameObject.activeSelf && Vector3.Distance(p.pos, world.player.pos) < 24f))
+        {
+            Console.WriteLine("projectile " + projectile.projectileType + " at " + projectile.pos);
+        }
+        Console.WriteLine("creatures: " + count[0] + " animals, " + count[1] + " monsters, " + below + " below the world; player health " + world.player.health);
     }
 
     /// <summary>

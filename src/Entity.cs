@@ -78,6 +78,9 @@ public class Entity : MonoBehaviour
 
     /// <summary>
     /// Waits while the world is loading, so nothing falls through chunks that are not built yet.
+    /// An entity kept in a chunk steps into another chunk only when that one is loaded and no
+    /// streaming build is moving the chunks (it waits at the border meanwhile), and then moves into
+    /// that chunk's list, so the chunk under it is always the one that saves it.
     /// </summary>
     protected virtual void Update()
     {
@@ -90,8 +93,16 @@ public class Entity : MonoBehaviour
         lastPosition = transform.position;
         lastRotation = transform.rotation;
         velocity.y -= gravity * deltaTime;
-        MoveEntity(velocity.x * deltaTime, velocity.y * deltaTime, velocity.z * deltaTime);
+        int chunkX = MathHelper.FastFloor(pos.x + velocity.x * deltaTime) + world.centerAxis.x >> 4;
+        int chunkZ = MathHelper.FastFloor(pos.z + velocity.z * deltaTime) + world.centerAxis.z >> 4;
+        bool crossing = savedChunk != null && (chunkX != savedChunk.chunkX || chunkZ != savedChunk.chunkZ);
+        bool waiting = crossing && (world.IsBackgroundThreadWorking || !world.map.IsChunkExist(chunkX, chunkZ));
+        MoveEntity(waiting ? 0f : velocity.x * deltaTime, velocity.y * deltaTime, waiting ? 0f : velocity.z * deltaTime);
         transform.position = nextPosition;
+        if (crossing && !waiting)
+        {
+            AddToChunk();
+        }
     }
 
     /// <summary>
@@ -201,7 +212,7 @@ public class Entity : MonoBehaviour
 
     /// <summary>
     /// Puts the entity in the entity list of the loaded chunk under it (and out of the list it was
-    /// in), so that chunk saves it.
+    /// in), so that chunk saves it; both chunks are marked changed, so a pause saves them.
     /// </summary>
     public void AddToChunk()
     {
@@ -212,6 +223,7 @@ public class Entity : MonoBehaviour
         if (world.map.IsChunkExist(chunkX, chunkZ))
         {
             world.map.GetChunk(chunkX, chunkZ).AddEntity(this);
+            savedChunk.isBlockDirty = true;
         }
     }
 
@@ -229,6 +241,7 @@ public class Entity : MonoBehaviour
     {
         if (savedChunk != null)
         {
+            savedChunk.isBlockDirty = true;
             savedChunk.RemoveEntity(this);
         }
         savedChunk = null;

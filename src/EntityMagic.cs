@@ -55,50 +55,6 @@ public class EntityMagic : EntityProjectile {
     }
     
     /// <summary>
-    /// Rebuilds a saved projectile by queuing a create request with the factory rather than
-    /// restoring this instance.
-    /// </summary>
-    public override void Create(NbtCompound entityCompound) {
-        Vector3 pos = new Vector3(
-            entityCompound.Get<NbtFloat>("x").Value,
-            entityCompound.Get<NbtFloat>("y").Value,
-            entityCompound.Get<NbtFloat>("z").Value
-        );
-        Vector3i cXZ = Vector3i.Zero;
-        // Missing or unreadable "cx"/"cz" entries fall back to a zero chunk offset instead of
-        // failing the load.
-        try {
-            cXZ = new Vector3i(
-                entityCompound.Get<NbtInt>("cx").Value,
-                0,
-                entityCompound.Get<NbtInt>("cz").Value
-            );
-        } catch { }
-        Quaternion rot = new Quaternion(
-            entityCompound.Get<NbtFloat>("rotX").Value,
-            entityCompound.Get<NbtFloat>("rotY").Value,
-            entityCompound.Get<NbtFloat>("rotZ").Value,
-            entityCompound.Get<NbtFloat>("rotW").Value
-        );
-        Vector3 sourcePos = new Vector3(
-            entityCompound.Get<NbtFloat>("sX").Value,
-            entityCompound.Get<NbtFloat>("sY").Value,
-            entityCompound.Get<NbtFloat>("sZ").Value
-        );
-        MonoInstance<ProjectileFactory>.instance.AddCreateRequest(new ProjectileCreateRequest(
-            projectileType,
-            pos,
-            rot,
-            entityCompound.Get<NbtFloat>("speed").Value,
-            entityCompound.Get<NbtFloat>("damage").Value,
-            (Entity.CollideLayer)entityCompound.Get<NbtInt>("layer").Value,
-            sourcePos,
-            cXZ,
-            entityCompound.Get<NbtInt>("buffLevel").Value
-        ));
-    }
-
-    /// <summary>
     /// Recycling is queued with the factory, not done at once.
     /// </summary>
     public override void Recycle(bool removeFromChunk = false) {

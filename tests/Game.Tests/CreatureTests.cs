@@ -61,6 +61,20 @@ public class CreatureTests
         Host.Run(10);
     }
 
+    /// <summary>
+    /// Looks down a little, then holds the screen's centre to draw the bow and lets go.
+    /// </summary>
+    static void ShootDown()
+    {
+        Program.Touch(new Vector2(600f, 300f), new Vector2(600f, 220f), 0.5f);
+        Program.Touch(new Vector2(400f, 240f), new Vector2(400f, 240f), 1.5f);
+    }
+
+    static List<EntityProjectile> Active(ProjectileType type)
+    {
+        return Object.FindObjectsOfType<EntityProjectile>().Where(p => p.gameObject.activeSelf && p.projectileType == type).ToList();
+    }
+
     static string Error()
     {
         return GameSceneController.instance.uiMessage.bigErrorMessageEntry.description.text;
@@ -237,24 +251,65 @@ public class CreatureTests
     }
 
     [Fact]
-    public void ASavedProjectileIsMadeAgainFromItsChunk()
+    public void AnArrowShotAtTheGroundStaysWhereItHitOnTheSurface()
     {
         World world = Load();
         Flatten(world, world.player.pos, 8);
-        Vector3 from = world.player.pos + Vector3.up;
-        EntityProjectile magic = ProjectileFactory.instance.Create(ProjectileType.WandMagic, from, Quaternion.LookRotation(Vector3.up), Quaternion.LookRotation(Vector3.up), 20f, 7f, Entity.CollideLayer.Animal, world.player.pos, 3);
-        Vector3i block = (Vector3i)from + world.centerAxis;
-        Chunk chunk = world.map.GetChunk(block.x >> 4, block.z >> 4);
-        Assert.Contains(magic, chunk.entityList);
-        ChunkProvider.instance.SaveChunk(chunk, true);
-        magic.damage = 0f;
-        ChunkProvider.instance.LoadChunk(chunk);
-        Host.Run(2);
+        world.itemPackage.AddItem(270, 1, 100);
+        Select(0);
+        ShootDown();
+        Host.Run(10);
+        EntityProjectile arrow = Active(ProjectileType.Arrow).Single();
+        Vector3 hit = arrow.pos;
+        Host.Run(60);
 
-        EntityMagic again = Object.FindObjectsOfType<EntityMagic>().Single(m => m.gameObject.activeSelf);
+        Assert.Equal(hit, arrow.pos);
+        Assert.InRange(hit.y, world.player.pos.y, world.player.pos.y + 0.5f);
+        Assert.InRange((hit - world.player.pos).magnitude, 1f, 8f);
+    }
+
+    [Fact]
+    public void ArrowsStuckOrInFlightAndAWandShotAreMadeAgainFromTheirChunkAfterAPause()
+    {
+        World world = Load();
+        Flatten(world, world.player.pos, 8);
+        world.itemPackage.AddItem(270, 1, 100);
+        Select(0);
+        ShootDown();
+        Host.Run(10);
+        Vector3 hit = Active(ProjectileType.Arrow).Single().pos;
+        Program.Touch(new Vector2(400f, 240f), new Vector2(400f, 240f), 1.5f);
+        ProjectileFactory.instance.Create(ProjectileType.WandMagic, world.player.pos + Vector3.up, Quaternion.LookRotation(Vector3.up), Quaternion.LookRotation(Vector3.up), 20f, 7f, Entity.CollideLayer.Animal, world.player.pos, 3);
+        Host.Pause(true);
+
+        TestWorld.Load();
+        EntityProjectile again = Active(ProjectileType.WandMagic).Single();
+        Host.Run(30);
+        Assert.Equal(2, Active(ProjectileType.Arrow).Count);
+        Assert.All(Active(ProjectileType.Arrow), a => Assert.InRange((a.pos - hit).magnitude, 0f, 0.5f));
         Assert.Equal(new object[] { 7f, 20f, Entity.CollideLayer.Animal, 3 }, new object[] { again.damage, again.moveSpeed, again.targetCollideLayer, again.buffLevel });
-        Assert.InRange((again.pos - from).magnitude, 0f, 2f);
-        Assert.Contains(again, chunk.entityList);
+    }
+
+    [Fact]
+    public void AfterWalkingAwayAndBackNoCreatureIsBelowTheWorld()
+    {
+        World world = Load();
+        for (int walk = 0; walk < 2; walk++)
+        {
+            for (int i = 0; i < 6; i++)
+            {
+                UICamera.Click(GameObject.Find("JumpButton"));
+                Program.Touch(new Vector2(120f, 100f), new Vector2(120f, 235f), 3f);
+            }
+            for (int i = 0; i < 6; i++)
+            {
+                UICamera.Click(GameObject.Find("JumpButton"));
+                Program.Touch(new Vector2(120f, 235f), new Vector2(120f, 100f), 3f);
+            }
+        }
+        Host.Run(30);
+
+        Assert.All(AnimalCreator.instance.usingEntityTable.SelectMany(list => list), c => Assert.True(c.pos.y > 0f, c.animalType + " at " + c.pos));
     }
 
     [Fact]
