@@ -293,7 +293,7 @@ public class CreatureTests
     [Fact]
     public void AfterWalkingAwayAndBackNoCreatureIsBelowTheWorld()
     {
-        World world = Load();
+        Load();
         for (int walk = 0; walk < 2; walk++)
         {
             for (int i = 0; i < 6; i++)
