@@ -61,7 +61,12 @@ public class ChunkProvider : MonoInstance<ChunkProvider>
 		Entity[] entityArray = chunk.entityList.ToArray();
 		foreach (Entity entity in entityArray)
 		{
-			entities.Tags.Add(entity.GetNbtData());
+			// A tamed creature is the player's summoned mount: btMount makes it again, so it is not saved as a wild one.
+			EntityLiving living = entity as EntityLiving;
+			if (living == null || !living.isTamed)
+			{
+				entities.Tags.Add(entity.GetNbtData());
+			}
 		}
 		root.Tags.Add(entities);
 		if (needRecycle)

@@ -246,5 +246,12 @@ public class MountTests
         Host.Run(60);
         Assert.Equal(horse.aabb.MaxY, world.player.pos.y, 3);
         Assert.Single(AnimalCreator.instance.usingEntityTable[(int)AnimalType.horse]);
+        // Left standing, summoned, the mount is not saved with its chunk as a wild horse.
+        Click("btMount");
+        Host.Pause(true);
+
+        world = TestWorld.Load();
+        Click("btMount");
+        Assert.Single(AnimalCreator.instance.usingEntityTable[(int)AnimalType.horse]);
     }
 }
