@@ -251,7 +251,7 @@ public class CreatureTests
     }
 
     [Fact]
-    public void AnArrowShotAtTheGroundStaysWhereItHitOnTheSurface()
+    public void AnArrowStaysWhereItHitAndArrowsStuckOrInFlightAndAWandShotComeBackAfterAPause()
     {
         World world = Load();
         Flatten(world, world.player.pos, 8);
@@ -262,22 +262,9 @@ public class CreatureTests
         EntityProjectile arrow = Active(ProjectileType.Arrow).Single();
         Vector3 hit = arrow.pos;
         Host.Run(60);
-
         Assert.Equal(hit, arrow.pos);
         Assert.InRange(hit.y, world.player.pos.y, world.player.pos.y + 0.5f);
         Assert.InRange((hit - world.player.pos).magnitude, 1f, 8f);
-    }
-
-    [Fact]
-    public void ArrowsStuckOrInFlightAndAWandShotAreMadeAgainFromTheirChunkAfterAPause()
-    {
-        World world = Load();
-        Flatten(world, world.player.pos, 8);
-        world.itemPackage.AddItem(270, 1, 100);
-        Select(0);
-        ShootDown();
-        Host.Run(10);
-        Vector3 hit = Active(ProjectileType.Arrow).Single().pos;
         Program.Touch(new Vector2(400f, 240f), new Vector2(400f, 240f), 1.5f);
         ProjectileFactory.instance.Create(ProjectileType.WandMagic, world.player.pos + Vector3.up, Quaternion.LookRotation(Vector3.up), Quaternion.LookRotation(Vector3.up), 20f, 7f, Entity.CollideLayer.Animal, world.player.pos, 3);
         Host.Pause(true);

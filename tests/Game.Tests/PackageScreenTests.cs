@@ -172,7 +172,7 @@ public class PackageScreenTests
         Assert.Equal(276, world.itemPackage.itemEntrys[0].id);
         Click("/UIChest/btClose");
         Assert.False(GameSceneController.instance.uiChest.gameObject.activeSelf);
-        world.SaveWorldData(false);
+        Host.Pause(true);
 
         world = LoadGame(false);
         chunk = world.map.GetChunk(pos.x >> 4, pos.z >> 4);
