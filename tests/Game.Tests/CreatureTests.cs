@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -12,9 +11,7 @@ public class CreatureTests
 {
     static World Load()
     {
-        Host.Reset();
-        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "creature-tests-" + Path.GetRandomFileName());
-        Host.RegisterScene("game", Scenes.BuildGame);
+        TestWorld.NewSave("creature-tests");
         TestWorld.Load();
         Host.Run(30);
         return World.instance;

@@ -13,9 +13,7 @@ public class GameSceneTests
     {
         if (newSave)
         {
-            Host.Reset();
-            Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Path.GetRandomFileName());
-            Host.RegisterScene("game", Scenes.BuildGame);
+            TestWorld.NewSave("game-tests");
         }
         return TestWorld.Load();
     }

@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -13,9 +12,7 @@ public class MagicTests
     /// </summary>
     static EntityPlayer Learn(int route, int slot)
     {
-        Host.Reset();
-        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "magic-tests-" + Path.GetRandomFileName());
-        Host.RegisterScene("game", Scenes.BuildGame);
+        TestWorld.NewSave("magic-tests");
         EntityPlayer player = TestWorld.Load().player;
         Host.Step();
         player.skillManager.AddExperience(100 + 150 + 200);

@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -16,21 +15,15 @@ public class MountTests
     /// </summary>
     static World Start(params int[] unlocked)
     {
-        Host.Reset();
-        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "mount-tests-" + Path.GetRandomFileName());
+        TestWorld.NewSave("mount-tests");
         GlobalData.mountUnlockArray = new bool[8];
         foreach (int i in unlocked)
         {
             GlobalData.mountUnlockArray[i] = true;
         }
-        Host.RegisterScene("game", Scenes.BuildGame);
         World world = TestWorld.Load();
         AnimalCreator.instance.RecycleAllUnused();
-        for (int x = -6; x <= 6; x++)
-            for (int z = -6; z <= 6; z++)
-                for (int y = 70; y < 110; y++)
-                    Set(world, x, y, z, y < 80 ? BlockType.Dirt : BlockType.Air);
-        world.player.Transport(new Vector3(0.5f, 80f, 0.5f));
+        TestWorld.StandOnFloor(world);
         Host.Step();
         return world;
     }

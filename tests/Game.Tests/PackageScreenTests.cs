@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -12,9 +11,7 @@ public class PackageScreenTests
     {
         if (newSave)
         {
-            Host.Reset();
-            Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "package-tests-" + Path.GetRandomFileName());
-            Host.RegisterScene("game", Scenes.BuildGame);
+            TestWorld.NewSave("package-tests");
         }
         TestWorld.Load();
         Host.Step();

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -18,21 +17,9 @@ public class PlayerTests
     /// </summary>
     static World Start(string item = null, int count = 1)
     {
-        Host.Reset();
-        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "player-tests-" + Path.GetRandomFileName());
-        Host.RegisterScene("game", Scenes.BuildGame);
+        TestWorld.NewSave("player-tests");
         World world = TestWorld.Load();
-        for (int x = -6; x <= 6; x++)
-        {
-            for (int z = -6; z <= 6; z++)
-            {
-                for (int y = 70; y < 110; y++)
-                {
-                    Set(world, x, y, z, y < 80 ? BlockType.Dirt : BlockType.Air);
-                }
-            }
-        }
-        world.player.Transport(new Vector3(0.5f, 80f, 0.5f));
+        TestWorld.StandOnFloor(world);
         Program.Touch(new Vector2(600f, 300f), new Vector2(600f, 150f), 0.5f);
         if (item != null)
         {

@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -18,22 +17,10 @@ public class PortalTests
     /// </summary>
     static World Start()
     {
-        Host.Reset();
-        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "portal-tests-" + Path.GetRandomFileName());
-        Host.RegisterScene("game", Scenes.BuildGame);
+        TestWorld.NewSave("portal-tests");
         World world = TestWorld.Load();
         AnimalCreator.instance.RecycleAllUnused();
-        for (int x = -6; x <= 6; x++)
-        {
-            for (int z = -6; z <= 6; z++)
-            {
-                for (int y = 70; y < 90; y++)
-                {
-                    Set(world, x, y, z, y < 80 ? BlockType.Dirt : BlockType.Air);
-                }
-            }
-        }
-        world.player.Transport(new Vector3(0.5f, 80f, 0.5f));
+        TestWorld.StandOnFloor(world);
         Program.Touch(new Vector2(600f, 300f), new Vector2(600f, 150f), 0.5f);
         world.itemPackage.AddItem((int)BlockType.PortalBase, 2, -1);
         Click("/UIPlaying/ShortPackage/item0/imgBt");

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -14,9 +13,7 @@ public class ProgressionTests
     {
         if (newSave)
         {
-            Host.Reset();
-            Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "progression-tests-" + Path.GetRandomFileName());
-            Host.RegisterScene("game", Scenes.BuildGame);
+            TestWorld.NewSave("progression-tests");
             GlobalData.coins = GlobalData.gems = 0;
         }
         TestWorld.Load();
@@ -263,8 +260,7 @@ public class ProgressionTests
     [Fact]
     public void TheDailyBonusCountsConsecutiveDaysAndStartsAgainAfterAGap()
     {
-        Host.Reset();
-        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "progression-tests-" + Path.GetRandomFileName());
+        TestWorld.NewSave("progression-tests");
         DailyBonusController bonus = new DailyBonusController();
 
         Assert.True(bonus.NeedShowDailyBonus());

@@ -1,3 +1,4 @@
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -6,6 +7,17 @@ using Xunit;
 
 public static class TestWorld
 {
+    /// <summary>
+    /// A fresh start: the engine reset, a new save folder named after the tests, and the game scene
+    /// registered.
+    /// </summary>
+    public static void NewSave(string name)
+    {
+        Host.Reset();
+        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), name + "-" + Path.GetRandomFileName());
+        Host.RegisterScene("game", Scenes.BuildGame);
+    }
+
     /// <summary>
     /// Loads the game scene and steps it until the world is loaded. World.Awake draws a new world's
     /// seed from the clock and World.Init reads it on the first frame, as it would a saved world's:
@@ -36,5 +48,18 @@ public static class TestWorld
         world.player.Transport(new Vector3(block.x + 0.5f, block.y, block.z - 2.5f) - (Vector3)world.centerAxis);
         Host.Step();
         return Camera.main.WorldToScreenPoint(new Vector3(block.x + 0.5f, block.y + height, block.z + 0.5f) - (Vector3)world.centerAxis);
+    }
+
+    /// <summary>
+    /// A flat dirt floor (top at y 80, scene x and z -6..6, air above to y 110) with the player on it
+    /// at scene (0.5, 80, 0.5).
+    /// </summary>
+    public static void StandOnFloor(World world)
+    {
+        for (int x = -6; x <= 6; x++)
+            for (int z = -6; z <= 6; z++)
+                for (int y = 70; y < 110; y++)
+                    world.map.SetBlockType(x + world.centerAxis.x, y, z + world.centerAxis.z, y < 80 ? BlockType.Dirt : BlockType.Air);
+        world.player.Transport(new Vector3(0.5f, 80f, 0.5f));
     }
 }

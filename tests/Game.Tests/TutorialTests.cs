@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -11,8 +10,7 @@ public class TutorialTests
 {
     static World Launch()
     {
-        Host.Reset();
-        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "tutorial-tests-" + Path.GetRandomFileName());
+        TestWorld.NewSave("tutorial-tests");
         GlobalData.isOnline = false;
         Scenes.Register();
         Application.LoadLevel("loading");
