@@ -66,7 +66,11 @@ public class AnimalCreator : MonoInstance<AnimalCreator>
                 request = createRequest.Dequeue();
                 requestCount[(int)request.animalType]--;
             }
-            Create(request);
+            // A request whose chunk left the loaded square before it was served is dropped.
+            if (world.map.IsChunkExist(MathHelper.FastFloor(request.pos.x) + world.centerAxis.x >> 4, MathHelper.FastFloor(request.pos.z) + world.centerAxis.z >> 4))
+            {
+                Create(request);
+            }
         }
     }
 

@@ -80,12 +80,19 @@ public class Entity : MonoBehaviour
     /// Waits while the world is loading, so nothing falls through chunks that are not built yet.
     /// An entity kept in a chunk steps into another chunk only when that one is loaded and no
     /// streaming build is moving the chunks (it waits at the border meanwhile), and then moves into
-    /// that chunk's list, so the chunk under it is always the one that saves it.
+    /// that chunk's list, so the chunk under it is always the one that saves it. One whose chunk has
+    /// left the loaded square does not move until that chunk is unloaded with it.
     /// </summary>
     protected virtual void Update()
     {
         World world = MonoInstance<World>.instance;
         if (world == null || !world.isLoaded)
+        {
+            return;
+        }
+        // While the loaded square moves, the chunk under a kept entity may have left it before
+        // that chunk is unloaded: with no blocks under it, it would fall.
+        if (savedChunk != null && !world.map.IsChunkExist(MathHelper.FastFloor(pos.x) + world.centerAxis.x >> 4, MathHelper.FastFloor(pos.z) + world.centerAxis.z >> 4))
         {
             return;
         }
@@ -99,7 +106,8 @@ public class Entity : MonoBehaviour
         bool waiting = crossing && (world.IsBackgroundThreadWorking || !world.map.IsChunkExist(chunkX, chunkZ));
         MoveEntity(waiting ? 0f : velocity.x * deltaTime, velocity.y * deltaTime, waiting ? 0f : velocity.z * deltaTime);
         transform.position = nextPosition;
-        if (crossing && !waiting)
+        // A projectile that hit a creature in this move was recycled out of its chunk.
+        if (crossing && !waiting && savedChunk != null)
         {
             AddToChunk();
         }

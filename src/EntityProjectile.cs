@@ -21,7 +21,8 @@ public class EntityProjectile : Entity
 
     public override void Reset()
     {
-        isHitted = false;
+        // One made with no speed was saved after it hit: it lies still as a hit one does.
+        isHitted = moveSpeed == 0f;
 
         base.Reset();
     }

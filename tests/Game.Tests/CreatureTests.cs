@@ -275,6 +275,38 @@ public class CreatureTests
     }
 
     [Fact]
+    public void AnArrowInTheSideOfABlockIsAtTheSameHeightAfterARestart()
+    {
+        World world = Load();
+        Vector3i feet = Flatten(world, world.player.pos, 4);
+        world.map.SetBlockType(feet.x, feet.y + 1, feet.z + 3, BlockType.Stone);
+        world.itemPackage.AddItem(270, 1, 100);
+        Select(0);
+        Program.Touch(new Vector2(400f, 240f), new Vector2(400f, 240f), 1.5f);
+        Host.Run(10);
+        Vector3 hit = Active(ProjectileType.Arrow).Single().pos;
+        Host.Pause(true);
+
+        TestWorld.Load();
+        Host.Run(30);
+        Assert.Equal(hit, Active(ProjectileType.Arrow).Single().pos);
+    }
+
+    [Fact]
+    public void OutsideTheLoadedSquareACreatureKeptInAChunkStaysStillAndNoneIsMade()
+    {
+        World world = Load();
+        Vector3 away = world.player.pos + new Vector3(40f * world.map.chunkRectWidthX, 20f, 0f);
+        EntityLiving kept = Spawn(AnimalType.pig, world.player.pos + Vector3.up * 20f);
+        kept.Transport(away);
+        AnimalCreator.instance.AddCreateRequest(new AnimalCreateRequest(AnimalType.sheep, away, Quaternion.identity, 10f, -1));
+        Host.Run(30);
+
+        Assert.Equal(away, kept.pos);
+        Assert.DoesNotContain(Living(EntityLivingType.Animal), c => c.animalType == AnimalType.sheep && c.pos.x > away.x - 1f);
+    }
+
+    [Fact]
     public void AfterWalkingAwayAndBackNoCreatureIsBelowTheWorld()
     {
         Load();
