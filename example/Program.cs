@@ -32,6 +32,8 @@ public static class Program
             Host.Run(300);
             Scenes.PrintScreen();
         }
+        // The app closes: the scene is torn down, so World's OnDestroy waits for its streaming build.
+        Host.Reset();
         return 0;
     }
 
@@ -71,9 +73,14 @@ public static class Program
             case "tap":
             case "hold":
                 bool named = !float.TryParse(words[1], out float x);
-                Vector2 at = named ? Scenes.ScreenPointOf(words[1]) : new Vector2(x, float.Parse(words[2]));
+                Vector2? at = named ? Scenes.ScreenPointOf(words[1]) : new Vector2(x, float.Parse(words[2]));
+                if (at == null)
+                {
+                    Console.WriteLine("no " + words[1]);
+                    break;
+                }
                 int seconds = named ? 2 : 3;
-                Touch(at, at, words.Length > seconds ? float.Parse(words[seconds]) : 0f);
+                Touch(at.Value, at.Value, words.Length > seconds ? float.Parse(words[seconds]) : 0f);
                 break;
             case "drag":
                 Touch(new Vector2(float.Parse(words[1]), float.Parse(words[2])), new Vector2(float.Parse(words[3]), float.Parse(words[4])), float.Parse(words[5]));

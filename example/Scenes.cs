@@ -642,12 +642,17 @@ public static class Scenes
     }
 
     /// <summary>
-    /// Where the top of the nearest creature of the kind shows on the screen (`tap KIND`).
+    /// Where the top of the nearest creature of the kind shows on the screen (`tap KIND`); null when
+    /// none lives.
     /// </summary>
-    public static Vector2 ScreenPointOf(string kind)
+    public static Vector2? ScreenPointOf(string kind)
     {
         EntityLiving creature = MonoInstance<AnimalCreator>.instance.usingEntityTable[(int)Enum.Parse(typeof(AnimalType), kind)]
-            .OrderBy(c => Vector3.Distance(c.pos, World.instance.player.pos)).First();
+            .OrderBy(c => Vector3.Distance(c.pos, World.instance.player.pos)).FirstOrDefault();
+        if (creature == null)
+        {
+            return null;
+        }
         return Camera.main.WorldToScreenPoint(creature.pos + Vector3.up * (creature.height * 0.9f));
     }
 

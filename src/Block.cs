@@ -83,6 +83,7 @@ public class Block
 			case BlockType.Oven: block = new BlockOven(type, material); break;
 			case BlockType.Chest: block = new BlockChest(type, material); break;
 			case BlockType.BedFeet: case BlockType.BedHead: block = new BlockBed(type, material); break;
+			case BlockType.WoodDoor: case BlockType.WoodDoorTop: case BlockType.IronDoor: case BlockType.IronDoorTop: block = new BlockDoor(type, material); break;
 			case BlockType.Portal: case BlockType.PortalBase: block = new BlockPortal(type, material); break;
 			default: block = new Block(type, material); break;
 			}

@@ -113,6 +113,8 @@ public class UIPortal : NewUIBase
 		if (dungeon == null)
 		{
 			this.Hide();
+			// As EnterDungeon does: the mount stays where it stood.
+			world.player.Dismount();
 			world.TransportPlayer(new Vector3(portal.key.x + 0.5f, portal.key.y + 1f, portal.key.z + 0.5f));
 			return;
 		}

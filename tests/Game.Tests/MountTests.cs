@@ -180,7 +180,7 @@ public class MountTests
         Click("btMount");
         EntityLiving horse = mount.summonedEntity;
         Program.Touch(new Vector2(100f, 300f), new Vector2(700f, 300f), 0.5f);
-        Tap(Scenes.ScreenPointOf("horse"));
+        Tap(Scenes.ScreenPointOf("horse").Value);
         Assert.True(world.player.isRiding);
         Assert.Same(horse, world.player.ridingEntity);
 
@@ -224,7 +224,7 @@ public class MountTests
         EntityLiving horse = mount.summonedEntity;
         Assert.True(horse.gameObject.activeSelf && horse.isTamed);
         Program.Touch(new Vector2(100f, 300f), new Vector2(700f, 300f), 0.5f);
-        Tap(Scenes.ScreenPointOf("horse"));
+        Tap(Scenes.ScreenPointOf("horse").Value);
         Assert.True(world.player.isRiding);
         // An edit there would have its chunk saved too: the ridden horse is saved once, with the player.
         Vector3i at = (Vector3i)horse.pos + world.centerAxis;

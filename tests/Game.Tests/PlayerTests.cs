@@ -143,11 +143,8 @@ public class PlayerTests
         UICamera.Click(GameObject.Find("/UIChest/Bag/item1/imgBt"));
         UICamera.Click(GameObject.Find("/UIChest/Chest/item0/imgBt"));
         UICamera.Click(GameObject.Find("/UIChest/btClose"));
-        Finger(TouchPhase.Began);
-        Finger(TouchPhase.Stationary, 70);
-        Finger(TouchPhase.Ended);
+        Dig();
         Assert.Equal(BlockType.Air, Get(world, 0, 80, 2));
-        Host.Run(40);
         Select(0);
         Tap();
         Tap();
@@ -160,6 +157,42 @@ public class PlayerTests
         world.itemConverterCtrl.GetConverter(pos).fuel = 80;
         world.blockRemover.RemoveBlockAt(pos.x, pos.y, pos.z);
         Assert.Equal(0, world.itemConverterCtrl.GetConverter(pos).fuel);
+    }
+
+    static void Dig()
+    {
+        Finger(TouchPhase.Began);
+        Finger(TouchPhase.Stationary, 70);
+        Finger(TouchPhase.Ended);
+        Host.Run(40);
+    }
+
+    [Fact]
+    public void DiggingOneHalfOfABedOrADoorTakesTheOtherSoOneComesBack()
+    {
+        World world = Start("BedFeet");
+        world.itemPackage.AddItem((int)BlockType.WoodDoor, 1, -1);
+        Select(1);
+        Tap();
+        Assert.Equal(BlockType.WoodDoorTop, Get(world, 0, 81, 2));
+        Dig();
+        Assert.Equal(BlockType.Air, Get(world, 0, 81, 2));
+        Assert.Equal(1, world.itemPackage.GetItemCount((int)BlockType.WoodDoor));
+
+        Select(0);
+        Tap();
+        Assert.Equal(BlockType.BedHead, Get(world, 0, 80, 3));
+        Dig();
+        Assert.Equal(BlockType.Air, Get(world, 0, 80, 3));
+        Tap();
+        // Looking up onto the head.
+        Program.Touch(new Vector2(600f, 190f), new Vector2(600f, 300f), 0.5f);
+        Dig();
+        Assert.Equal(BlockType.Air, Get(world, 0, 80, 2));
+        // The head's drop lies beyond the reach that draws it in.
+        world.player.Transport(new Vector3(0.5f, 80f, 2.5f));
+        Host.Run(40);
+        Assert.Equal(1, world.itemPackage.GetItemCount((int)BlockType.BedFeet));
     }
 
     [Fact]

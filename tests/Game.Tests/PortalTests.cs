@@ -107,7 +107,7 @@ public class PortalTests
     }
 
     [Fact]
-    public void ATapOnAPortalListsThePortalsAndEnteringAnotherMovesThePlayerThereWithItsChunks()
+    public void ATapOnAPortalListsThePortalsAndEnteringAnotherMovesThePlayerOffTheMountThereWithItsChunks()
     {
         World world = Start();
         Frame(world, 40, 2);
@@ -123,9 +123,12 @@ public class PortalTests
         Assert.NotNull(GameObject.Find("/UIPortal/Portals/portal1"));
 
         Click("/UIPortal/Portals/portal0/imgBack");
+        EntityLiving horse = AnimalCreator.instance.Create(new AnimalCreateRequest(AnimalType.horse, world.player.pos, Quaternion.identity, 10f, -1));
+        world.player.Mount(horse, false);
         Click("/UIPortal/imgPortalEnter");
         WaitLoaded(world);
         Assert.False(GameSceneController.instance.uiPortal.gameObject.activeSelf);
+        Assert.False(world.player.isRiding);
         Assert.Equal(new Vector3(40.5f, 80f, 2.5f), world.player.pos);
         Assert.Equal(((world.centerAxis.x + 40) >> 4) - 4, world.map.chunkRectMinX);
         Assert.Equal(BlockType.PortalBase, world.map.GetBlockType(world.centerAxis.x + 40, 79, world.centerAxis.z + 2));
