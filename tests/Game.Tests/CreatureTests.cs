@@ -293,6 +293,20 @@ public class CreatureTests
     }
 
     [Fact]
+    public void AnArrowThatHitsACreatureAsItCrossesAChunkBorderIsLeftInNoChunk()
+    {
+        World world = Load();
+        Vector3 sky = world.player.pos + Vector3.up * 20f;
+        sky.x = ((MathHelper.FastFloor(sky.x) + world.centerAxis.x >> 4) + 1 << 4) - world.centerAxis.x;
+        EntityLiving pig = Spawn(AnimalType.pig, sky + new Vector3(0.4f, 0f, 0f));
+        EntityProjectile arrow = ProjectileFactory.instance.Create(ProjectileType.Arrow, pig.aabb.center - new Vector3(0.7f, 0f, 0f), Quaternion.LookRotation(Vector3.right), Quaternion.LookRotation(Vector3.right), 30f, 1f, Entity.CollideLayer.Animal, sky, 0);
+        Host.Run(2);
+
+        Assert.True(pig.health < 10f);
+        Assert.DoesNotContain(world.map.GetAllChunks(), c => c.entityList.Contains(arrow));
+    }
+
+    [Fact]
     public void OutsideTheLoadedSquareACreatureKeptInAChunkStaysStillAndNoneIsMade()
     {
         World world = Load();
