@@ -274,22 +274,7 @@ public class BlockAdder
 		// or nothing is placed.
 		if (newBlock.type == BlockType.BedFeet)
 		{
-			if (metaData == 1)
-			{
-				bedDirection = 5;
-			}
-			else if (metaData == 2)
-			{
-				bedDirection = 3;
-			}
-			else if (metaData == 3)
-			{
-				bedDirection = 2;
-			}
-			else if (metaData == 4)
-			{
-				bedDirection = 4;
-			}
+			bedDirection = (int)BlockBed.HeadSide(metaData);
 			if (!map.IsBlockExist(targetX + blockAdjacentOffset[bedDirection].x, targetY + blockAdjacentOffset[bedDirection].y, targetZ + blockAdjacentOffset[bedDirection].z) || map.GetBlockType(targetX + blockAdjacentOffset[bedDirection].x, targetY + blockAdjacentOffset[bedDirection].y, targetZ + blockAdjacentOffset[bedDirection].z) != 0)
 			{
 				return false;

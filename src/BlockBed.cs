@@ -11,21 +11,24 @@ public class BlockBed : Block
         return true;
     }
 
-    /// <summary>
-    /// The side of the feet the head lies on, by the facing BlockAdder stores in both halves'
-    /// metadata (1 to 4; any other: above).
-    /// </summary>
     private static readonly BlockFromDirection[] headSide = { BlockFromDirection.Up, BlockFromDirection.Back, BlockFromDirection.Forward, BlockFromDirection.Left, BlockFromDirection.Right };
 
-    private static readonly BlockFromDirection[] feetSide = { BlockFromDirection.Down, BlockFromDirection.Forward, BlockFromDirection.Back, BlockFromDirection.Right, BlockFromDirection.Left };
+    /// <summary>
+    /// The side of the feet the head lies on, by the facing stored in both halves' metadata (1 to 4;
+    /// any other: above). BlockAdder places the head there.
+    /// </summary>
+    public static BlockFromDirection HeadSide(int metaData)
+    {
+        return headSide[metaData >= 1 && metaData <= 4 ? metaData : 0];
+    }
 
     /// <summary>
     /// A half goes when the other half is dug, so one bed comes back.
     /// </summary>
     public override DiggingConvertType ConvertAfterDiggingAround(BlockFromDirection direction, int metaData)
     {
-        int facing = metaData >= 1 && metaData <= 4 ? metaData : 0;
-        BlockFromDirection otherHalf = type == BlockType.BedFeet ? headSide[facing] : feetSide[facing];
+        BlockFromDirection toHead = HeadSide(metaData);
+        BlockFromDirection otherHalf = type == BlockType.BedFeet ? toHead : BlockRemover.opposite[(int)toHead];
         return direction == otherHalf ? DiggingConvertType.Air : DiggingConvertType.None;
     }
 }

@@ -12,9 +12,10 @@ public class BlockRemover
 	private Map map;
 
 	/// <summary>
-	/// Seen from the neighbour at BlockAdder.blockAdjacentOffset[i], the removed cell lies in direction opposite[i].
+	/// Seen from the neighbour at BlockAdder.blockAdjacentOffset[i], the removed cell lies in direction opposite[i];
+	/// the offsets follow BlockFromDirection's order, so opposite[(int)d] is the direction opposite d.
 	/// </summary>
-	private static BlockFromDirection[] opposite = new BlockFromDirection[6]
+	public static BlockFromDirection[] opposite = new BlockFromDirection[6]
 	{
 		BlockFromDirection.Down,
 		BlockFromDirection.Up,
