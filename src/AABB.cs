@@ -439,16 +439,16 @@ public class AABB
 
     public bool IntersectWithRay(Ray ray)
     {
-        double x1 = ray.origin.x - MinX / 2;
-        double y1 = ray.origin.y - MinY / 2;
-        double z1 = ray.origin.z - MinZ / 2;
-        double x2 = ray.origin.x + MaxX / 2;
-        double y2 = ray.origin.y + MaxY / 2;
-        double z2 = ray.origin.z + MaxZ / 2;
+        double x1 = MinX;
+        double y1 = MinY;
+        double z1 = MinZ;
+        double x2 = MaxX;
+        double y2 = MaxY;
+        double z2 = MaxZ;
         double tnear, tfar;
         double tymin, tymax, tzmin, tzmax;
 
-        if (ray.direction.x > 0)
+        if (ray.direction.x >= 0)
         {
             tnear = (x1 - ray.origin.x) / ray.direction.x;
             tfar = (x2 - ray.origin.x) / ray.direction.x;
@@ -459,7 +459,7 @@ public class AABB
             tfar = (x1 - ray.origin.x) / ray.direction.x;
         }
 
-        if (ray.direction.y > 0) {
+        if (ray.direction.y >= 0) {
             tymin = (y1 - ray.origin.y) / ray.direction.y;
             tymax = (y2 - ray.origin.y) / ray.direction.y;
         }
@@ -484,7 +484,7 @@ public class AABB
             tfar = tymax;
         }
 
-        if (ray.direction.z > 0)
+        if (ray.direction.z >= 0)
         {
             tzmin = (z1 - ray.origin.z) / ray.direction.z;
             tzmax = (z2 - ray.origin.z) / ray.direction.z;

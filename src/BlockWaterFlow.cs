@@ -70,7 +70,7 @@ public class BlockWaterFlow: BlockWaterStill
             {
                 BlockType neighbourBlockType =
 		            world.map.GetBlockType(neighbourPos.x, neighbourPos.y, neighbourPos.z);
-                if (neighbourBlockType == BlockType.WaterStill)
+                if (neighbourBlockType == BlockType.WaterStill || neighbourBlockType == BlockType.Water)
                     getFromCount++;
 
                 if (neighbourBlockType == BlockType.WaterFlow)

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 public class DailyBonusController
 {
@@ -22,7 +23,7 @@ public class DailyBonusController
         else
         {
             string lastLogin = PlayerPrefs.GetString(LAST_LOGIN_TAG);
-            TimeSpan oneLoginTimeSpan = DateTime.Now - (DateTime.Parse(lastLogin));
+            TimeSpan oneLoginTimeSpan = DateTime.Now - (DateTime.Parse(lastLogin, CultureInfo.InvariantCulture));
             // Exactly one day since the last stored date continues the streak; after the 7th day
             // it wraps back to 0.
             if (oneLoginTimeSpan.TotalHours >= 24 && oneLoginTimeSpan.TotalHours < 48)
@@ -49,7 +50,7 @@ public class DailyBonusController
     public void SetContinousLoginDays()
     {
         // Only the date is stored, so the hour checks measure from that day's midnight.
-        PlayerPrefs.SetString(LAST_LOGIN_TAG, DateTime.Now.ToShortDateString());
+        PlayerPrefs.SetString(LAST_LOGIN_TAG, DateTime.Now.ToString("d", CultureInfo.InvariantCulture));
         PlayerPrefs.SetInt(CONTINOUS_LOGIN_DAYS_TAG, continousLoginDays + 1);
     }
 }

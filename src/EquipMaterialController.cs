@@ -84,7 +84,7 @@ public class EquipMaterialController : MonoBehaviour {
 		}
 		foreach (Renderer r in shoesRenderer) {
 			r.enabled = index > 0;	
-			r.material = mainMaterial[index];	
+			r.material = equipMaterial[index];	
 		}
 	}
 	private void ChangeHand(int index)

@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Globalization;
 using System.Text;
 using UnityEngine;
 
@@ -52,15 +53,15 @@ public class Platform : MonoBehaviour
     if (!PlayerPrefs.HasKey("VideoAdLoginTime"))
     {
       PlayerPrefs.SetInt("VideoAdCount", 0);
-      PlayerPrefs.SetString("VideoAdLoginTime", System.DateTime.Now.ToString());
+      PlayerPrefs.SetString("VideoAdLoginTime", System.DateTime.Now.ToString(CultureInfo.InvariantCulture));
     }
     else
     {
       string s = PlayerPrefs.GetString("VideoAdLoginTime");
-      if ((System.DateTime.Now - System.DateTime.Parse(s)).TotalHours >= 24.0)
+      if ((System.DateTime.Now - System.DateTime.Parse(s, CultureInfo.InvariantCulture)).TotalHours >= 24.0)
       {
         PlayerPrefs.SetInt("VideoAdCount", 0);
-        PlayerPrefs.SetString("VideoAdLoginTime", System.DateTime.Now.ToString());
+        PlayerPrefs.SetString("VideoAdLoginTime", System.DateTime.Now.ToString(CultureInfo.InvariantCulture));
       }
     }
     Platform.initLock = true;

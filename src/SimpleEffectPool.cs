@@ -31,6 +31,7 @@ public class SimpleEffectPool : MonoInstance<SimpleEffectPool>
 			targetFollow.target = targetTr;
 		}
 		effectObject.transform.parent = transform;
+		effectObject.transform.position = targetTr.position;
 		effectObject.SetActiveRecursively(true);
 		return effectObject;
 	}

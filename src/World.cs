@@ -1244,7 +1244,7 @@ public class World : MonoInstance<World>
 
 	public void RespawnPlayer()
 	{
-		this.TransportPlayer(this.worldPlayerSpawnPosition);
+		this.TransportPlayer(this.isTutorial ? this.worldTutorialPlayerSpawnPosition : this.worldPlayerSpawnPosition);
 		this.player.OnRespawn();
 	}
 

@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 
 public class AABBTests
@@ -20,6 +21,15 @@ public class AABBTests
         AABB wall = AABB.NewAABB(5, 0, 0, 6, 1, 1);
         Assert.Equal(1f, wall.CalculateXOffset(AABB.NewAABB(3.5f, 1, 0, 4.5f, 2, 1), 1f));
         Assert.Equal(1f, wall.CalculateXOffset(AABB.NewAABB(3.5f, 0, 1, 4.5f, 1, 2), 1f));
+    }
+
+    [Fact]
+    public void ARayHitsABoxFarFromItsOriginAndMissesOneBesideItsPath()
+    {
+        AABB box = AABB.NewAABB(5, 0, 0, 6, 1, 1);
+        Assert.True(box.IntersectWithRay(new Ray(new Vector3(0f, 0.5f, 0.5f), Vector3.right)));
+        Assert.True(box.IntersectWithRay(new Ray(Vector3.zero, new Vector3(5.5f, 0.5f, 0.5f))));
+        Assert.False(box.IntersectWithRay(new Ray(new Vector3(0.1f, 0.1f, 0.1f), new Vector3(0.1f, 1f, 0.1f))));
     }
 
     [Fact]

@@ -108,6 +108,13 @@ public class GameSceneTests
         Assert.True(counts[0] < counts[2] && counts[2] < counts[4]);
         Assert.Equal(counts[6], counts[7]);
         Assert.Equal(BlockType.Air, world.map.GetBlockType(x + 8, y, z));
+
+        // A flow fed only from the side by settled water does not dry up.
+        world.map.SetBlockType(x - 8, y, z - 8, BlockType.Water);
+        world.map.SetBlockType(x - 7, y, z - 8, BlockType.WaterFlow);
+        world.map.SetBlockMetaData(x - 7, y, z - 8, 3);
+        Host.Run(150);
+        Assert.Equal(BlockType.WaterFlow, world.map.GetBlockType(x - 7, y, z - 8));
     }
 
     [Fact]

@@ -61,6 +61,7 @@ public class MagicTests
         Assert.Equal(10f - 3f, pig.health);
         Assert.True(GameObject.Find("/UIPlaying/btShootMagic/CoolDown/coolDown0").GetComponent<UISprite>().isVisible);
         Host.Run(90);
+        Assert.Equal(player.transform.position, SimpleEffectPool.instance.CreateSimple(SimpleEffectType.Explosion, player.transform).transform.position);
         int mana = player.skillManager.MagicValue;
         Click("btShootMagic");
         Assert.Equal((mana - 3).ToString(), Mana());

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -91,6 +92,27 @@ public class MainMenuTests
         Assert.False(main.uiIntro.messageEntry.gameObject.activeSelf);
         Assert.False(main.uiIntro.rightArrow.gameObject.activeSelf);
         Assert.Equal("My World", WorldInfoManager.worldInfoList[0].name.ToString());
+    }
+
+    [Fact]
+    public void AStartUnderAnotherCultureReadsTheDatesThatTheFirstStored()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        try
+        {
+            CultureInfo.CurrentCulture = new CultureInfo("ko-KR");
+            Platform.initLock = false;
+            Launch(firstOpen: false);
+            Click("btClaimBonus");
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            Platform.initLock = false;
+            Platform.PlatformInit();
+            Assert.False(GlobalData.dailyBonusController.NeedShowDailyBonus());
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     [Fact]

@@ -193,6 +193,8 @@ public class PackageScreenTests
         Assert.Same(model.equipMaterial[1], model.chestplateRenderer[0].sharedMaterial);
         Assert.Same(model.mainMaterial[1], model.bodyRenderer[0].sharedMaterial);
         Assert.Equal(0, world.itemPackage.GetItemCount(277));
+        model.ChangeMaterial(2, ItemMaterial.Leather_Armor);
+        Assert.Same(model.equipMaterial[1], model.shoesRenderer[0].sharedMaterial);
 
         Host.Pause(true);
         world = LoadGame(false);

@@ -159,6 +159,17 @@ public class TutorialTests
     }
 
     [Fact]
+    public void DyingInTheTutorialRevivesAtTheTutorialSpawn()
+    {
+        World world = Launch();
+        world.player.OnDamage(DamageType.Fall, 100f);
+        Click("btRevive");
+        Host.Run(60);
+        Assert.Equal(world.worldTutorialPlayerSpawnPosition, world.player.pos + (Vector3)world.centerAxis);
+        Assert.False(world.player.IsDead);
+    }
+
+    [Fact]
     public void SkippingLeavesTheTutorialForTheMainMenu()
     {
         Launch();
