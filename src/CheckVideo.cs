@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Shows this object when video readiness matches flag, otherwise hides it; it checks every frame.
+/// Shows this object's children when video readiness matches flag, otherwise hides them; it checks
+/// every frame, so the object itself stays active.
 /// </summary>
 public class CheckVideo : MonoBehaviour
 {
@@ -17,11 +18,11 @@ public class CheckVideo : MonoBehaviour
 	{
 		if (flag)
 		{
-			NGUITools.SetActive(base.gameObject, Platform.IsVideoReady());
+			NGUITools.SetActiveChildren(base.gameObject, Platform.IsVideoReady());
 		}
 		else
 		{
-			NGUITools.SetActive(base.gameObject, !Platform.IsVideoReady());
+			NGUITools.SetActiveChildren(base.gameObject, !Platform.IsVideoReady());
 		}
 	}
 }

@@ -587,17 +587,17 @@ public class Chunk
     }
 
     /// <summary>
-    /// Like UpdateTick, but passes the current world time so blocks can handle the ticks that
-    /// passed while the chunk was stored.
+    /// Like UpdateTick, but passes the current world time while lastUpdateTicks still holds the
+    /// stored tick, so blocks can handle the ticks that passed while the chunk was stored.
     /// </summary>
     public void UpdateTickAfterLoadFromFile(World world)
     {
         int worldTimeTicks = world.timeTicks;
-        this.lastUpdateTicks = world.timeTicks;
         for (int i = 0; i < this.updateBlockList.size; i++)
         {
             int index = this.updateBlockList[i];
             Block.blocks[this.blockIds[index]].UpdateTick(world, this, (index >> Chunk.SIZE_YZ_BITS) & Chunk.SIZE_X_MASK, (index >> Chunk.SIZE_Z_BITS) & Chunk.SIZE_Y_MASK, index & Chunk.SIZE_Z_MASK, worldTimeTicks);
         }
+        this.lastUpdateTicks = world.timeTicks;
     }
 }

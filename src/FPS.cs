@@ -18,9 +18,9 @@ public class FPS : MonoBehaviour {
 
     private void Update() {
         this.timeleft -= Time.deltaTime;
-        // Adds instantaneous frames-per-second scaled by timeScale, so the displayed rate drops to
-        // 0 while the game is paused.
-        this.accum += (Time.timeScale / Time.deltaTime);
+        // Adds instantaneous frames-per-second scaled by timeScale; a paused frame, in which no
+        // time passes, adds 0.
+        this.accum += Time.deltaTime > 0f ? (Time.timeScale / Time.deltaTime) : 0f;
         this.frames++;
         // Averaged over at least updateInterval seconds: 30 frames in 0.5 s at 60 fps gives 60.
         if (this.timeleft <= 0.0) {

@@ -287,9 +287,12 @@ public class MathHelper {
         float distance_me2target = dir_me2target.magnitude;
         if (Mathf.Abs(speed_target - speed_me) < 0.01f) {
             // Equal speeds make the quadratic degenerate (a = 0), so the linear form d / (2·cos θ)
-            // is used; θ near 90° makes the cosine near zero and the distance huge.
+            // is used; θ near 90° makes the cosine near zero and the distance huge, and above 90°
+            // the target moves away and cannot be caught, so hitPos stays its current position.
             float beishu = distance_me2target / (2 * Mathf.Cos(angle * Mathf.Deg2Rad));
-            hitPos = targetPos + dir_target_norm * beishu;
+            if (beishu >= 0) {
+                hitPos = targetPos + dir_target_norm * beishu;
+            }
         } else {
             // Solves for the distance x the target travels before impact: (1 -
             // (v_me/v_target)²)·x² - 2·d·cos θ·x + d² = 0, from the law of cosines with the bullet

@@ -20,11 +20,13 @@ public class MonoInstance<T> : MonoBehaviour where T : MonoInstance<T>
 	}
 
 	/// <summary>
-	/// Clears the static even when a duplicate is destroyed, which leaves the type without an
-	/// instance.
+	/// Clears the static when the instance itself is destroyed; a destroyed duplicate leaves it.
 	/// </summary>
 	public void OnDestroy()
 	{
-		instance = null;
+		if (instance == this)
+		{
+			instance = null;
+		}
 	}
 }

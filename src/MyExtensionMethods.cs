@@ -86,10 +86,7 @@ public static class MyExtensionMethods
 
     public static Vector2 GetRandomPos(this Rect rect)
     {
-        float randomValue = Random.Range(0.0f, 1.0f);
-        // Interpolates only along the diagonal from (x, y) to (xMax, yMax), not over the whole
-        // area.
-        return new Vector2(rect.x, rect.y) * randomValue + new Vector2(rect.xMax, rect.yMax) * (1.0f - randomValue);
+        return new Vector2(Random.Range(rect.xMin, rect.xMax), Random.Range(rect.yMin, rect.yMax));
     }
 
 	//get clip plane width and height according the the dist and camera

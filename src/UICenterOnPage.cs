@@ -83,9 +83,9 @@ public class UICenterOnPage : UnityEngine.MonoBehaviour {
 		int num3 = 0;
 		for (int i = 0; i < this.mChildObjectList.Length; i++)
 		{
-			// Items after the first inactive one are ignored, so hidden trailing entries never
+			// Items from the first inactive one on are ignored, so hidden trailing entries never
 			// count as pages.
-			if (i > 0 && !this.mChildObjectList[i - 1].active)
+			if (!this.mChildObjectList[i].active)
 			{
 				break;
 			}

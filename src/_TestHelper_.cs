@@ -63,7 +63,7 @@ public class _TestHelper_ : MonoBehaviour {
 		finder.testStartPoint = start;
 		
 		float bfTime = Time.realtimeSinceStartup;
-		// The search limit is 50. A null result leaves the parent walk empty.
+		// The search limit is 50. A null result leaves the parent walk empty, and nothing is recorded.
 		PathPoint pp = finder.CreateEntityPathTo(null,end.x,end.y,end.z,50);
 		Debug.Log("find path time:"+(Time.realtimeSinceStartup-bfTime));
 		
@@ -78,6 +78,8 @@ public class _TestHelper_ : MonoBehaviour {
 		}
 		
 		//reverse
+		if(pathPoints.Count == 0)
+			return;
 		
 		PathPoint lastPoint = pathPoints[pathPoints.Count-1];
 		// The start is always recorded first, offset by 0.5 to the block centre.

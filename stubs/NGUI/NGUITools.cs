@@ -1,4 +1,4 @@
-// Replacement for NGUI's NGUITools: the helpers the code calls (show or hide an object, add a prefab copy as a child, find a component above).
+// Replacement for NGUI's NGUITools: the helpers the code calls (show or hide an object or its children, add a prefab copy as a child, find a component above).
 using UnityEngine;
 
 public static class NGUITools
@@ -8,6 +8,14 @@ public static class NGUITools
         if (go != null)
         {
             go.SetActive(state);
+        }
+    }
+
+    public static void SetActiveChildren(GameObject go, bool state)
+    {
+        foreach (Transform child in go.transform)
+        {
+            child.gameObject.SetActive(state);
         }
     }
 
