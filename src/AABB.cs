@@ -163,32 +163,32 @@ public class AABB
 
         if (x < 0.0D)
         {
-            minX += (float)x;
+            minX += x;
         }
 
         if (x > 0.0D)
         {
-            maxX += (float)x;
+            maxX += x;
         }
 
         if (y < 0.0D)
         {
-            minY += (float)y;
+            minY += y;
         }
 
         if (y > 0.0D)
         {
-            maxY += (float)y;
+            maxY += y;
         }
 
         if (z < 0.0D)
         {
-            minZ += (float)z;
+            minZ += z;
         }
 
         if (z > 0.0D)
         {
-            maxZ += (float)z;
+            maxZ += z;
         }
 
         return aabbPool.GetAABB(minX, minY, minZ, maxX, maxY, maxZ);

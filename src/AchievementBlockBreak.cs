@@ -26,7 +26,7 @@ public class AchievementBlockBreak : Achievement
             return 0;
 
         // Clamped so overshooting reads as full. For example 15 broken out of 10 gives 1.
-        return Mathf.Min(1, (float)GlobalData.achievementManager.GetBreakedBlockCount(typeParam) / (float)amountParamArray[Level]);
+        return Mathf.Min(1, (float)GlobalData.achievementManager.GetBreakedBlockCount(typeParam) / amountParamArray[Level]);
     }
 
     public override string GetProgressStr()

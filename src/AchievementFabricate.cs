@@ -27,7 +27,7 @@ public class AchievementFabricate : Achievement
 
         // Clamped so crafting more than the target still reads as full. For example 15 crafted out
         // of 10 gives 1.
-        return Mathf.Min(1, (float)GlobalData.achievementManager.GetCraftItemCount(typeParam) / (float)amountParamArray[Level]);
+        return Mathf.Min(1, (float)GlobalData.achievementManager.GetCraftItemCount(typeParam) / amountParamArray[Level]);
     }
 
     public override string GetProgressStr()

@@ -26,7 +26,7 @@ public class AchievementKill : Achievement
             return 0;
 
         // Clamped so extra kills still read as full. For example 15 kills out of 10 gives 1.
-        return Mathf.Min(1, (float)GlobalData.achievementManager.GetKillCount(typeParam) / (float)amountParamArray[Level]);
+        return Mathf.Min(1, (float)GlobalData.achievementManager.GetKillCount(typeParam) / amountParamArray[Level]);
     }
 
     public override string GetProgressStr()

@@ -138,7 +138,7 @@ public class Block
 	public static bool IsSolid(BlockType type)
 	{
 		Block block = blocks[(int)type];
-		return block != null && block.IsSolid22();
+		return block != null && block.IsSolid();
 	}
 
 	/// <summary>
@@ -178,7 +178,7 @@ public class Block
 	/// <summary>
 	/// Stops water and light; fences join to it.
 	/// </summary>
-	public bool IsSolid22() { return Has('s'); }
+	public bool IsSolid() { return Has('s'); }
 
 	/// <summary>
 	/// The block's box inside its cell (min x, y, z, max x, y, z); the whole cell unless overridden.

@@ -74,9 +74,9 @@ public class BlockAdder
 		int hitX = MathHelper.FastFloor(rayHitPos.x);
 		int hitY = MathHelper.FastFloor(rayHitPos.y);
 		int hitZ = MathHelper.FastFloor(rayHitPos.z);
-		float fracX = rayHitPos.x - (float)hitX;
-		float fracY = rayHitPos.y - (float)hitY;
-		float fracZ = rayHitPos.z - (float)hitZ;
+		float fracX = rayHitPos.x - hitX;
+		float fracY = rayHitPos.y - hitY;
+		float fracZ = rayHitPos.z - hitZ;
 		// The fractions are taken before shifting to map coordinates, so they stay within the hit
 		// cell.
 		hitX += MonoInstance<World>.instance.centerAxis.x;
@@ -226,8 +226,8 @@ public class BlockAdder
 					Vector3 pos = MonoInstance<World>.instance.player.pos;
 					int relX = targetX - MonoInstance<World>.instance.centerAxis.x;
 					int relZ = targetZ - MonoInstance<World>.instance.centerAxis.z;
-					float diffX = (float)relX - pos.x;
-					float diffZ = (float)relZ - pos.z;
+					float diffX = relX - pos.x;
+					float diffZ = relZ - pos.z;
 					if (Mathf.Abs(diffX) > Mathf.Abs(diffZ))
 					{
 						if (diffX > 0f)
@@ -366,12 +366,12 @@ public class BlockAdder
 		}
 		// Solid blocks block light: block light is recomputed and the cell's own sky light set to
 		// zero.
-		if (newBlock.IsSolid22())
+		if (newBlock.IsSolid())
 		{
 			world.lightProcessor.RecalculateBlockLightAround(targetX, targetY, targetZ, 0);
 			chunk.SetSkyLight(localX, localY, localZ, 0);
 		}
-		if (newBlock.IsSolid22() || newBlock.type == BlockType.Fence || newBlock.type == BlockType.FenceGate)
+		if (newBlock.IsSolid() || newBlock.type == BlockType.Fence || newBlock.type == BlockType.FenceGate)
 		{
 			if (newBlock.type == BlockType.Fence)
 			{
@@ -387,7 +387,7 @@ public class BlockAdder
 					continue;
 				}
 				Block sideBlock = map.GetBlock(targetX + blockAdjacentOffset[side].x, targetY + blockAdjacentOffset[side].y, targetZ + blockAdjacentOffset[side].z);
-				if (newBlock.type == BlockType.Fence && (sideBlock.IsSolid22() || sideBlock.type == BlockType.Fence || sideBlock.type == BlockType.FenceGate))
+				if (newBlock.type == BlockType.Fence && (sideBlock.IsSolid() || sideBlock.type == BlockType.Fence || sideBlock.type == BlockType.FenceGate))
 				{
 					int blockMetaData = map.GetBlockMetaData(targetX, targetY, targetZ);
 					blockMetaData |= 1 << (l & 0x1F);

@@ -75,7 +75,7 @@ public class BlockRemover
 			chunk.UpdateHeightMap(localX, localZ);
 			this.world.lightProcessor.RecalculateSkyLightAroundOnTop(x, z, height, chunk.GetHeight(localX, localZ));
 		}
-		else if (block.RenderAsNormalBlock() || block.IsSolid22())
+		else if (block.RenderAsNormalBlock() || block.IsSolid())
 		{
 			this.world.lightProcessor.RecalculateSkyLightAround(x, y, z, 0);
 		}

@@ -19,7 +19,7 @@ public class BlockWaterFlow: BlockWaterStill
 	    if (!map.IsBlockExist(pos.x, pos.y, pos.z)) return OccupyType.Forbid;
 
         Block block = map.GetBlock(pos.x, pos.y, pos.z);
-        if (block.IsSolid22() || block.type == BlockType.Glass || block.blockProperty.isCollideWithEntity)
+        if (block.IsSolid() || block.type == BlockType.Glass || block.blockProperty.isCollideWithEntity)
             return OccupyType.Forbid;
 	    
         if (block.type == BlockType.WaterStill || block.type == BlockType.Water)

@@ -64,7 +64,7 @@ public class BlockWaterStill: Block
                 return OccupyType.Override;
             return OccupyType.Forbid;
         }
-        if (block.IsSolid22() || block.type == BlockType.Glass || block.blockProperty.isCollideWithEntity)
+        if (block.IsSolid() || block.type == BlockType.Glass || block.blockProperty.isCollideWithEntity)
             return OccupyType.Forbid;
 	    
         if (block.type == BlockType.WaterStill || block.type == BlockType.Water)

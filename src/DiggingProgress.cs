@@ -49,7 +49,7 @@ public class DiggingProgress : MonoBehaviour {
     {
         // Adding 0.5 on each axis aims the bar at the centre of the unit block instead of its
         // corner.
-        Vector3 smallBlockCenter = new Vector3((float)blockPosition.x + 0.5f, (float)blockPosition.y + 0.5f, (float)blockPosition.z + 0.5f);
+        Vector3 smallBlockCenter = new Vector3(blockPosition.x + 0.5f, blockPosition.y + 0.5f, blockPosition.z + 0.5f);
         // The world point is projected through the main camera and then unprojected through the UI
         // camera, so the bar overlays the block on screen.
         smallBlockCenter = mainCamera.WorldToViewportPoint(smallBlockCenter);

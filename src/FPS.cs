@@ -24,12 +24,12 @@ public class FPS : MonoBehaviour {
         this.frames++;
         // Averaged over at least updateInterval seconds: 30 frames in 0.5 s at 60 fps gives 60.
         if (this.timeleft <= 0.0) {
-            float fps = this.accum / ((float) this.frames);
+            float fps = this.accum / this.frames;
             this.setFpsText(fps);
             // Red below 20, yellow below 30, green at 30 or above.
             if (fps < 20.0f) {
                 this.label.color = Color.red;
-            } else if (((double) fps) < 30.0) {
+            } else if (fps < 30.0) {
                 this.label.color = Color.yellow;
             } else {
                 this.label.color = Color.green;

@@ -43,7 +43,7 @@ public class FeedController
 			feedPercentage = 0;
 			currentFeedCount--;
 			feedingEntity.summoningFavorability += itemProperty.summoningFavorInc;
-			if (feedingEntity.summoningFavorability > (float)feedingEntity.maxSummoningFavorability)
+			if (feedingEntity.summoningFavorability > feedingEntity.maxSummoningFavorability)
 			{
 				feedingEntity.summoningFavorability = feedingEntity.maxSummoningFavorability;
 			}

@@ -250,7 +250,7 @@ public abstract class HandState
                         AudioManager.instance.PlayDigAudio(diggingBlock.material);
                     }
                 }
-                else if ((object)diggingBlock != (object)lastDiggingBlock && diggingBlock != null)
+                else if (diggingBlock != lastDiggingBlock && diggingBlock != null)
                 {
                     AudioManager.instance.PlayDigAudio(diggingBlock.material);
                 }

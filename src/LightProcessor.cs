@@ -54,7 +54,7 @@ public class LightProcessor
 		bool[] table = new bool[256];
 		for (int i = 0; i < table.Length; i++)
 		{
-			table[i] = Block.blocks[i] != null && Block.blocks[i].IsSolid22();
+			table[i] = Block.blocks[i] != null && Block.blocks[i].IsSolid();
 		}
 		solid = table;
 	}

@@ -461,7 +461,7 @@ public class MathHelper {
         int i = (int)x;
         // Plain casting truncates toward zero, so negatives need one subtracted: -1.5 casts to -1
         // and becomes -2, while -2.0 stays -2.
-        return x >= (float)i ? i : i - 1;
+        return x >= i ? i : i - 1;
     }
 
     public static void Swap(ref float a, ref float b) {
@@ -470,26 +470,26 @@ public class MathHelper {
         b = t;
     }
 
-    public static int Floor_double(double par0) {
-        int i = (int)par0;
+    public static int Floor_double(double x) {
+        int i = (int)x;
         // Same correction as FastFloor, for doubles.
-        return par0 < (double)i ? i - 1 : i;
+        return x < i ? i - 1 : i;
     }
 
-    public static long Floor_double_long(double par0) {
-        long j = (long)par0;
-        return par0 < (double)j ? j - 1L : j;
+    public static long Floor_double_long(double x) {
+        long j = (long)x;
+        return x < j ? j - 1L : j;
     }
-    public static float Sqrt_float(float par0) {
-        return Mathf.Sqrt(par0);
-    }
-
-    public static float Sin(float par0) {
-        return (float)System.Math.Sin((double)par0);
+    public static float Sqrt_float(float x) {
+        return Mathf.Sqrt(x);
     }
 
-    public static float Cos(float par0) {
-        return (float)System.Math.Cos((double)par0);
+    public static float Sin(float x) {
+        return (float)System.Math.Sin(x);
+    }
+
+    public static float Cos(float x) {
+        return (float)System.Math.Cos(x);
     }
 
     #endregion

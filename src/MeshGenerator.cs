@@ -125,7 +125,7 @@ public class MeshGenerator : IMeshGenerator
 					{
 						AddWaterStill(chunk, blockX, y, blockZ, x, y, z, GetLight(blockX, y, blockZ));
 					}
-					else if ((block.material == DiggingType.Plant && !block.IsSolid22()) || block.type == BlockType.Fire)
+					else if ((block.material == DiggingType.Plant && !block.IsSolid()) || block.type == BlockType.Fire)
 					{
 						AddCrossFace(chunk, block.type, blockX, y, blockZ, x, y, z, GetLight(blockX, y, blockZ), 0);
 					}

@@ -31,10 +31,10 @@ public class MountAnimalBehavior_Wander : BevNodeTerminal
 			timeFlag = 0f;
 			// Maps x from -2..2 and z from -1..1 to 0..1; at x = 2 the x part is fully drawn from
 			// -1..0, pushing the mount back inward.
-			float num = (mountBevInputData.entity.transform.localPosition.x / 2f + 1f) / 2f;
-			float num2 = (mountBevInputData.entity.transform.localPosition.z / 1f + 1f) / 2f;
-			float x = Mathf.Lerp(Random.Range(1f, 0f), Random.Range(0f, -1f), num);
-			float y = Mathf.Lerp(Random.Range(1f, 0f), Random.Range(0f, -1f), num2);
+			float xWeight = (mountBevInputData.entity.transform.localPosition.x / 2f + 1f) / 2f;
+			float zWeight = (mountBevInputData.entity.transform.localPosition.z / 1f + 1f) / 2f;
+			float x = Mathf.Lerp(Random.Range(1f, 0f), Random.Range(0f, -1f), xWeight);
+			float y = Mathf.Lerp(Random.Range(1f, 0f), Random.Range(0f, -1f), zWeight);
 			// Vector2.Angle has no sign, so a negative x gives a negative angle, which is then
 			// wrapped into 0 to 360.
 			targetAngles = Vector2.Angle(new Vector2(x, y), Vector2.up);

@@ -19,14 +19,14 @@ public class Platform : MonoBehaviour
 
   private void Start()
   {
-    if ((UnityEngine.Object) Platform.instance != (UnityEngine.Object) null)
+    if (Platform.instance != null)
     {
-      UnityEngine.Object.Destroy((UnityEngine.Object) this.gameObject);
+      UnityEngine.Object.Destroy(this.gameObject);
     }
     else
     {
       Platform.instance = this;
-      UnityEngine.Object.DontDestroyOnLoad((UnityEngine.Object) this);
+      UnityEngine.Object.DontDestroyOnLoad(this);
     }
   }
 
@@ -41,13 +41,13 @@ public class Platform : MonoBehaviour
   {
     Platform.fakeLoadingTimeLeft = 0.0f;
     Platform.jc = null;
-    Platform.currentActivity = (AndroidJavaObject) null;
+    Platform.currentActivity = null;
     if (Platform.currentActivity == null && Platform.jc != null)
       Platform.currentActivity = Platform.jc.GetStatic<AndroidJavaObject>("currentActivity");
     if (Platform.currentActivity != null)
       Platform.dataPath = Platform.currentActivity.Call<string>("getInternalDataPath");
     if (Platform.currentActivity != null)
-      Platform.AndroidSDK = (int) Platform.currentActivity.Call<int>("getSDK");
+      Platform.AndroidSDK = Platform.currentActivity.Call<int>("getSDK");
     if (Platform.initLock)
       return;
     if (!PlayerPrefs.HasKey("VideoAdLoginTime"))
@@ -502,10 +502,10 @@ public class Platform : MonoBehaviour
 
   public static bool IsFullScreenShowing()
   {
-    bool flag = false;
+    bool isShowing = false;
     if (Platform.currentActivity != null)
-      flag = Platform.currentActivity.Call<bool>("isFullScreenShowing");
-    return flag;
+      isShowing = Platform.currentActivity.Call<bool>("isFullScreenShowing");
+    return isShowing;
   }
 
   public static void ShowFullScreen()
@@ -554,9 +554,9 @@ public class Platform : MonoBehaviour
 
   private void OnFullScreenClosed()
   {
-    if ((UnityEngine.Object) MonoInstance<GameSceneController>.instance != (UnityEngine.Object) null)
+    if (MonoInstance<GameSceneController>.instance != null)
       MonoInstance<GameSceneController>.instance.adDisplayManager.HideFullScreenAd();
-    if (!((UnityEngine.Object) MonoInstance<MainUIController>.instance != (UnityEngine.Object) null) || !((UnityEngine.Component) MonoInstance<MainUIController>.instance.uiQuit).gameObject.active)
+    if (MonoInstance<MainUIController>.instance == null || !MonoInstance<MainUIController>.instance.uiQuit.gameObject.active)
       return;
     MonoInstance<MainUIController>.instance.uiQuit.Hide();
   }

@@ -12,7 +12,7 @@ public class ShowAdBtn : MonoBehaviour
 	void Start () 
 	{
 		// Gem reward with x3 until VideoAdCount reaches 5, then the coin reward.
-		isGem = (PlayerPrefs.GetInt ("VideoAdCount", 0) < 5) ? true : false;
+		isGem = PlayerPrefs.GetInt ("VideoAdCount", 0) < 5;
 		gem.enabled = isGem;
 		x3.enabled = isGem;
 		coin.enabled = !isGem;
@@ -63,7 +63,7 @@ public class ShowAdBtn : MonoBehaviour
 	void Update () 
 	{
 		// Re-read every frame so the gem/coin look follows the count as it changes.
-		isGem = (PlayerPrefs.GetInt ("VideoAdCount", 0) < 5) ? true : false;
+		isGem = PlayerPrefs.GetInt ("VideoAdCount", 0) < 5;
 		ChangeState();
 	}
 }

@@ -141,7 +141,7 @@ public class TamedEntityManager
 		{
 			return;
 		}
-		if (entitiesCanBeTamed[selectedEntity].summoningFavorability < (float)entitiesCanBeTamed[selectedEntity].summoningSucceedFavorability)
+		if (entitiesCanBeTamed[selectedEntity].summoningFavorability < entitiesCanBeTamed[selectedEntity].summoningSucceedFavorability)
 		{
 			MonoInstance<GameSceneController>.instance.uiMessage.ShowErrorMessage(GlobalStringManager.dict["error_lack_favor"]);
 			return;
@@ -182,7 +182,7 @@ public class TamedEntityManager
 				{
 					return false;
 				}
-				if (entitiesCanBeTamed[i].summoningFavorability >= (float)entitiesCanBeTamed[i].summoningSucceedFavorability)
+				if (entitiesCanBeTamed[i].summoningFavorability >= entitiesCanBeTamed[i].summoningSucceedFavorability)
 				{
 					return true;
 				}
@@ -224,7 +224,7 @@ public class TamedEntityManager
 		{
 			return 0f;
 		}
-		return entitiesCanBeTamed[index].summoningFavorability / (float)entitiesCanBeTamed[index].maxSummoningFavorability;
+		return entitiesCanBeTamed[index].summoningFavorability / entitiesCanBeTamed[index].maxSummoningFavorability;
 	}
 
 	public void SetSummonedEntity(EntityLiving entity)

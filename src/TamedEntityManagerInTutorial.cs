@@ -76,15 +76,15 @@ public class TamedEntityManagerInTutorial : TamedEntityManager
 		// After sorting, index 2 is the third-nearest point, which keeps the mount near the player
 		// without landing on them.
 		Array.Sort(posList, CompareDistanceToPlayer);
-		Vector3 vector = posList[2];
+		Vector3 spawnPosition = posList[2];
 		if (base.entitiesCanBeTamed[selectedEntity].summonedEntity != null && base.entitiesCanBeTamed[selectedEntity].summonedEntity.gameObject.active && base.entitiesCanBeTamed[selectedEntity].summonedEntity.isTamed)
 		{
 			entityLiving = base.entitiesCanBeTamed[selectedEntity].summonedEntity;
-			entityLiving.Transport(vector);
+			entityLiving.Transport(spawnPosition);
 		}
 		else
 		{
-			AnimalCreateRequest createRequest = new AnimalCreateRequest(entityLiving.animalType, vector, Quaternion.identity, 100f, -1);
+			AnimalCreateRequest createRequest = new AnimalCreateRequest(entityLiving.animalType, spawnPosition, Quaternion.identity, 100f, -1);
 			entityLiving = MonoInstance<AnimalCreator>.instance.Create(createRequest);
 		}
 		base.entitiesCanBeTamed[selectedEntity].summonedEntity = entityLiving;

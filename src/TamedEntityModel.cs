@@ -45,8 +45,7 @@ public class TamedEntityModel : MonoBehaviour
 	/// </summary>
 	public void SetNormal()
 	{
-		MeshRenderer[] array = bodyRenderer;
-		foreach (MeshRenderer meshRenderer in array)
+		foreach (MeshRenderer meshRenderer in bodyRenderer)
 		{
 			meshRenderer.sharedMaterial = normalMaterial;
 		}
@@ -56,8 +55,7 @@ public class TamedEntityModel : MonoBehaviour
 
 	public void SetShadowed()
 	{
-		MeshRenderer[] array = bodyRenderer;
-		foreach (MeshRenderer meshRenderer in array)
+		foreach (MeshRenderer meshRenderer in bodyRenderer)
 		{
 			meshRenderer.sharedMaterial = shadowedMaterial;
 		}

@@ -101,8 +101,8 @@ public class UIMessage : MonoBehaviour
 		}
 		// Target is in the space of the destination's grandparent, adding the parent's local
 		// offset.
-		Vector3 vector = this.hintDestination.parent.localPosition + this.hintDestination.localPosition;
-		freeHintDot.StartBezier(startPos, vector);
+		Vector3 destination = this.hintDestination.parent.localPosition + this.hintDestination.localPosition;
+		freeHintDot.StartBezier(startPos, destination);
 	}
 
 	private UIHintDot GetFreeHintDot()

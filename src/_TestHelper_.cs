@@ -42,7 +42,7 @@ public class _TestHelper_ : MonoBehaviour {
 		
 		PathFinder finder = new PathFinder();
 		
-		Vector3i start = new Vector3i((int)tr.position.x,(int)0,(int)tr.position.z);
+		Vector3i start = new Vector3i((int)tr.position.x,0,(int)tr.position.z);
 		// Chunks are 16 blocks wide. For x=37, the chunk is 37>>4=2 and the offset inside it is
 		// 37&15=5.
 		int xCenter = start.x>>4;
