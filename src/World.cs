@@ -140,7 +140,7 @@ public class World : MonoInstance<World>
 
 	private void Awake()
 	{
-		GlobalData.seed = new System.Random((int)System.DateTime.Now.Millisecond).Next();
+		GlobalData.seed = new System.Random(System.DateTime.Now.Millisecond).Next();
 		// Application.Quit does not return early, so Awake keeps running after a failed read.
 		if (!AchievementFileReader.SetAchievementAttribute())
 		{
@@ -163,8 +163,8 @@ public class World : MonoInstance<World>
 		// 0.85. That gives about 0.153 for i=0, 0.3625 for i=7 and 1.0 for i=15.
 		for (int i = 0; i < World.lightValue.Length; i++)
 		{
-			float num = (float)(i + 1) / (float)World.lightValue.Length;
-			World.lightValue[i] = 0.15f + num * num * 0.85f;
+			float fraction = (float)(i + 1) / World.lightValue.Length;
+			World.lightValue[i] = 0.15f + fraction * fraction * 0.85f;
 		}
 		Block.InitializeAllBlocks();
 		this.isTutorial = GlobalData.isTutorial;
@@ -219,7 +219,7 @@ public class World : MonoInstance<World>
 		// position - diffAxis, so scene coordinates stay within 512 of the origin.
 		this.playerInChunkX = (MathHelper.FastFloor(position.x) + this.centerAxis.x - this.diffAxis.x >> 4);
 		this.playerInChunkZ = (MathHelper.FastFloor(position.z) + this.centerAxis.z - this.diffAxis.z >> 4);
-		this.player.transform.position = new Vector3(position.x - (float)this.diffAxis.x, position.y, position.z - (float)this.diffAxis.z);
+		this.player.transform.position = new Vector3(position.x - this.diffAxis.x, position.y, position.z - this.diffAxis.z);
 		this.player.lastPosition = this.player.transform.position;
 		this.player.ResetAABB();
 		if (this.player.isRiding && this.player.ridingEntity != null)
@@ -331,7 +331,7 @@ public class World : MonoInstance<World>
 		this.OnSetItemSelect(MonoInstance<GameSceneController>.instance.uiPlaying.currentSelect);
 		this.player.handHolder.ResetStates();
 		SaveHelper.LoadTileEntities(this.itemConverterCtrl, this.portalController);
-		this.worldRandom = new System.Random(GlobalData.seed ^ (int)System.DateTime.Now.Millisecond);
+		this.worldRandom = new System.Random(GlobalData.seed ^ System.DateTime.Now.Millisecond);
 		MonoInstance<AnimalCreator>.instance.IncreaseMaxCountByMapSize(GlobalData.mapSizeLevel);
 		base.StartCoroutine(this.GenerateWorld());
 		if (this.isTutorial)
@@ -384,7 +384,7 @@ public class World : MonoInstance<World>
 		if (!this.isTutorial && !this.isInBossStage)
 		{
 			this.UpdateChunkRectByPlayer(this.player.pos);
-			bool flag = true;
+			bool canMesh = true;
 			if (this.isDynamicBuild)
 			{
 				// In dynamic build mode meshes are built until genTimeFlag, the time spent building
@@ -393,7 +393,7 @@ public class World : MonoInstance<World>
 				this.timeFlag += Time.deltaTime;
 				if (this.genTimeFlag > 0.2f)
 				{
-					flag = false;
+					canMesh = false;
 				}
 				if (this.timeFlag > 1f)
 				{
@@ -402,7 +402,7 @@ public class World : MonoInstance<World>
 				}
 			}
 			// isLastFrameToMesh limits mesh conversion to one chunk every other frame.
-			if (flag && !this.isLastFrameToMesh && this.map.chunksNeedToMesh.Count > 0)
+			if (canMesh && !this.isLastFrameToMesh && this.map.chunksNeedToMesh.Count > 0)
 			{
 				this.isLastFrameToMesh = true;
 				Chunk chunk = null;
@@ -420,7 +420,7 @@ public class World : MonoInstance<World>
 				{
 					// Chunk world block origin minus centerAxis gives the scene position. Example:
 					// chunkX 33 with centerAxis.x 512 gives 528 - 512 = 16.
-					chunk.chunkGameObject.newPos = new Vector3((float)((chunk.chunkX << 4) - this.centerAxis.x), 0f, (float)((chunk.chunkZ << 4) - this.centerAxis.z));
+					chunk.chunkGameObject.newPos = new Vector3((chunk.chunkX << 4) - this.centerAxis.x, 0f, (chunk.chunkZ << 4) - this.centerAxis.z);
 					chunk.chunkGameObject.CreateFromChunk(chunk);
 					chunk.chunkGameObject.transform.position = chunk.chunkGameObject.newPos;
 					if (this.isDynamicBuild)
@@ -484,12 +484,12 @@ public class World : MonoInstance<World>
 	{
 		// Centre chunk of the rect. Example: min 10 and width 16 give 18. A player in chunk 20
 		// then gives deltaX 2.
-		int num = this.map.chunkRectMinX + (this.map.chunkRectWidthX >> 1);
-		int num2 = this.map.chunkRectMinZ + (this.map.chunkRectWidthZ >> 1);
+		int centerChunkX = this.map.chunkRectMinX + (this.map.chunkRectWidthX >> 1);
+		int centerChunkZ = this.map.chunkRectMinZ + (this.map.chunkRectWidthZ >> 1);
 		this.playerInChunkX = (MathHelper.FastFloor(playerPos.x) + this.centerAxis.x >> 4);
 		this.playerInChunkZ = (MathHelper.FastFloor(playerPos.z) + this.centerAxis.z >> 4);
-		int deltaX = this.playerInChunkX - num;
-		int deltaZ = this.playerInChunkZ - num2;
+		int deltaX = this.playerInChunkX - centerChunkX;
+		int deltaZ = this.playerInChunkZ - centerChunkZ;
 		this.TestAsnycDynamicCreateTearrain(new World.DeltaData(deltaX, deltaZ, this.NeedUpdateSkyLight));
 	}
 
@@ -500,13 +500,13 @@ public class World : MonoInstance<World>
 			for (int j = 0; j < this.map.chunkRectWidthZ; j++)
 			{
 				Chunk rectLocalChunk = this.map.GetRectLocalChunk(i, j);
-				Vector3 vector = new Vector3((float)(rectLocalChunk.chunkX * this.map.chunkBlockCountX - this.centerAxis.x), 0f, (float)(rectLocalChunk.chunkZ * this.map.chunkBlockCountZ - this.centerAxis.z));
-				Transform transform = UnityEngine.Object.Instantiate(this.chunkPrefab, vector, Quaternion.identity) as Transform;
+				Vector3 chunkPosition = new Vector3(rectLocalChunk.chunkX * this.map.chunkBlockCountX - this.centerAxis.x, 0f, rectLocalChunk.chunkZ * this.map.chunkBlockCountZ - this.centerAxis.z);
+				Transform transform = UnityEngine.Object.Instantiate(this.chunkPrefab, chunkPosition, Quaternion.identity) as Transform;
 				transform.parent = this.chunksParent;
 				transform.name = rectLocalChunk.ToString();
 				ChunkGameObject chunkGameObject = transform.GetComponent<ChunkGameObject>();
 				rectLocalChunk.chunkGameObject = chunkGameObject;
-				rectLocalChunk.chunkGameObject.newPos = vector;
+				rectLocalChunk.chunkGameObject.newPos = chunkPosition;
 				chunkGameObject.Init();
 			}
 		}
@@ -564,7 +564,7 @@ public class World : MonoInstance<World>
 		while (this.map.chunksNeedToMesh.Count > 0)
 		{
 			chunk = this.map.chunksNeedToMesh.Dequeue();
-			chunk.chunkGameObject.newPos = new Vector3((float)((chunk.chunkX << 4) - this.centerAxis.x), 0f, (float)((chunk.chunkZ << 4) - this.centerAxis.z));
+			chunk.chunkGameObject.newPos = new Vector3((chunk.chunkX << 4) - this.centerAxis.x, 0f, (chunk.chunkZ << 4) - this.centerAxis.z);
 			chunk.chunkGameObject.CreateFromChunk(chunk);
 			chunk.chunkGameObject.transform.position = chunk.chunkGameObject.newPos;
 		}
@@ -613,8 +613,8 @@ public class World : MonoInstance<World>
 	/// </summary>
 	private int ChunksComparedByDistanceFromMapCenter(Chunk firstChunk, Chunk secondChunk)
 	{
-		Vector3 other = new Vector3((float)this.map.GetChunkRectCenterX(), (float)this.map.GetChunkRectCenterZ(), 0f);
-		return Vector3.Distance(new Vector3((float)firstChunk.chunkX, (float)firstChunk.chunkZ, 0f), other).CompareTo(Vector3.Distance(new Vector3((float)secondChunk.chunkX, (float)secondChunk.chunkZ, 0f), other));
+		Vector3 rectCenter = new Vector3(this.map.GetChunkRectCenterX(), this.map.GetChunkRectCenterZ(), 0f);
+		return Vector3.Distance(new Vector3(firstChunk.chunkX, firstChunk.chunkZ, 0f), rectCenter).CompareTo(Vector3.Distance(new Vector3(secondChunk.chunkX, secondChunk.chunkZ, 0f), rectCenter));
 	}
 
 	public void AddBlockAt(Vector3 rayHitPos)
@@ -649,16 +649,16 @@ public class World : MonoInstance<World>
 		BlockType blockType = this.map.GetBlockType(position.x, position.y, position.z);
 		if (blockType == BlockType.GrassLand || blockType == BlockType.Dirt)
 		{
-			// y < 127 keeps the block above within the column.
-			if (position.y < 127 && this.map.GetBlockType(position.x, position.y + 1, position.z) == BlockType.Air)
+			// y < Chunk.SIZE_Y - 1 keeps the block above within the column.
+			if (position.y < Chunk.SIZE_Y - 1 && this.map.GetBlockType(position.x, position.y + 1, position.z) == BlockType.Air)
 			{
 				int chunkX = position.x >> 4;
 				int chunkZ = position.z >> 4;
-				// & 15 gives the local block index for negative coordinates too: -1 gives 15 in
+				// The masks give the local block index for negative coordinates too: -1 gives 15 in
 				// chunk -1.
-				int blockX = position.x & 15;
+				int blockX = position.x & Chunk.SIZE_X_MASK;
 				int blockY = position.y;
-				int blockZ = position.z & 15;
+				int blockZ = position.z & Chunk.SIZE_Z_MASK;
 				Chunk chunk = this.map.GetChunk(chunkX, chunkZ);
 				chunk.SetBlockType(blockX, blockY, blockZ, BlockType.FarmLand);
 				chunk.SetBlockMetaData(blockX, blockY, blockZ, 0);
@@ -712,15 +712,15 @@ public class World : MonoInstance<World>
 			this.thread.Join();
 		}
 		this.ResetCenterAxis(position);
-		Vector3 position2 = new Vector3(position.x - (float)this.centerAxis.x, position.y, position.z - (float)this.centerAxis.z);
-		this.player.Transport(position2);
-		int num = this.map.chunkRectMinX + (this.map.chunkRectWidthX >> 1);
-		int num2 = this.map.chunkRectMinZ + (this.map.chunkRectWidthZ >> 1);
+		Vector3 scenePosition = new Vector3(position.x - this.centerAxis.x, position.y, position.z - this.centerAxis.z);
+		this.player.Transport(scenePosition);
+		int centerChunkX = this.map.chunkRectMinX + (this.map.chunkRectWidthX >> 1);
+		int centerChunkZ = this.map.chunkRectMinZ + (this.map.chunkRectWidthZ >> 1);
 		// position is already in world coordinates, so centerAxis is not added here.
 		this.playerInChunkX = (MathHelper.FastFloor(position.x) >> 4);
 		this.playerInChunkZ = (MathHelper.FastFloor(position.z) >> 4);
-		int deltaX = this.playerInChunkX - num;
-		int deltaZ = this.playerInChunkZ - num2;
+		int deltaX = this.playerInChunkX - centerChunkX;
+		int deltaZ = this.playerInChunkZ - centerChunkZ;
 		this.isLoaded = false;
 		this.loadedProgress = 0f;
 		MonoInstance<GameSceneController>.instance.ShowProgress();
@@ -810,8 +810,8 @@ public class World : MonoInstance<World>
 	private void TestDynamicCreateTearrain2(object o)
 	{
 		World.DeltaData deltaData = (World.DeltaData)o;
-		int num = this.map.chunkRectMinX + deltaData.deltaX;
-		int num2 = this.map.chunkRectMinZ + deltaData.deltaZ;
+		int newMinChunkX = this.map.chunkRectMinX + deltaData.deltaX;
+		int newMinChunkZ = this.map.chunkRectMinZ + deltaData.deltaZ;
 		for (int i = 0; i < this.map.chunkRectWidthX; i++)
 		{
 			for (int j = 0; j < this.map.chunkRectWidthZ; j++)
@@ -824,89 +824,89 @@ public class World : MonoInstance<World>
 		// old min and new flags from the new min. Example: width 16, old minX 0, deltaX 2 gives
 		// overlap X [2,16), old indices 2..15 and new indices 0..13. If the delta is at least the
 		// width, the overlap is empty and every chunk is reused.
-		int num3 = num;
-		int num4 = this.map.chunkRectMaxX;
-		if (num < this.map.chunkRectMinX)
+		int overlapMinX = newMinChunkX;
+		int overlapMaxX = this.map.chunkRectMaxX;
+		if (newMinChunkX < this.map.chunkRectMinX)
 		{
-			num3 = this.map.chunkRectMinX;
-			num4 = num + this.map.chunkRectWidthX;
+			overlapMinX = this.map.chunkRectMinX;
+			overlapMaxX = newMinChunkX + this.map.chunkRectWidthX;
 		}
-		int num5 = num2;
-		int num6 = this.map.chunkRectMaxZ;
-		if (num2 < this.map.chunkRectMinZ)
+		int overlapMinZ = newMinChunkZ;
+		int overlapMaxZ = this.map.chunkRectMaxZ;
+		if (newMinChunkZ < this.map.chunkRectMinZ)
 		{
-			num5 = this.map.chunkRectMinZ;
-			num6 = num2 + this.map.chunkRectWidthZ;
+			overlapMinZ = this.map.chunkRectMinZ;
+			overlapMaxZ = newMinChunkZ + this.map.chunkRectWidthZ;
 		}
-		for (int k = num3; k < num4; k++)
+		for (int k = overlapMinX; k < overlapMaxX; k++)
 		{
-			for (int l = num5; l < num6; l++)
+			for (int l = overlapMinZ; l < overlapMaxZ; l++)
 			{
 				this.oldGridIntersectionFlags[k - this.map.chunkRectMinX, l - this.map.chunkRectMinZ] = true;
-				this.newGridIntersectionFlags[k - num, l - num2] = true;
+				this.newGridIntersectionFlags[k - newMinChunkX, l - newMinChunkZ] = true;
 			}
 		}
 		// Chunks outside the overlap go into the queue for reuse. Retained chunks are moved to
 		// their new slots. Both sets have width*width minus the overlap size, so every Dequeue
 		// below finds a chunk.
-		Queue<Chunk> queue = new Queue<Chunk>();
-		List<Chunk> list = new List<Chunk>();
+		Queue<Chunk> reusableChunks = new Queue<Chunk>();
+		List<Chunk> retainedChunks = new List<Chunk>();
 		for (int m = 0; m < this.map.chunkRectWidthX; m++)
 		{
 			for (int n = 0; n < this.map.chunkRectWidthZ; n++)
 			{
 				if (!this.oldGridIntersectionFlags[m, n])
 				{
-					queue.Enqueue(this.map.GetRectLocalChunk(m, n));
+					reusableChunks.Enqueue(this.map.GetRectLocalChunk(m, n));
 				}
 				else
 				{
-					list.Add(this.map.GetRectLocalChunk(m, n));
+					retainedChunks.Add(this.map.GetRectLocalChunk(m, n));
 				}
 			}
 		}
-		for (int num7 = 0; num7 < list.Count; num7++)
+		for (int i = 0; i < retainedChunks.Count; i++)
 		{
-			Chunk chunk = list[num7];
-			this.map.SetRectLocalChunk(chunk, chunk.chunkX - num, chunk.chunkZ - num2);
+			Chunk chunk = retainedChunks[i];
+			this.map.SetRectLocalChunk(chunk, chunk.chunkX - newMinChunkX, chunk.chunkZ - newMinChunkZ);
 		}
-		this.map.chunkRectMinX = num;
-		this.map.chunkRectMinZ = num2;
+		this.map.chunkRectMinX = newMinChunkX;
+		this.map.chunkRectMinZ = newMinChunkZ;
 		this.map.chunkRectMaxX = this.map.chunkRectMinX + this.map.chunkRectWidthX;
 		this.map.chunkRectMaxZ = this.map.chunkRectMinZ + this.map.chunkRectWidthZ;
 		this.map.chunkRectMinBlockX = this.map.chunkRectMinX << 4;
 		this.map.chunkRectMaxBlockX = this.map.chunkRectMaxX << 4;
 		this.map.chunkRectMinBlockZ = this.map.chunkRectMinZ << 4;
 		this.map.chunkRectMaxBlockZ = this.map.chunkRectMaxZ << 4;
-		List<Chunk> list2 = new List<Chunk>();
-		List<Chunk> list3 = new List<Chunk>();
-		List<Chunk> list4 = new List<Chunk>();
+		List<Chunk> chunksToGenerate = new List<Chunk>();
+		List<Chunk> chunksToRelight = new List<Chunk>();
+		List<Chunk> chunksToSpreadLight = new List<Chunk>();
 		// Z runs downward, so reused chunks are placed and queued for generation from the high-Z
 		// rows first.
-		for (int num8 = this.map.chunkRectWidthZ - 1; num8 >= 0; num8--)
+		for (int localZ = this.map.chunkRectWidthZ - 1; localZ >= 0; localZ--)
 		{
-			for (int num9 = 0; num9 < this.map.chunkRectWidthX; num9++)
+			for (int localX = 0; localX < this.map.chunkRectWidthX; localX++)
 			{
-				if (!this.newGridIntersectionFlags[num9, num8])
+				if (!this.newGridIntersectionFlags[localX, localZ])
 				{
-					Chunk chunk2 = queue.Dequeue();
-					list2.Add(chunk2);
+					Chunk reusedChunk = reusableChunks.Dequeue();
+					chunksToGenerate.Add(reusedChunk);
 					// Unload runs while the chunk still holds its old coordinates, before Reset
 					// and SetPos give it the new ones.
-					chunk2.Unload();
-					chunk2.Reset();
-					chunk2.SetPos(num9 + this.map.chunkRectMinX, num8 + this.map.chunkRectMinZ);
-					this.map.SetRectLocalChunk(chunk2, num9, num8);
-					chunk2.chunkGameObject.newPos = new Vector3((float)((chunk2.chunkX << 4) - this.centerAxis.x), 0f, (float)((chunk2.chunkZ << 4) - this.centerAxis.z));
+					reusedChunk.Unload();
+					reusedChunk.Reset();
+					reusedChunk.SetPos(localX + this.map.chunkRectMinX, localZ + this.map.chunkRectMinZ);
+					this.map.SetRectLocalChunk(reusedChunk, localX, localZ);
+					reusedChunk.chunkGameObject.newPos = new Vector3((reusedChunk.chunkX << 4) - this.centerAxis.x, 0f, (reusedChunk.chunkZ << 4) - this.centerAxis.z);
 					// New chunks on the rect border get terrain and light but no mesh.
-					if (num9 == 0 || num8 == 0 || num9 == this.map.chunkRectWidthX - 1 || num8 == this.map.chunkRectWidthZ - 1)
+					if (localX == 0 || localZ == 0 || localX == this.map.chunkRectWidthX - 1 || localZ == this.map.chunkRectWidthZ - 1)
 					{
-						chunk2.needGenMesh = false;
+						reusedChunk.needGenMesh = false;
 					}
 				}
-				else if (num9 == 0 || num8 == 0 || num9 == this.map.chunkRectWidthX - 1 || num8 == this.map.chunkRectWidthZ - 1)
+				else if (localX == 0 || localZ == 0 || localX == this.map.chunkRectWidthX - 1 || localZ == this.map.chunkRectWidthZ - 1)
 				{
-					Chunk rectLocalChunk = this.map.GetRectLocalChunk(num9, num8);
+					Chunk rectLocalChunk = this.map.GetRectLocalChunk(localX, localZ);
 					if (rectLocalChunk.isBlockDirty && !this.isTutorial && !this.isInBossStage)
 					{
 						MonoInstance<ChunkProvider>.instance.SaveChunk(rectLocalChunk, false);
@@ -914,7 +914,7 @@ public class World : MonoInstance<World>
 				}
 				else
 				{
-					Chunk rectLocalChunk2 = this.map.GetRectLocalChunk(num9, num8);
+					Chunk rectLocalChunk2 = this.map.GetRectLocalChunk(localX, localZ);
 					if (rectLocalChunk2.isBlockDirty && !this.isTutorial && !this.isInBossStage)
 					{
 						MonoInstance<ChunkProvider>.instance.SaveChunk(rectLocalChunk2, false);
@@ -922,40 +922,40 @@ public class World : MonoInstance<World>
 					// This is the row that was the border before the shift and is now interior.
 					// Example: width 16, deltaX 1 puts it at index 14. It was never meshed, so it
 					// is relit and meshed now.
-					if ((deltaData.deltaX > 0 && num9 == this.map.chunkRectWidthX - 1 - deltaData.deltaX) || (deltaData.deltaX < 0 && num9 == -deltaData.deltaX) || (deltaData.deltaZ > 0 && num8 == this.map.chunkRectWidthZ - 1 - deltaData.deltaZ) || (deltaData.deltaZ < 0 && num8 == -deltaData.deltaZ))
+					if ((deltaData.deltaX > 0 && localX == this.map.chunkRectWidthX - 1 - deltaData.deltaX) || (deltaData.deltaX < 0 && localX == -deltaData.deltaX) || (deltaData.deltaZ > 0 && localZ == this.map.chunkRectWidthZ - 1 - deltaData.deltaZ) || (deltaData.deltaZ < 0 && localZ == -deltaData.deltaZ))
 					{
 						rectLocalChunk2.chunkGameObject.Reset();
-						list3.Add(rectLocalChunk2);
+						chunksToRelight.Add(rectLocalChunk2);
 						rectLocalChunk2.needGenMesh = true;
 					}
 					else if (deltaData.needUpdateLight && !rectLocalChunk2.markedUpdate)
 					{
 						rectLocalChunk2.chunkGameObject.Reset();
-						list3.Add(rectLocalChunk2);
+						chunksToRelight.Add(rectLocalChunk2);
 						rectLocalChunk2.needGenMesh = true;
 					}
 					// This is the row one further inward from the newly interior row. It only gets
 					// boundary sky light spread from its new neighbours and is not remeshed.
-					if ((deltaData.deltaX > 0 && num9 == this.map.chunkRectWidthX - 1 - deltaData.deltaX - 1) || (deltaData.deltaX < 0 && num9 == -deltaData.deltaX + 1) || (deltaData.deltaZ > 0 && num8 == this.map.chunkRectWidthZ - 1 - deltaData.deltaZ - 1) || (deltaData.deltaZ < 0 && num8 == -deltaData.deltaZ + 1 && !deltaData.needUpdateLight))
+					if ((deltaData.deltaX > 0 && localX == this.map.chunkRectWidthX - 1 - deltaData.deltaX - 1) || (deltaData.deltaX < 0 && localX == -deltaData.deltaX + 1) || (deltaData.deltaZ > 0 && localZ == this.map.chunkRectWidthZ - 1 - deltaData.deltaZ - 1) || (deltaData.deltaZ < 0 && localZ == -deltaData.deltaZ + 1 && !deltaData.needUpdateLight))
 					{
-						list4.Add(rectLocalChunk2);
+						chunksToSpreadLight.Add(rectLocalChunk2);
 					}
 				}
 			}
 		}
 		// Order matters: terrain, then decorations, then light for new and newly visible chunks,
 		// then boundary sky light across all three lists, then meshes.
-		this.terrainGenerator.GenerateChunkTerrain(list2);
-		this.terrainGenerator.Populate(list2);
-		this.lightProcessor.LightChunks(list2);
-		this.lightProcessor.LightChunks(list3);
-		this.lightProcessor.SpreadExtBoundarySkyLight(list2);
-		this.lightProcessor.SpreadExtBoundarySkyLight(list3);
-		this.lightProcessor.SpreadExtBoundarySkyLight(list4);
+		this.terrainGenerator.GenerateChunkTerrain(chunksToGenerate);
+		this.terrainGenerator.Populate(chunksToGenerate);
+		this.lightProcessor.LightChunks(chunksToGenerate);
+		this.lightProcessor.LightChunks(chunksToRelight);
+		this.lightProcessor.SpreadExtBoundarySkyLight(chunksToGenerate);
+		this.lightProcessor.SpreadExtBoundarySkyLight(chunksToRelight);
+		this.lightProcessor.SpreadExtBoundarySkyLight(chunksToSpreadLight);
 		// asyncMeshGenerator has its own BatchProcessor, so this thread does not share one with
 		// meshGenerator on the main thread.
-		this.asyncMeshGenerator.GenerateMeshes(list2);
-		this.asyncMeshGenerator.GenerateMeshes(list3);
+		this.asyncMeshGenerator.GenerateMeshes(chunksToGenerate);
+		this.asyncMeshGenerator.GenerateMeshes(chunksToRelight);
 	}
 
 	/// <summary>
@@ -1046,7 +1046,7 @@ public class World : MonoInstance<World>
 					chunk.Reset();
 					chunk.SetPos(i + this.map.chunkRectMinX, j + this.map.chunkRectMinZ);
 					this.map.SetRectLocalChunk(chunk, i, j);
-					chunk.chunkGameObject.newPos = new Vector3((float)((chunk.chunkX << 4) - this.centerAxis.x), 0f, (float)((chunk.chunkZ << 4) - this.centerAxis.z));
+					chunk.chunkGameObject.newPos = new Vector3((chunk.chunkX << 4) - this.centerAxis.x, 0f, (chunk.chunkZ << 4) - this.centerAxis.z);
 					// Border chunks that were reused are also hidden, since they will not be
 					// meshed.
 					if (i == 0 || j == 0 || i == this.map.chunkRectWidthX - 1 || j == this.map.chunkRectWidthZ - 1)
@@ -1114,7 +1114,7 @@ public class World : MonoInstance<World>
 		while (this.map.chunksNeedToMesh.Count > 0)
 		{
 			chunk2 = this.map.chunksNeedToMesh.Dequeue();
-			chunk2.chunkGameObject.newPos = new Vector3((float)((chunk2.chunkX << 4) - this.centerAxis.x), 0f, (float)((chunk2.chunkZ << 4) - this.centerAxis.z));
+			chunk2.chunkGameObject.newPos = new Vector3((chunk2.chunkX << 4) - this.centerAxis.x, 0f, (chunk2.chunkZ << 4) - this.centerAxis.z);
 			chunk2.chunkGameObject.CreateFromChunk(chunk2);
 			chunk2.chunkGameObject.transform.position = chunk2.chunkGameObject.newPos;
 		}
@@ -1146,7 +1146,7 @@ public class World : MonoInstance<World>
 		this.GenerateWorldDecorations(visibleChunksInBossStage);
 		Vector3 spawnPos = this.playerSpawnPositionInBossStage;
 		// The player spawns two blocks above the height returned for the boss portal.
-		spawnPos.y = (float)(this.portalController.CreateBossPortal() + 2);
+		spawnPos.y = this.portalController.CreateBossPortal() + 2;
 		this.player.Transport(spawnPos);
 		this.GenerateLighting(chunksInBossStage);
 		this.loadedProgress = 0.5f;
@@ -1167,7 +1167,7 @@ public class World : MonoInstance<World>
 		while (this.map.chunksNeedToMesh.Count > 0)
 		{
 			chunk = this.map.chunksNeedToMesh.Dequeue();
-			chunk.chunkGameObject.newPos = new Vector3((float)((chunk.chunkX << 4) - this.centerAxis.x), 0f, (float)((chunk.chunkZ << 4) - this.centerAxis.z));
+			chunk.chunkGameObject.newPos = new Vector3((chunk.chunkX << 4) - this.centerAxis.x, 0f, (chunk.chunkZ << 4) - this.centerAxis.z);
 			chunk.chunkGameObject.CreateFromChunk(chunk);
 			chunk.chunkGameObject.transform.position = chunk.chunkGameObject.newPos;
 		}
@@ -1303,7 +1303,7 @@ public class World : MonoInstance<World>
 	{
 		// Integer division truncates toward zero, so this snaps to a multiple of 512 toward zero:
 		// 1300 gives 1024, -700 gives -512.
-		this.diffAxis = new Vector3i(MathHelper.FastFloor(position.x) / 512 * 512, 0, MathHelper.FastFloor(position.z) / 512 * 512);
+		this.diffAxis = new Vector3i(MathHelper.FastFloor(position.x) / World.AXIS_INTERNAL * World.AXIS_INTERNAL, 0, MathHelper.FastFloor(position.z) / World.AXIS_INTERNAL * World.AXIS_INTERNAL);
 		this.centerAxis.x = this.centerAxis.x + this.diffAxis.x;
 		this.centerAxis.z = this.centerAxis.z + this.diffAxis.z;
 		MonoInstance<IndicatorManager>.instance.ResetPositionByCenterAxis();
@@ -1317,12 +1317,12 @@ public class World : MonoInstance<World>
 	{
 		Vector3 pos = this.player.pos;
 		pos += (Vector3)this.centerAxis;
-		if (Mathf.Max(Mathf.Abs(pos.x - position.x), Mathf.Abs(pos.z - position.z)) < 512f)
+		if (Mathf.Max(Mathf.Abs(pos.x - position.x), Mathf.Abs(pos.z - position.z)) < World.AXIS_INTERNAL)
 		{
 			return;
 		}
 		// Unlike the start-up version, this replaces the axis rather than adding to it.
-		this.centerAxis = new Vector3i(MathHelper.FastFloor(position.x) / 512 * 512, 0, MathHelper.FastFloor(position.z) / 512 * 512);
+		this.centerAxis = new Vector3i(MathHelper.FastFloor(position.x) / World.AXIS_INTERNAL * World.AXIS_INTERNAL, 0, MathHelper.FastFloor(position.z) / World.AXIS_INTERNAL * World.AXIS_INTERNAL);
 		MonoInstance<IndicatorManager>.instance.ResetPositionByCenterAxis();
 	}
 
