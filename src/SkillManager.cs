@@ -372,7 +372,7 @@ public class SkillManager
 				break;
 			}
 		}
-		uiPlayerStatus.SetExp(level, (float)experience / (float)levelUpExperience[level]);
+		uiPlayerStatus.SetExp(level, (float)experience / levelUpExperience[level]);
 	}
 
 	/// <summary>
@@ -390,7 +390,7 @@ public class SkillManager
 			skillPoints++;
 		}
 		experience = 0;
-		uiPlayerStatus.SetExp(level, (float)experience / (float)levelUpExperience[level]);
+		uiPlayerStatus.SetExp(level, (float)experience / levelUpExperience[level]);
 	}
 
 	public bool UseMagic(int cost)
@@ -439,41 +439,41 @@ public class SkillManager
 		NodeCombat nodeCombat = skillNode as NodeCombat;
 		if (nodeCombat != null)
 		{
-			int num = 0;
-			int num2 = 0;
-			bool flag = false;
-			// Finds the route (num) and the slot within it (num2) that hold the node.
-			for (num = 0; num < skillTree.combatSkills.routes.Length; num++)
+			int route = 0;
+			int slot = 0;
+			bool found = false;
+			// Finds the route and the slot within it that hold the node.
+			for (route = 0; route < skillTree.combatSkills.routes.Length; route++)
 			{
-				for (num2 = 0; num2 < skillTree.combatSkills.routes[num].Count; num2++)
+				for (slot = 0; slot < skillTree.combatSkills.routes[route].Count; slot++)
 				{
-					if (skillTree.combatSkills.routes[num][num2] == nodeCombat)
+					if (skillTree.combatSkills.routes[route][slot] == nodeCombat)
 					{
-						flag = true;
+						found = true;
 						break;
 					}
 				}
-				if (flag)
+				if (found)
 				{
 					break;
 				}
 			}
-			if (!flag)
+			if (!found)
 			{
 				return false;
 			}
 			// With no route chosen yet, only a route's first node can start it.
-			if (skillTree.combatSkills.selected < 0 && num2 != 0)
+			if (skillTree.combatSkills.selected < 0 && slot != 0)
 			{
 				MonoInstance<GameSceneController>.instance.uiMessage.ShowErrorMessage(GlobalStringManager.dict["error_skill_not_available"]);
 				return false;
 			}
-			if (skillTree.combatSkills.selected >= 0 && skillTree.combatSkills.selected != num)
+			if (skillTree.combatSkills.selected >= 0 && skillTree.combatSkills.selected != route)
 			{
 				MonoInstance<GameSceneController>.instance.uiMessage.ShowErrorMessage(GlobalStringManager.dict["error_skill_not_available"]);
 				return false;
 			}
-			if (skillTree.combatSkills.selected >= 0 && num2 > 0 && skillTree.combatSkills.routes[num][num2 - 1].level <= 0)
+			if (skillTree.combatSkills.selected >= 0 && slot > 0 && skillTree.combatSkills.routes[route][slot - 1].level <= 0)
 			{
 				MonoInstance<GameSceneController>.instance.uiMessage.ShowErrorMessage(GlobalStringManager.dict["error_skill_not_available"]);
 				return false;
@@ -484,20 +484,20 @@ public class SkillManager
 			}
 			// The first successful combat upgrade locks the player into this route until the tree
 			// is reset.
-			skillTree.combatSkills.selected = num;
-			if (num2 == 0)
+			skillTree.combatSkills.selected = route;
+			if (slot == 0)
 			{
-				enchantType = (EnchantType)(num + 1);
+				enchantType = (EnchantType)(route + 1);
 				// The held item's material shows the enchant, so it is refreshed.
 				MonoInstance<World>.instance.handHolder.ChangeCurrentHoldItemMaterial();
 			}
-			else if (num2 == 1)
+			else if (slot == 1)
 			{
-				magicType = (ProjectileType)(num + 1);
+				magicType = (ProjectileType)(route + 1);
 			}
-			else if (num2 == 2)
+			else if (slot == 2)
 			{
-				gainType = (GainType)(num + 1);
+				gainType = (GainType)(route + 1);
 			}
 		}
 		else if (!skillNode.LevelUp())
@@ -523,7 +523,7 @@ public class SkillManager
 
 	public void RefreshExperience()
 	{
-		uiPlayerStatus.SetExp(level, (float)experience / (float)levelUpExperience[level]);
+		uiPlayerStatus.SetExp(level, (float)experience / levelUpExperience[level]);
 	}
 
 	/// <summary>
@@ -583,15 +583,15 @@ public class SkillManager
 			{
 				return 0;
 			}
-			int num = 0;
+			int count = 0;
 			for (int i = 0; i < skillTree.combatSkills.routes[skillTree.combatSkills.selected].Count; i++)
 			{
 				if (skillTree.combatSkills.routes[skillTree.combatSkills.selected][i].level > 0)
 				{
-					num++;
+					count++;
 				}
 			}
-			return num;
+			return count;
 		}
 	}
 
@@ -599,15 +599,15 @@ public class SkillManager
 	{
 		get
 		{
-			int num = 0;
+			int count = 0;
 			for (int i = 0; i < skillTree.passiveSkills.Count; i++)
 			{
 				if (skillTree.passiveSkills[i].level > 0)
 				{
-					num++;
+					count++;
 				}
 			}
-			return num;
+			return count;
 		}
 	}
 }

@@ -69,18 +69,18 @@ public class UICenterOnPage : UnityEngine.MonoBehaviour {
 		}
 		Vector3[] worldCorners = this.mScrollView.panel.worldCorners;
 		// Width of one item slot; with a 400-unit-wide panel and itemsPerPage 4 this is 100.
-		float num = (worldCorners[2].x - worldCorners[0].x) / (float)this.itemsPerPage;
-		Vector3 vector = (worldCorners[2] + worldCorners[0]) * 0.5f;
+		float slotWidth = (worldCorners[2].x - worldCorners[0].x) / this.itemsPerPage;
+		Vector3 anchor = (worldCorners[2] + worldCorners[0]) * 0.5f;
 		// Shifts the target from the panel centre to the centre of the leftmost slot, 1.5 slots
 		// left for 4 items per page, so a page's first item lands there.
-		vector.x -= num * ((float)(this.itemsPerPage - 1) / 2f);
+		anchor.x -= slotWidth * ((this.itemsPerPage - 1) / 2f);
 		// Projects the reference point along the remaining drag momentum so a flick picks the page
 		// it is heading toward; momentum is then cleared so the spring alone moves the panel.
-		Vector3 vector2 = vector - this.mScrollView.currentMomentum * (this.mScrollView.momentumAmount * 0.1f);
+		Vector3 referencePoint = anchor - this.mScrollView.currentMomentum * (this.mScrollView.momentumAmount * 0.1f);
 		this.mScrollView.currentMomentum = Vector3.zero;
-		float num2 = float.MaxValue;
-		Transform transform = null;
-		int num3 = 0;
+		float closestSqrDistance = float.MaxValue;
+		Transform target = null;
+		int closestIndex = 0;
 		for (int i = 0; i < this.mChildObjectList.Length; i++)
 		{
 			// Items from the first inactive one on are ignored, so hidden trailing entries never
@@ -92,38 +92,38 @@ public class UICenterOnPage : UnityEngine.MonoBehaviour {
 			// Only the first item of each page is a candidate.
 			if (i % this.itemsPerPage == 0)
 			{
-				Transform transform2 = this.mChildObjectList[i].transform;
-				float sqrMagnitude = (transform2.position - vector2).sqrMagnitude;
-				if (sqrMagnitude < num2)
+				Transform firstItem = this.mChildObjectList[i].transform;
+				float sqrMagnitude = (firstItem.position - referencePoint).sqrMagnitude;
+				if (sqrMagnitude < closestSqrDistance)
 				{
-					num2 = sqrMagnitude;
-					transform = transform2;
-					num3 = i;
+					closestSqrDistance = sqrMagnitude;
+					target = firstItem;
+					closestIndex = i;
 				}
 			}
 		}
 		// A drag that ends on the already centred page steps one item instead, once the horizontal
 		// drag passes the threshold.
-		if (this.nextPageThreshold > 0f && UICamera.currentTouch != null && this.mCenteredObject != null && this.mCenteredObject.transform == this.mChildObjectList[num3].transform)
+		if (this.nextPageThreshold > 0f && UICamera.currentTouch != null && this.mCenteredObject != null && this.mCenteredObject.transform == this.mChildObjectList[closestIndex].transform)
 		{
 			Vector2 totalDelta = UICamera.currentTouch.totalDelta;
 			if (totalDelta.x > this.nextPageThreshold)
 			{
-				if (num3 > 0)
+				if (closestIndex > 0)
 				{
-					transform = this.mChildObjectList[num3 - 1].transform;
+					target = this.mChildObjectList[closestIndex - 1].transform;
 				}
 			}
-			else if (totalDelta.x < -this.nextPageThreshold && num3 < this.mChildObjectList.Length - 1)
+			else if (totalDelta.x < -this.nextPageThreshold && closestIndex < this.mChildObjectList.Length - 1)
 			{
-				transform = this.mChildObjectList[num3 + 1].transform;
+				target = this.mChildObjectList[closestIndex + 1].transform;
 			}
 		}
-		this.CenterOn(transform, vector);
+		this.CenterOn(target, anchor);
 		if (this.onPageSwitch != null)
 		{
 			// Reports the nearest page found, not the page stepped to by the threshold.
-			this.onPageSwitch(num3 / this.itemsPerPage);
+			this.onPageSwitch(closestIndex / this.itemsPerPage);
 		}
 	}
 
@@ -133,19 +133,19 @@ public class UICenterOnPage : UnityEngine.MonoBehaviour {
 		{
 			Transform cachedTransform = this.mScrollView.panel.cachedTransform;
 			this.mCenteredObject = target.gameObject;
-			Vector3 vector = cachedTransform.InverseTransformPoint(target.position);
-			Vector3 vector2 = cachedTransform.InverseTransformPoint(panelCenter);
-			Vector3 vector3 = vector - vector2;
+			Vector3 targetLocal = cachedTransform.InverseTransformPoint(target.position);
+			Vector3 centerLocal = cachedTransform.InverseTransformPoint(panelCenter);
+			Vector3 offset = targetLocal - centerLocal;
 			if (!this.mScrollView.canMoveHorizontally)
 			{
-				vector3.x = 0f;
+				offset.x = 0f;
 			}
 			if (!this.mScrollView.canMoveVertically)
 			{
-				vector3.y = 0f;
+				offset.y = 0f;
 			}
-			vector3.z = 0f;
-			SpringPanel.Begin(this.mScrollView.panel.cachedGameObject, cachedTransform.localPosition - vector3, this.springStrength).onFinished = this.onFinished;
+			offset.z = 0f;
+			SpringPanel.Begin(this.mScrollView.panel.cachedGameObject, cachedTransform.localPosition - offset, this.springStrength).onFinished = this.onFinished;
 		}
 		else
 		{

@@ -17,34 +17,34 @@ public class UIChestPackage : MonoBehaviour
 			return;
 		}
 		this.hasInstanceItem = true;
-		int num = 0;
+		int oldCount = 0;
 		if (this.itemEntrys != null)
 		{
-			num = this.itemEntrys.Length;
+			oldCount = this.itemEntrys.Length;
 		}
-		NewUIItemPackageEntry[] array = new NewUIItemPackageEntry[this.itemPackage.currentCapacity];
-		for (int i = 0; i < num; i++)
+		NewUIItemPackageEntry[] newEntries = new NewUIItemPackageEntry[this.itemPackage.currentCapacity];
+		for (int i = 0; i < oldCount; i++)
 		{
-			array[i] = this.itemEntrys[i];
+			newEntries[i] = this.itemEntrys[i];
 		}
-		for (int j = num; j < this.itemPackage.currentCapacity; j++)
+		for (int j = oldCount; j < this.itemPackage.currentCapacity; j++)
 		{
-			GameObject gameObject = NGUITools.AddChild(this.itemScrollView.gameObject, this.prefabItem);
-			array[j] = gameObject.GetComponent<NewUIItemPackageEntry>();
-			(array[j].imgBt.gameObject.AddComponent("UIChestPackageItemSelectEvent") as UIChestPackageItemSelectEvent).uiChestPackage = this;
-			this.SetItemPos(gameObject.transform, j);
-			gameObject.name = "item" + j;
+			GameObject entryObject = NGUITools.AddChild(this.itemScrollView.gameObject, this.prefabItem);
+			newEntries[j] = entryObject.GetComponent<NewUIItemPackageEntry>();
+			(newEntries[j].imgBt.gameObject.AddComponent("UIChestPackageItemSelectEvent") as UIChestPackageItemSelectEvent).uiChestPackage = this;
+			this.SetItemPos(entryObject.transform, j);
+			entryObject.name = "item" + j;
 		}
-		this.itemEntrys = array;
+		this.itemEntrys = newEntries;
 	}
 
 	private void SetItemPos(Transform trans, int index)
 	{
 		// Lays entries out row by row, itemCountX per row; index 23 with 10 per row is column 3 of
 		// row 2.
-		int num = index / this.itemCountX;
-		int num2 = index % this.itemCountX;
-		trans.localPosition = this.firstItemPos.localPosition + new Vector3((float)num2 * this.itemPosOffset.x, (float)num * this.itemPosOffset.y, trans.localPosition.z);
+		int row = index / this.itemCountX;
+		int column = index % this.itemCountX;
+		trans.localPosition = this.firstItemPos.localPosition + new Vector3(column * this.itemPosOffset.x, row * this.itemPosOffset.y, trans.localPosition.z);
 	}
 
 	public void Show(ItemPackage itemPackage)
@@ -93,16 +93,16 @@ public class UIChestPackage : MonoBehaviour
 			this.ClearSelect();
 			return;
 		}
-		int num = this.currentSelect;
+		int previousSelect = this.currentSelect;
 		this.currentSelect = i;
-		if (num == this.currentSelect)
+		if (previousSelect == this.currentSelect)
 		{
 			this.ClearSelect();
 			return;
 		}
-		if (num >= 0)
+		if (previousSelect >= 0)
 		{
-			this.itemEntrys[num].SetUnselected();
+			this.itemEntrys[previousSelect].SetUnselected();
 		}
 		this.itemEntrys[this.currentSelect].SetSelected();
 		if (this.currentSelect < -1)
@@ -118,37 +118,37 @@ public class UIChestPackage : MonoBehaviour
 		{
 			return;
 		}
-		ItemPackage itemPackage = this.otherPackage.GetItemPackage();
-		if (itemPackage.GetItemPackageEntry(this.otherPackage.currentSelect) == null)
+		ItemPackage otherItemPackage = this.otherPackage.GetItemPackage();
+		if (otherItemPackage.GetItemPackageEntry(this.otherPackage.currentSelect) == null)
 		{
 			return;
 		}
-		ItemPackageEntry itemPackageEntry = this.itemPackage.itemEntrys[this.currentSelect];
-		this.itemPackage.itemEntrys[this.currentSelect] = itemPackage.itemEntrys[this.otherPackage.currentSelect];
-		itemPackage.itemEntrys[this.otherPackage.currentSelect] = itemPackageEntry;
-		ItemPackageEntry itemPackageEntry2 = this.itemPackage.itemEntrys[this.currentSelect];
+		ItemPackageEntry movedOut = this.itemPackage.itemEntrys[this.currentSelect];
+		this.itemPackage.itemEntrys[this.currentSelect] = otherItemPackage.itemEntrys[this.otherPackage.currentSelect];
+		otherItemPackage.itemEntrys[this.otherPackage.currentSelect] = movedOut;
+		ItemPackageEntry movedIn = this.itemPackage.itemEntrys[this.currentSelect];
 		// Totals are adjusted on one package only; which one depends on whether this list shows
 		// the player's inventory.
 		if (this == this.uiChest.uiChestPlayerPackage)
 		{
-			if (itemPackageEntry2 != null && itemPackageEntry2.id >= 0)
+			if (movedIn != null && movedIn.id >= 0)
 			{
-				this.itemPackage.AddItemCount(itemPackageEntry2.id, itemPackageEntry2.count);
+				this.itemPackage.AddItemCount(movedIn.id, movedIn.count);
 			}
-			if (itemPackageEntry != null && itemPackageEntry.id >= 0)
+			if (movedOut != null && movedOut.id >= 0)
 			{
-				this.itemPackage.RemoveItemCount(itemPackageEntry.id, itemPackageEntry.count);
+				this.itemPackage.RemoveItemCount(movedOut.id, movedOut.count);
 			}
 		}
 		else
 		{
-			if (itemPackageEntry2 != null && itemPackageEntry2.id >= 0)
+			if (movedIn != null && movedIn.id >= 0)
 			{
-				itemPackage.RemoveItemCount(itemPackageEntry2.id, itemPackageEntry2.count);
+				otherItemPackage.RemoveItemCount(movedIn.id, movedIn.count);
 			}
-			if (itemPackageEntry != null && itemPackageEntry.id >= 0)
+			if (movedOut != null && movedOut.id >= 0)
 			{
-				itemPackage.AddItemCount(itemPackageEntry.id, itemPackageEntry.count);
+				otherItemPackage.AddItemCount(movedOut.id, movedOut.count);
 			}
 		}
 		this.ClearSelect();
@@ -199,7 +199,7 @@ public class UIChestPackage : MonoBehaviour
 					if (itemPackageEntry.maxDurability > 0 && itemPackageEntry.maxDurability != itemPackageEntry.durability)
 					{
 						this.itemEntrys[i].durabilityBar.Show();
-						this.itemEntrys[i].durabilityBar.SetDurability((float)itemPackageEntry.durability / (float)itemPackageEntry.maxDurability);
+						this.itemEntrys[i].durabilityBar.SetDurability((float)itemPackageEntry.durability / itemPackageEntry.maxDurability);
 					}
 					else
 					{

@@ -39,25 +39,25 @@ public class UIShopPackage : MonoBehaviour
 		}
 		itemPackage = MonoInstance<World>.instance.itemPackage;
 		hasInstanceItem = true;
-		int num = 0;
+		int oldCount = 0;
 		if (itemEntrys != null)
 		{
-			num = itemEntrys.Length;
+			oldCount = itemEntrys.Length;
 		}
-		NewUIItemPackageEntry[] array = new NewUIItemPackageEntry[itemPackage.currentCapacity];
-		for (int i = 0; i < num; i++)
+		NewUIItemPackageEntry[] newEntries = new NewUIItemPackageEntry[itemPackage.currentCapacity];
+		for (int i = 0; i < oldCount; i++)
 		{
-			array[i] = itemEntrys[i];
+			newEntries[i] = itemEntrys[i];
 		}
-		for (int j = num; j < itemPackage.currentCapacity; j++)
+		for (int j = oldCount; j < itemPackage.currentCapacity; j++)
 		{
-			GameObject gameObject = NGUITools.AddChild(itemScrollView.gameObject, prefabItem);
-			array[j] = gameObject.GetComponent<NewUIItemPackageEntry>();
-			array[j].imgBt.GetComponent<UIShopPackageItemSelectEvent>().uiShopPackage = this;
-			SetItemPos(gameObject.transform, j);
-			gameObject.name = "item" + j;
+			GameObject entryObject = NGUITools.AddChild(itemScrollView.gameObject, prefabItem);
+			newEntries[j] = entryObject.GetComponent<NewUIItemPackageEntry>();
+			newEntries[j].imgBt.GetComponent<UIShopPackageItemSelectEvent>().uiShopPackage = this;
+			SetItemPos(entryObject.transform, j);
+			entryObject.name = "item" + j;
 		}
-		itemEntrys = array;
+		itemEntrys = newEntries;
 	}
 
 	/// <summary>
@@ -66,9 +66,9 @@ public class UIShopPackage : MonoBehaviour
 	/// </summary>
 	private void SetItemPos(Transform trans, int index)
 	{
-		int num = index / itemCountX;
-		int num2 = index % itemCountX;
-		trans.localPosition = firstItemPos.localPosition + new Vector3((float)num2 * itemPosOffset.x, (float)num * itemPosOffset.y, trans.localPosition.z);
+		int row = index / itemCountX;
+		int column = index % itemCountX;
+		trans.localPosition = firstItemPos.localPosition + new Vector3(column * itemPosOffset.x, row * itemPosOffset.y, trans.localPosition.z);
 	}
 
 	public void Show()
@@ -113,19 +113,19 @@ public class UIShopPackage : MonoBehaviour
 			ClearSelect();
 			return;
 		}
-		int num = currentSelect;
+		int previousSelect = currentSelect;
 		currentSelect = i;
 		// Clicking the selected slot again deselects it and clears the shop's sell item.
-		if (num == currentSelect)
+		if (previousSelect == currentSelect)
 		{
 			ClearSelect();
 			uiShop.ClearSellItem();
 		}
 		else
 		{
-			if (num >= 0)
+			if (previousSelect >= 0)
 			{
-				itemEntrys[num].SetUnselected();
+				itemEntrys[previousSelect].SetUnselected();
 			}
 			itemEntrys[currentSelect].SetSelected();
 			uiShop.SetSellItem(itemPackage.GetItemPackageEntry(i));
@@ -172,7 +172,7 @@ public class UIShopPackage : MonoBehaviour
 			if (itemPackageEntry.maxDurability > 0 && itemPackageEntry.maxDurability != itemPackageEntry.durability)
 			{
 				itemEntrys[i].durabilityBar.Show();
-				itemEntrys[i].durabilityBar.SetDurability((float)itemPackageEntry.durability / (float)itemPackageEntry.maxDurability);
+				itemEntrys[i].durabilityBar.SetDurability((float)itemPackageEntry.durability / itemPackageEntry.maxDurability);
 			}
 			else
 			{

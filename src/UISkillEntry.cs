@@ -23,12 +23,12 @@ public class UISkillEntry : MonoBehaviour
 
 	public void SetSelectable()
 	{
-		foreach (UIButton obj in skillButtons)
+		foreach (UIButton button in skillButtons)
 		{
-			obj.defaultColor = Color.white;
-			obj.hover = Color.white;
-			obj.pressed = Color.grey;
-			obj.UpdateColor(true, true);
+			button.defaultColor = Color.white;
+			button.hover = Color.white;
+			button.pressed = Color.grey;
+			button.UpdateColor(true, true);
 		}
 	}
 
@@ -38,12 +38,12 @@ public class UISkillEntry : MonoBehaviour
 	/// </summary>
 	public void SetUnselectable()
 	{
-		foreach (UIButton obj in skillButtons)
+		foreach (UIButton button in skillButtons)
 		{
-			obj.defaultColor = Color.grey;
-			obj.hover = Color.grey;
-			obj.pressed = new Color(0.25f, 0.25f, 0.25f, 1f);
-			obj.UpdateColor(true, true);
+			button.defaultColor = Color.grey;
+			button.hover = Color.grey;
+			button.pressed = new Color(0.25f, 0.25f, 0.25f, 1f);
+			button.UpdateColor(true, true);
 		}
 	}
 
