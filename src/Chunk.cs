@@ -163,8 +163,8 @@ public class Chunk
     /// </summary>
     public int GetPrecipitationHeight(int x, int z)
     {
-        int num = this.precipitationHeightMap[x * SIZE_X + z];
-        if (num < 0)
+        int precipitationHeight = this.precipitationHeightMap[x * SIZE_X + z];
+        if (precipitationHeight < 0)
         {
             int y = SIZE_Y_MASK;
             while (y >= 0)
@@ -173,14 +173,14 @@ public class Chunk
                     break;
                 y--;
             }
-            this.precipitationHeightMap[x * 16 + z] = y + 1;
+            this.precipitationHeightMap[x * SIZE_X + z] = y + 1;
 
-            num = this.precipitationHeightMap[x * 16 + z];
-            if (num > maxPrecipitationHeight)
-                maxPrecipitationHeight = num;
+            precipitationHeight = this.precipitationHeightMap[x * SIZE_X + z];
+            if (precipitationHeight > maxPrecipitationHeight)
+                maxPrecipitationHeight = precipitationHeight;
 
         }
-        return num;
+        return precipitationHeight;
     }
 
     /// <summary>
@@ -189,8 +189,8 @@ public class Chunk
     /// </summary>
     public int GetPrecipitationHeightInBossStage(int x, int z)
     {
-        int num = this.precipitationHeightMap[x * SIZE_X + z];
-        if (num < 0)
+        int precipitationHeight = this.precipitationHeightMap[x * SIZE_X + z];
+        if (precipitationHeight < 0)
         {
             int y = SIZE_Y_MASK;
             while (y >= 0)
@@ -199,14 +199,14 @@ public class Chunk
                     break;
                 y--;
             }
-            this.precipitationHeightMap[x * 16 + z] = y + 1;
+            this.precipitationHeightMap[x * SIZE_X + z] = y + 1;
 
-            num = this.precipitationHeightMap[x * 16 + z];
-            if (num > maxPrecipitationHeight)
-                maxPrecipitationHeight = num;
+            precipitationHeight = this.precipitationHeightMap[x * SIZE_X + z];
+            if (precipitationHeight > maxPrecipitationHeight)
+                maxPrecipitationHeight = precipitationHeight;
 
         }
-        return num;
+        return precipitationHeight;
     }
 
     
@@ -331,8 +331,7 @@ public class Chunk
 
     public void AddChestPackage(Vector3i key, ItemPackage package)
     {
-        KeyValuePair<Vector3i, ItemPackage> keyValuePair = new KeyValuePair<Vector3i, ItemPackage>(key, package);
-        this.chestList.Add(keyValuePair);
+        this.chestList.Add(new KeyValuePair<Vector3i, ItemPackage>(key, package));
     }
 
     /// <summary>
@@ -340,8 +339,7 @@ public class Chunk
     /// </summary>
     public void RemoveChestPackage(Vector3i key, ItemPackage package)
     {
-        KeyValuePair<Vector3i, ItemPackage> keyValuePair = new KeyValuePair<Vector3i, ItemPackage>(key, package);
-        this.chestList.Remove(keyValuePair);
+        this.chestList.Remove(new KeyValuePair<Vector3i, ItemPackage>(key, package));
     }
 
     public int GetBiomeAt(int x, int z)
@@ -480,9 +478,9 @@ public class Chunk
             return;
         for (int i = 0; i < 2; i++)
         {
-            int num = World.instance.worldRandom.Next(65536);
-            int localX = num & Chunk.SIZE_X_MASK;
-            int localZ = (num >> 6) & Chunk.SIZE_Z_MASK;
+            int randomXZ = World.instance.worldRandom.Next(65536);
+            int localX = randomXZ & Chunk.SIZE_X_MASK;
+            int localZ = (randomXZ >> 6) & Chunk.SIZE_Z_MASK;
             // A height of 127 plus 1 goes past SIZE_Y, and an empty column has height -1, so
             // those cells are skipped.
             int locaY = this.heightMap[localX * SIZE_X + localZ] + i;
@@ -505,8 +503,8 @@ public class Chunk
             return;
         int randomXZ = World.instance.worldRandom.Next(65536);
         // The lower bound of 2 keeps localX - 1 and localZ - 1, read below, inside the chunk.
-        int localX = Mathf.Clamp(randomXZ & 15, 2, 15);
-        int localZ = Mathf.Clamp((randomXZ >> 6) & 15, 2, 15);
+        int localX = Mathf.Clamp(randomXZ & SIZE_X_MASK, 2, 15);
+        int localZ = Mathf.Clamp((randomXZ >> 6) & SIZE_Z_MASK, 2, 15);
         Biome spawnBiome = Biome.biomeList[this.biomeList[localX * SIZE_X + localZ]];
         List<EntityGroupEntry> monsterList = spawnBiome.GetSpawnListByType(EntityLivingType.Monster);
         if (monsterList.Count < 1)
@@ -539,7 +537,7 @@ public class Chunk
                 for (int j = 0; j < 2; j++)
                 {
                     int nextZ = localZ - j;
-                    int height = this.heightMap[nextX * 16 + nextZ];
+                    int height = this.heightMap[nextX * SIZE_X + nextZ];
                     if (heightest < height)
                         heightest = height;
                 }
@@ -562,8 +560,8 @@ public class Chunk
             return;
         }
         int randomXZ = World.instance.worldRandom.Next(65536);
-        int localX = Mathf.Clamp(randomXZ & 15, 2, 15);
-        int localZ = Mathf.Clamp((randomXZ >> 6) & 15, 2, 15);
+        int localX = Mathf.Clamp(randomXZ & SIZE_X_MASK, 2, 15);
+        int localZ = Mathf.Clamp((randomXZ >> 6) & SIZE_Z_MASK, 2, 15);
         Biome spawnBiome = Biome.biomeList[this.biomeList[localX * SIZE_X + localZ]];
         List<EntityGroupEntry> animalList = spawnBiome.GetSpawnListByType(EntityLivingType.Animal);
         if (animalList.Count < 1)

@@ -298,19 +298,19 @@ public class PathPoint
 
     public float DistanceTo(PathPoint pointTo)
     {
-        float num1 = (float)(pointTo.xCoord - this.xCoord);
-        float num2 = (float)(pointTo.yCoord - this.yCoord);
-        float num3 = (float)(pointTo.zCoord - this.zCoord);
+        float dx = pointTo.xCoord - this.xCoord;
+        float dy = pointTo.yCoord - this.yCoord;
+        float dz = pointTo.zCoord - this.zCoord;
 
-        return Mathf.Sqrt((float)((double)num1 * (double)num1 + (double)num2 * (double)num2 + (double)num3 * (double)num3));
+        return Mathf.Sqrt((float)((double)dx * dx + (double)dy * dy + (double)dz * dz));
     }
 
     public float SqureDistanceTo(PathPoint pointTo)
     {
-        float num1 = (float)(pointTo.xCoord - this.xCoord);
-        float num2 = (float)(pointTo.yCoord - this.yCoord);
-        float num3 = (float)(pointTo.zCoord - this.zCoord);
-        return (float)((double)num1 * (double)num1 + (double)num2 * (double)num2 + (double)num3 * (double)num3);
+        float dx = pointTo.xCoord - this.xCoord;
+        float dy = pointTo.yCoord - this.yCoord;
+        float dz = pointTo.zCoord - this.zCoord;
+        return (float)((double)dx * dx + (double)dy * dy + (double)dz * dz);
     }
 
     public bool IsAssigned()
@@ -325,9 +325,9 @@ public class PathPoint
 
     public override bool Equals(object obj)
     {
-        PathPoint obj1 = obj as PathPoint;
+        PathPoint other = obj as PathPoint;
         // Hash is compared first as a cheap reject before the coordinates.
-        return obj1 != null && this.hash == obj1.hash && this.xCoord == obj1.xCoord && this.yCoord == obj1.yCoord && this.zCoord == obj1.zCoord;
+        return other != null && this.hash == other.hash && this.xCoord == other.xCoord && this.yCoord == other.yCoord && this.zCoord == other.zCoord;
     }
 
     public override string ToString()

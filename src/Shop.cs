@@ -13,9 +13,9 @@ public class Shop
 	/// </summary>
 	private const int REFRESH_DURATION = 86400;
 
-	public ShopEntry[] foregroundSaleEntrys = new ShopEntry[10];
+	public ShopEntry[] foregroundSaleEntrys = new ShopEntry[GROUP_CAPACITY];
 
-	public ShopEntry[] lastSaleEntrys = new ShopEntry[10];
+	public ShopEntry[] lastSaleEntrys = new ShopEntry[GROUP_CAPACITY];
 
 	private ShopEntry[] shopEntrys;
 
@@ -96,26 +96,26 @@ public class Shop
 	/// </summary>
 	public void RefreshSales()
 	{
-		int num = 0;
+		int eligibleCount = 0;
 		for (int i = 0; i < shopEntrys.Length; i++)
 		{
 			// Only entries absent from the previous day's ten and passing their precondition are
 			// eligible.
 			if (Array.IndexOf(lastSaleEntrys, shopEntrys[i]) < 0 && shopEntrys[i].precondition.CheckPrecondition())
 			{
-				if (num < 10)
+				if (eligibleCount < GROUP_CAPACITY)
 				{
-					foregroundSaleEntrys[num] = shopEntrys[i];
+					foregroundSaleEntrys[eligibleCount] = shopEntrys[i];
 				}
-				else if (random.Next(num + 1) < 10)
+				else if (random.Next(eligibleCount + 1) < GROUP_CAPACITY)
 				{
-					foregroundSaleEntrys[random.Next(10)] = shopEntrys[i];
+					foregroundSaleEntrys[random.Next(GROUP_CAPACITY)] = shopEntrys[i];
 				}
-				num++;
+				eligibleCount++;
 			}
 		}
 		// Copies the new ten into lastSaleEntrys so they are excluded from the next refresh.
-		for (int j = 0; j < 10; j++)
+		for (int j = 0; j < GROUP_CAPACITY; j++)
 		{
 			if (foregroundSaleEntrys[j] != null)
 			{
@@ -127,7 +127,7 @@ public class Shop
 
 	public ShopEntry GetSaleEntry(int entryIndex)
 	{
-		if (entryIndex < 0 || entryIndex >= 10)
+		if (entryIndex < 0 || entryIndex >= GROUP_CAPACITY)
 		{
 			return null;
 		}
