@@ -15,7 +15,7 @@ namespace BehaviorTree
 			:base(_o_ParentNode, _o_NodePrecondition)
 		{
 			me_FinishCondition = E_ParallelFinishCondition.k_PFC_OR;
-			for (int i = 0; i < 16; ++i)
+			for (int i = 0; i < k_BLimited_MaxChildNodeCnt; ++i)
 			{
 				mab_ChildNodeStatus[i] = BevRunningStatus.k_BRS_Executing;
 			}
@@ -45,7 +45,7 @@ namespace BehaviorTree
 
 		protected override void _DoTransition(object input)
 		{
-			for (int i = 0; i < 16; ++i)
+			for (int i = 0; i < k_BLimited_MaxChildNodeCnt; ++i)
 			{
 				mab_ChildNodeStatus[i] = BevRunningStatus.k_BRS_Executing;
 			}
@@ -77,7 +77,7 @@ namespace BehaviorTree
 					{
 						// Every status is reset before reporting Finish, so the next run ticks all
 						// children afresh.
-						for (int j = 0; j < 16; ++j)
+						for (int j = 0; j < k_BLimited_MaxChildNodeCnt; ++j)
 						{
 							mab_ChildNodeStatus[j] = BevRunningStatus.k_BRS_Executing;
 						}
@@ -103,7 +103,7 @@ namespace BehaviorTree
 			{
 				// This can also be reached in OR mode when there are no children, so an empty
 				// parallel finishes on its first tick.
-				for (int i = 0; i < 16; ++i)
+				for (int i = 0; i < k_BLimited_MaxChildNodeCnt; ++i)
 				{
 					mab_ChildNodeStatus[i] = BevRunningStatus.k_BRS_Executing;
 				}
@@ -114,6 +114,6 @@ namespace BehaviorTree
 		}
 
 		private E_ParallelFinishCondition	me_FinishCondition;
-		private BevRunningStatus[]		mab_ChildNodeStatus = new BevRunningStatus[16];
+		private BevRunningStatus[]		mab_ChildNodeStatus = new BevRunningStatus[k_BLimited_MaxChildNodeCnt];
 	}
 }

@@ -13,13 +13,13 @@ namespace BehaviorTree
 		public BevNodeSequence(BevNode _o_ParentNode, BevNodePrecondition _o_NodePrecondition)
 			:base(_o_ParentNode, _o_NodePrecondition)
 		{
-			// 16 means no child is active. Evaluate then checks child 0, and Tick starts from it.
-			mui_CurrentNodeIndex = 16;
+			// k_BLimited_InvalidChildNodeIndex means no child is active. Evaluate then checks child 0, and Tick starts from it.
+			mui_CurrentNodeIndex = k_BLimited_InvalidChildNodeIndex;
 		}
 
 		protected override bool _DoEvaluate(object input)
 		{
-			int index = (16 == mui_CurrentNodeIndex) ? 
+			int index = (k_BLimited_InvalidChildNodeIndex == mui_CurrentNodeIndex) ? 
 				0 : mui_CurrentNodeIndex;
 			if (_bCheckIndex(index))
 			{
@@ -41,14 +41,14 @@ namespace BehaviorTree
 				_o_Node.Transition(input);
 			}
 
-			mui_CurrentNodeIndex = 16;
+			mui_CurrentNodeIndex = k_BLimited_InvalidChildNodeIndex;
 		}
 
 		protected override BevRunningStatus _DoTick(object input, object output)
 		{
 			BevRunningStatus result = BevRunningStatus.k_BRS_Finish;
 
-			if (16 == mui_CurrentNodeIndex)
+			if (k_BLimited_InvalidChildNodeIndex == mui_CurrentNodeIndex)
 			{
 				mui_CurrentNodeIndex = 0;
 			}
@@ -58,11 +58,11 @@ namespace BehaviorTree
 			if (result == BevRunningStatus.k_BRS_Finish)
 			{
 				++mui_CurrentNodeIndex;
-				// After the last child finishes, the marker goes back to 16, so the next run
+				// After the last child finishes, the marker goes back to k_BLimited_InvalidChildNodeIndex, so the next run
 				// starts from child 0.
 				if (mui_CurrentNodeIndex == mul_ChildNodeCount)
 				{
-					mui_CurrentNodeIndex = 16;
+					mui_CurrentNodeIndex = k_BLimited_InvalidChildNodeIndex;
 				}
 				else
 				{
@@ -73,7 +73,7 @@ namespace BehaviorTree
 			// Any negative status also restarts the sequence from the first child.
 			if (result < 0)
 			{
-				mui_CurrentNodeIndex = 16;
+				mui_CurrentNodeIndex = k_BLimited_InvalidChildNodeIndex;
 			}
 			return result;
 		}

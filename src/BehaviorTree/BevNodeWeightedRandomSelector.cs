@@ -12,7 +12,7 @@ namespace BehaviorTree
 		public BevNodeWeightedRandomSelector(BevNode _o_ParentNode, BevNodePrecondition _o_NodePrecondition)
 			:base(_o_ParentNode, _o_NodePrecondition)
 		{
-			mui_CurrentNodeIndex = 16;
+			mui_CurrentNodeIndex = k_BLimited_InvalidChildNodeIndex;
 		}
 
 		/// <summary>
@@ -21,7 +21,7 @@ namespace BehaviorTree
 		/// </summary>
 		public BevNodeWeightedRandomSelector AddChildNode(BevNode _o_ChildNode, float weight)
 		{
-			if (16 == mul_ChildNodeCount)
+			if (k_BLimited_MaxChildNodeCnt == mul_ChildNodeCount)
 			{
 				Debug.LogWarning("too much children");
 				return null;
@@ -37,7 +37,7 @@ namespace BehaviorTree
 		{
 			// A child is drawn only when none is active, so the choice holds until it finishes or
 			// a transition clears it.
-			if (mui_CurrentNodeIndex == 16)
+			if (mui_CurrentNodeIndex == k_BLimited_InvalidChildNodeIndex)
 			{
 				float[] normalizedPercentageList = new float[mul_ChildNodeCount];
 				float fSumPercentage = 0f;
@@ -60,7 +60,7 @@ namespace BehaviorTree
 				_o_Node.Transition(input);
 			}
 
-			mui_CurrentNodeIndex = 16;
+			mui_CurrentNodeIndex = k_BLimited_InvalidChildNodeIndex;
 		}
 
 		protected override BevRunningStatus	_DoTick(object input, object output)
@@ -74,18 +74,18 @@ namespace BehaviorTree
 			{
 				// A finished child is reported as Executing, and the next Evaluate draws again, so
 				// this path never returns Finish.
-				mui_CurrentNodeIndex = 16;
+				mui_CurrentNodeIndex = k_BLimited_InvalidChildNodeIndex;
 				result = BevRunningStatus.k_BRS_Executing;
 			}
 
 			if (result < 0)
 			{
-				mui_CurrentNodeIndex = 16;
+				mui_CurrentNodeIndex = k_BLimited_InvalidChildNodeIndex;
 			}
 			return result;
 		}
 
 		protected int mui_CurrentNodeIndex;
-		protected float[] weightList = new float[16];
+		protected float[] weightList = new float[k_BLimited_MaxChildNodeCnt];
 	}
 }
