@@ -192,7 +192,7 @@ public class UIChestPackage : MonoBehaviour
 				this.itemEntrys[i].Show();
 				this.itemEntrys[i].txtNum.text = itemPackageEntry.count.ToString();
 				this.itemEntrys[i].imgBt.spriteName = MonoInstance<UIItemIconFactory>.instance.spriteNames[itemPackageEntry.id];
-				if (!(this.itemEntrys[i].durabilityBar == null))
+				if (this.itemEntrys[i].durabilityBar != null)
 				{
 					// The bar is shown only for damaged items with a positive maximum, which also
 					// keeps the division from being by zero.

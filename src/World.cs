@@ -746,7 +746,7 @@ public class World : MonoInstance<World>
 			if (this.isTutorial)
 			{
 				// The tutorial rect never shifts. Only a relight, if one is pending, takes place.
-				deltaX = (deltaZ = 0);
+				deltaX = deltaZ = 0;
 			}
 			base.StartCoroutine(this.AsyncGenereteTerrain(new World.DeltaData(deltaX, deltaZ, this.NeedUpdateSkyLight)));
 			this.NeedUpdateSkyLight = false;
@@ -1109,14 +1109,14 @@ public class World : MonoInstance<World>
 		this.meshGenerator.GenerateMeshes(newlyVisibleChunks);
 		this.loadedProgress = 1f;
 		yield return new WaitForSeconds(0.5f);
-		Chunk chunk2 = null;
+		Chunk meshedChunk = null;
 		// All queued meshes are built at once while the progress screen is up.
 		while (this.map.chunksNeedToMesh.Count > 0)
 		{
-			chunk2 = this.map.chunksNeedToMesh.Dequeue();
-			chunk2.chunkGameObject.newPos = new Vector3((chunk2.chunkX << 4) - this.centerAxis.x, 0f, (chunk2.chunkZ << 4) - this.centerAxis.z);
-			chunk2.chunkGameObject.CreateFromChunk(chunk2);
-			chunk2.chunkGameObject.transform.position = chunk2.chunkGameObject.newPos;
+			meshedChunk = this.map.chunksNeedToMesh.Dequeue();
+			meshedChunk.chunkGameObject.newPos = new Vector3((meshedChunk.chunkX << 4) - this.centerAxis.x, 0f, (meshedChunk.chunkZ << 4) - this.centerAxis.z);
+			meshedChunk.chunkGameObject.CreateFromChunk(meshedChunk);
+			meshedChunk.chunkGameObject.transform.position = meshedChunk.chunkGameObject.newPos;
 		}
 		this.isLoaded = true;
 		MonoInstance<GameSceneController>.instance.HideProgress();
