@@ -810,8 +810,8 @@ public class World : MonoInstance<World>
 	private void TestDynamicCreateTearrain2(object o)
 	{
 		World.DeltaData deltaData = (World.DeltaData)o;
-		int newMinChunkX = this.map.chunkRectMinX + deltaData.deltaX;
-		int newMinChunkZ = this.map.chunkRectMinZ + deltaData.deltaZ;
+		int minChunkX = this.map.chunkRectMinX + deltaData.deltaX;
+		int minChunkZ = this.map.chunkRectMinZ + deltaData.deltaZ;
 		for (int i = 0; i < this.map.chunkRectWidthX; i++)
 		{
 			for (int j = 0; j < this.map.chunkRectWidthZ; j++)
@@ -824,63 +824,63 @@ public class World : MonoInstance<World>
 		// old min and new flags from the new min. Example: width 16, old minX 0, deltaX 2 gives
 		// overlap X [2,16), old indices 2..15 and new indices 0..13. If the delta is at least the
 		// width, the overlap is empty and every chunk is reused.
-		int overlapMinX = newMinChunkX;
-		int overlapMaxX = this.map.chunkRectMaxX;
-		if (newMinChunkX < this.map.chunkRectMinX)
+		int oldIntersectMinX = minChunkX;
+		int oldIntersectMaxX = this.map.chunkRectMaxX;
+		if (minChunkX < this.map.chunkRectMinX)
 		{
-			overlapMinX = this.map.chunkRectMinX;
-			overlapMaxX = newMinChunkX + this.map.chunkRectWidthX;
+			oldIntersectMinX = this.map.chunkRectMinX;
+			oldIntersectMaxX = minChunkX + this.map.chunkRectWidthX;
 		}
-		int overlapMinZ = newMinChunkZ;
-		int overlapMaxZ = this.map.chunkRectMaxZ;
-		if (newMinChunkZ < this.map.chunkRectMinZ)
+		int oldIntersectMinZ = minChunkZ;
+		int oldIntersectMaxZ = this.map.chunkRectMaxZ;
+		if (minChunkZ < this.map.chunkRectMinZ)
 		{
-			overlapMinZ = this.map.chunkRectMinZ;
-			overlapMaxZ = newMinChunkZ + this.map.chunkRectWidthZ;
+			oldIntersectMinZ = this.map.chunkRectMinZ;
+			oldIntersectMaxZ = minChunkZ + this.map.chunkRectWidthZ;
 		}
-		for (int k = overlapMinX; k < overlapMaxX; k++)
+		for (int k = oldIntersectMinX; k < oldIntersectMaxX; k++)
 		{
-			for (int l = overlapMinZ; l < overlapMaxZ; l++)
+			for (int l = oldIntersectMinZ; l < oldIntersectMaxZ; l++)
 			{
 				this.oldGridIntersectionFlags[k - this.map.chunkRectMinX, l - this.map.chunkRectMinZ] = true;
-				this.newGridIntersectionFlags[k - newMinChunkX, l - newMinChunkZ] = true;
+				this.newGridIntersectionFlags[k - minChunkX, l - minChunkZ] = true;
 			}
 		}
 		// Chunks outside the overlap go into the queue for reuse. Retained chunks are moved to
 		// their new slots. Both sets have width*width minus the overlap size, so every Dequeue
 		// below finds a chunk.
-		Queue<Chunk> reusableChunks = new Queue<Chunk>();
-		List<Chunk> retainedChunks = new List<Chunk>();
+		Queue<Chunk> itemChunks = new Queue<Chunk>();
+		List<Chunk> remainChunks = new List<Chunk>();
 		for (int m = 0; m < this.map.chunkRectWidthX; m++)
 		{
 			for (int n = 0; n < this.map.chunkRectWidthZ; n++)
 			{
 				if (!this.oldGridIntersectionFlags[m, n])
 				{
-					reusableChunks.Enqueue(this.map.GetRectLocalChunk(m, n));
+					itemChunks.Enqueue(this.map.GetRectLocalChunk(m, n));
 				}
 				else
 				{
-					retainedChunks.Add(this.map.GetRectLocalChunk(m, n));
+					remainChunks.Add(this.map.GetRectLocalChunk(m, n));
 				}
 			}
 		}
-		for (int i = 0; i < retainedChunks.Count; i++)
+		for (int i = 0; i < remainChunks.Count; i++)
 		{
-			Chunk chunk = retainedChunks[i];
-			this.map.SetRectLocalChunk(chunk, chunk.chunkX - newMinChunkX, chunk.chunkZ - newMinChunkZ);
+			Chunk chunk = remainChunks[i];
+			this.map.SetRectLocalChunk(chunk, chunk.chunkX - minChunkX, chunk.chunkZ - minChunkZ);
 		}
-		this.map.chunkRectMinX = newMinChunkX;
-		this.map.chunkRectMinZ = newMinChunkZ;
+		this.map.chunkRectMinX = minChunkX;
+		this.map.chunkRectMinZ = minChunkZ;
 		this.map.chunkRectMaxX = this.map.chunkRectMinX + this.map.chunkRectWidthX;
 		this.map.chunkRectMaxZ = this.map.chunkRectMinZ + this.map.chunkRectWidthZ;
 		this.map.chunkRectMinBlockX = this.map.chunkRectMinX << 4;
 		this.map.chunkRectMaxBlockX = this.map.chunkRectMaxX << 4;
 		this.map.chunkRectMinBlockZ = this.map.chunkRectMinZ << 4;
 		this.map.chunkRectMaxBlockZ = this.map.chunkRectMaxZ << 4;
-		List<Chunk> chunksToGenerate = new List<Chunk>();
-		List<Chunk> chunksToRelight = new List<Chunk>();
-		List<Chunk> chunksToSpreadLight = new List<Chunk>();
+		List<Chunk> needGenDatasChunks = new List<Chunk>();
+		List<Chunk> newlyVisibleChunks = new List<Chunk>();
+		List<Chunk> oldlyVisibleChunks = new List<Chunk>();
 		// Z runs downward, so reused chunks are placed and queued for generation from the high-Z
 		// rows first.
 		for (int localZ = this.map.chunkRectWidthZ - 1; localZ >= 0; localZ--)
@@ -889,19 +889,19 @@ public class World : MonoInstance<World>
 			{
 				if (!this.newGridIntersectionFlags[localX, localZ])
 				{
-					Chunk reusedChunk = reusableChunks.Dequeue();
-					chunksToGenerate.Add(reusedChunk);
+					Chunk chunk = itemChunks.Dequeue();
+					needGenDatasChunks.Add(chunk);
 					// Unload runs while the chunk still holds its old coordinates, before Reset
 					// and SetPos give it the new ones.
-					reusedChunk.Unload();
-					reusedChunk.Reset();
-					reusedChunk.SetPos(localX + this.map.chunkRectMinX, localZ + this.map.chunkRectMinZ);
-					this.map.SetRectLocalChunk(reusedChunk, localX, localZ);
-					reusedChunk.chunkGameObject.newPos = new Vector3((reusedChunk.chunkX << 4) - this.centerAxis.x, 0f, (reusedChunk.chunkZ << 4) - this.centerAxis.z);
+					chunk.Unload();
+					chunk.Reset();
+					chunk.SetPos(localX + this.map.chunkRectMinX, localZ + this.map.chunkRectMinZ);
+					this.map.SetRectLocalChunk(chunk, localX, localZ);
+					chunk.chunkGameObject.newPos = new Vector3((chunk.chunkX << 4) - this.centerAxis.x, 0f, (chunk.chunkZ << 4) - this.centerAxis.z);
 					// New chunks on the rect border get terrain and light but no mesh.
 					if (localX == 0 || localZ == 0 || localX == this.map.chunkRectWidthX - 1 || localZ == this.map.chunkRectWidthZ - 1)
 					{
-						reusedChunk.needGenMesh = false;
+						chunk.needGenMesh = false;
 					}
 				}
 				else if (localX == 0 || localZ == 0 || localX == this.map.chunkRectWidthX - 1 || localZ == this.map.chunkRectWidthZ - 1)
@@ -925,37 +925,37 @@ public class World : MonoInstance<World>
 					if ((deltaData.deltaX > 0 && localX == this.map.chunkRectWidthX - 1 - deltaData.deltaX) || (deltaData.deltaX < 0 && localX == -deltaData.deltaX) || (deltaData.deltaZ > 0 && localZ == this.map.chunkRectWidthZ - 1 - deltaData.deltaZ) || (deltaData.deltaZ < 0 && localZ == -deltaData.deltaZ))
 					{
 						rectLocalChunk2.chunkGameObject.Reset();
-						chunksToRelight.Add(rectLocalChunk2);
+						newlyVisibleChunks.Add(rectLocalChunk2);
 						rectLocalChunk2.needGenMesh = true;
 					}
 					else if (deltaData.needUpdateLight && !rectLocalChunk2.markedUpdate)
 					{
 						rectLocalChunk2.chunkGameObject.Reset();
-						chunksToRelight.Add(rectLocalChunk2);
+						newlyVisibleChunks.Add(rectLocalChunk2);
 						rectLocalChunk2.needGenMesh = true;
 					}
 					// This is the row one further inward from the newly interior row. It only gets
 					// boundary sky light spread from its new neighbours and is not remeshed.
 					if ((deltaData.deltaX > 0 && localX == this.map.chunkRectWidthX - 1 - deltaData.deltaX - 1) || (deltaData.deltaX < 0 && localX == -deltaData.deltaX + 1) || (deltaData.deltaZ > 0 && localZ == this.map.chunkRectWidthZ - 1 - deltaData.deltaZ - 1) || (deltaData.deltaZ < 0 && localZ == -deltaData.deltaZ + 1 && !deltaData.needUpdateLight))
 					{
-						chunksToSpreadLight.Add(rectLocalChunk2);
+						oldlyVisibleChunks.Add(rectLocalChunk2);
 					}
 				}
 			}
 		}
 		// Order matters: terrain, then decorations, then light for new and newly visible chunks,
 		// then boundary sky light across all three lists, then meshes.
-		this.terrainGenerator.GenerateChunkTerrain(chunksToGenerate);
-		this.terrainGenerator.Populate(chunksToGenerate);
-		this.lightProcessor.LightChunks(chunksToGenerate);
-		this.lightProcessor.LightChunks(chunksToRelight);
-		this.lightProcessor.SpreadExtBoundarySkyLight(chunksToGenerate);
-		this.lightProcessor.SpreadExtBoundarySkyLight(chunksToRelight);
-		this.lightProcessor.SpreadExtBoundarySkyLight(chunksToSpreadLight);
+		this.terrainGenerator.GenerateChunkTerrain(needGenDatasChunks);
+		this.terrainGenerator.Populate(needGenDatasChunks);
+		this.lightProcessor.LightChunks(needGenDatasChunks);
+		this.lightProcessor.LightChunks(newlyVisibleChunks);
+		this.lightProcessor.SpreadExtBoundarySkyLight(needGenDatasChunks);
+		this.lightProcessor.SpreadExtBoundarySkyLight(newlyVisibleChunks);
+		this.lightProcessor.SpreadExtBoundarySkyLight(oldlyVisibleChunks);
 		// asyncMeshGenerator has its own BatchProcessor, so this thread does not share one with
 		// meshGenerator on the main thread.
-		this.asyncMeshGenerator.GenerateMeshes(chunksToGenerate);
-		this.asyncMeshGenerator.GenerateMeshes(chunksToRelight);
+		this.asyncMeshGenerator.GenerateMeshes(needGenDatasChunks);
+		this.asyncMeshGenerator.GenerateMeshes(newlyVisibleChunks);
 	}
 
 	/// <summary>
